@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WNotificationRequest : MonoBehaviour
+{
+	private void Start()
+	{
+		WrapperClass.LogEvent("Ask Enable Notification", null, true);
+	}
+
+	public void OnButtonClicked(string btnName)
+	{
+		switch (btnName)
+		{
+			case "yes":
+				Singleton<Core>.Instance.localNotificationManager.EnableNotification();
+				Singleton<Core>.Instance.windowManager.CloseActiveWindow();
+				WrapperClass.LogEvent("Confirm Enable Notification", null, true);
+				break;
+			case "close":
+				Singleton<Core>.Instance.windowManager.CloseActiveWindow();
+				break;
+		}
+	}
+}
