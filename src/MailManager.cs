@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Firebase;
 using Firebase.Database;
-using Firebase.Extensions;
 using FirebaseBackend;
 using MEC;
 using Newtonsoft.Json;

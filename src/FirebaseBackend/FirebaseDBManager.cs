@@ -1,9 +1,7 @@
 using Firebase.Database;
-using Firebase.Unity.Editor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MiniJSON;
 using Newtonsoft.Json.Linq;
 
 namespace FirebaseBackend

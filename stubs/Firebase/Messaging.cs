@@ -1,0 +1,21 @@
+// Stand-in for Firebase.Messaging: the registration token arrives as soon as a handler is attached; nothing is ever pushed.
+using System;
+
+namespace Firebase.Messaging
+{
+    public class TokenReceivedEventArgs : EventArgs
+    {
+        internal TokenReceivedEventArgs(string token) { Token = token; }
+
+        public string Token { get; }
+    }
+
+    public static class FirebaseMessaging
+    {
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add { value(null, new TokenReceivedEventArgs("local-messaging-token")); }
+            remove { }
+        }
+    }
+}
