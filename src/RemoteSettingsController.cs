@@ -1,4 +1,3 @@
-using Lean.Pool;
 using UnityEngine;
 
 public class RemoteSettingsController : MonoBehaviour {

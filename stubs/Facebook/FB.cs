@@ -19,13 +19,17 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult { }
 
-    public interface IGraphResult : IResult { }
+    public interface IGraphResult : IResult
+    {
+        Texture2D Texture { get; }
+    }
 
     class Result : ILoginResult, IGraphResult
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
         public string RawResult { get; set; }
+        public Texture2D Texture { get; set; }
     }
 
     public class AccessToken
