@@ -17,7 +17,11 @@ namespace UnityPlayer
         internal static bool quitRequested;
         static GameObject selected;
 
-        public static void Start(int buildIndex) => SceneManager.LoadNow(buildIndex);
+        public static void Start(int buildIndex)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            SceneManager.LoadNow(buildIndex);
+        }
 
         public static void Run(TextReader input)
         {
@@ -55,6 +59,7 @@ namespace UnityPlayer
         public static void Quit()
         {
             Engine.Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
             quitRequested = true;
         }
 

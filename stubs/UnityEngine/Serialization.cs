@@ -24,7 +24,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
             if (t.IsGenericType) return false;
-            return t.IsValueType || t.IsSerializable || IsEngine(t);
+            return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) || IsEngine(t);
         }
 
         // Fields that Unity keeps: public or [SerializeField] on the game's types; every field of the engine stand-in's own types.
@@ -37,7 +37,7 @@ namespace UnityEngine
                 {
                     if (x.IsLiteral || x.IsDefined(typeof(CompilerGeneratedAttribute)) && !IsEngine(t)) continue;
                     if (HasDelegate(x.FieldType)) continue;
-                    if (IsEngine(t) || (x.IsPublic && !x.IsInitOnly && !x.IsNotSerialized || x.IsDefined(typeof(SerializeField))) && IsSerializable(x.FieldType))
+                    if (IsEngine(t) || (x.IsPublic && !x.IsInitOnly && !x.IsDefined(typeof(NonSerializedAttribute)) || x.IsDefined(typeof(SerializeField))) && IsSerializable(x.FieldType))
                         list.Add(x);
                 }
             return cache[type] = list.ToArray();
