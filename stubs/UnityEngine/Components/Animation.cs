@@ -9,7 +9,10 @@ namespace UnityEngine
 
     public class AnimationState
     {
+        public float time { get; set; }
+        public float length => 0f;
         public float speed { get; set; } = 1f;
+        public float normalizedSpeed { get; set; } = 1f;
     }
 
     public class Animation : Behaviour
