@@ -29,7 +29,7 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
-    public class Material : Object { }
+    public class Material : Object { public Shader shader { get; set; } }
 
     public class Font : Object { }
     public class AudioClip : Object { }

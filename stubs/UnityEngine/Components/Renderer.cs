@@ -3,8 +3,10 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        Material mat;
+
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
+        public Material material { get => mat ?? (mat = new Material { name = "Sprites-Default" }); set => mat = value; }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => sortingLayerID = SortingLayer.NameToID(value); }
