@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using UnityEngine.Purchasing.Security;
 using Newtonsoft.Json;
 using System.Linq;
 using FirebaseBackend;
 using Google2u;
-using IAPDemo;
 using Assets.Scripts.Interfaces;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using MoreMountains.NiceVibrations;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
