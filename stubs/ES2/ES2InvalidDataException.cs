@@ -1,7 +1,4 @@
 // Stand-in for Easy Save 2's ES2InvalidDataException (unreadable save data).
 using System;
 
-public class ES2InvalidDataException : Exception
-{
-    public ES2InvalidDataException(string message) : base(message) { }
-}
+public class ES2InvalidDataException : Exception { }

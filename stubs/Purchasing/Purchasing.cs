@@ -141,7 +141,7 @@ namespace UnityEngine.Purchasing
             PayNextPurchase = false;
             product.transactionID = Guid.NewGuid().ToString("N");
             product.receipt = new JObject { ["Store"] = "StandIn", ["TransactionID"] = product.transactionID, ["ProductId"] = product.definition.id, ["PurchaseDate"] = DateTime.UtcNow }.ToString(Formatting.None);
-            lock (IssuedReceipts) IssuedReceipts.Add(product.receipt);
+            IssuedReceipts.Add(product.receipt);
             Debug.Log("Store: purchase of " + product.definition.id + " paid by test, transaction " + product.transactionID);
             listener.ProcessPurchase(new PurchaseEventArgs(product));
         }

@@ -61,9 +61,7 @@ namespace UnityEngine.Purchasing.Security
 
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
-            bool issued;
-            lock (StoreStandIn.IssuedReceipts) issued = unityIAPReceipt != null && StoreStandIn.IssuedReceipts.Contains(unityIAPReceipt);
-            if (!issued) throw new IAPSecurityException("Receipt was not issued by the store");
+            if (!StoreStandIn.IssuedReceipts.Contains(unityIAPReceipt)) throw new IAPSecurityException("Receipt was not issued by the store");
             var r = JObject.Parse(unityIAPReceipt);
             return new IPurchaseReceipt[]
             {
