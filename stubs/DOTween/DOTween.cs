@@ -28,7 +28,7 @@ namespace DG.Tweening
         {
             foreach (var t in active.ToArray())
             {
-                if (t.killed) continue;
+                if (t.killed || t.createdFrame == Time.frameCount) continue;
                 t.Advance(t.unscaled ? unscaledDeltaTime : deltaTime);
                 if (t.complete) t.DoKill(false);
             }

@@ -12,7 +12,7 @@ namespace DG.Tweening
         internal object id, target;
         internal float delay, duration, elapsedDelay;
         internal double position;
-        internal int loops = 1, completedLoops;
+        internal int loops = 1, completedLoops, createdFrame = UnityEngine.Time.frameCount;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool unscaled, delayDone, started, complete, killed;
