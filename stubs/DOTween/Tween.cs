@@ -50,7 +50,7 @@ namespace DG.Tweening
             if (!started)
             {
                 started = true;
-                startup?.Invoke();
+                if (!Safely(startup)) return;
                 DOTween.Call(onStart);
             }
             if (killed) return;
@@ -62,8 +62,7 @@ namespace DG.Tweening
             int loop = done ? Loops - 1 : steps;
             float f = done ? 1 : (float)Math.Max(0, position / duration - steps);
             if (loopType == LoopType.Yoyo && loop % 2 == 1) f = 1 - f;
-            Apply(f);
-            if (killed) return;
+            if (!Safely(() => Apply(f)) || killed) return;
             DOTween.Call(onUpdate);
             for (; completedLoops < steps && !killed; completedLoops++) DOTween.Call(onStepComplete);
             if (done && !complete && !killed)
@@ -71,6 +70,12 @@ namespace DG.Tweening
                 complete = true;
                 DOTween.Call(onComplete);
             }
+        }
+
+        bool Safely(Action action)
+        {
+            try { action?.Invoke(); return true; }
+            catch (Exception e) { UnityEngine.Debug.LogWarning("DOTween: target or field is missing/null, the tween was killed: " + e.Message); DoKill(false); return false; }
         }
 
         internal virtual void Apply(float f) => apply?.Invoke(EaseCurve.At(ease, f));
