@@ -4,16 +4,25 @@ using UnityPlayer;
 
 public static class Program
 {
-    // Build index and name of each scene, in the game's SceneID order, with the code that builds its root objects.
-    // The scenes' own root objects (SceneTable.Root("Name", typeof(Controller), ...)) are added as the game's scene classes land.
-    static readonly (int index, string name, Action build)[] Scenes =
+    // The scene table: for each build index (the game's SceneID values), the root objects the scene holds,
+    // built as SceneTable.Root("Name", typeof(Component), ...) and SceneTable.Child(parent, "Name", ...).
+    static readonly (int index, Action build)[] Scenes =
     {
-        (0, "Startup", () => { }),
+        (0, () => { }),
+        (1, () => { }),
+        (2, () => { }),
+        (3, () => { }),
+        (4, () => { }),
+        (5, () => { }),
+        (6, () => { }),
     };
+
+    static string SceneName(int index) =>
+        Type.GetType("SceneID, Game") is Type id && Enum.IsDefined(id, index) ? Enum.GetName(id, index) : "Scene" + index;
 
     public static int Main(string[] args)
     {
-        foreach (var (index, name, build) in Scenes) SceneTable.Register(index, name, build);
+        foreach (var (index, build) in Scenes) SceneTable.Register(index, SceneName(index), build);
         Player.Start(0);
         Player.Run(Console.In);
         return 0;

@@ -91,7 +91,7 @@ namespace UnityPlayer
             var go = FindActive(name);
             if (go == null) { Console.WriteLine("tap: no active object " + name); return; }
             var pos = go.transform.position;
-            var data = new PointerEventData { position = new Vector2(pos.x, pos.y), pointerPress = go, pointerEnter = go };
+            var data = new PointerEventData();
             if (selected != null && selected != go && selected.activeInHierarchy)
                 foreach (var h in selected.GetComponents<IDeselectHandler>()) h.OnDeselect(data);
             selected = go;

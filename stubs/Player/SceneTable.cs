@@ -31,7 +31,6 @@ namespace UnityPlayer
 
         internal static bool Has(int index) => scenes.ContainsKey(index);
         internal static string NameOf(int index) => scenes.TryGetValue(index, out var s) ? s.name : index == -1 ? "DontDestroyOnLoad" : "";
-        internal static int IndexOf(string name) => scenes.Where(s => s.Value.name == name).Select(s => s.Key).DefaultIfEmpty(-2).First();
         internal static void Build(int index) => scenes[index].build?.Invoke();
     }
 }

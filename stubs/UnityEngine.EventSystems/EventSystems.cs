@@ -11,21 +11,8 @@ namespace UnityEngine.EventSystems
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
-    public class BaseEventData
-    {
-        public GameObject selectedObject { get; set; }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public enum InputButton { Left, Right, Middle }
-        public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; } = 1;
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
-    }
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData { }
 
     public class UIBehaviour : MonoBehaviour
     {

@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene(activeHandle);
 
         public static void LoadScene(int sceneBuildIndex) { if (Check(sceneBuildIndex)) pending = sceneBuildIndex; }
-        public static void LoadScene(string sceneName) => LoadScene(SceneTable.IndexOf(sceneName));
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
@@ -31,7 +30,6 @@ namespace UnityEngine.SceneManagement
             pending = sceneBuildIndex;
             return pendingOp = new AsyncOperation();
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(SceneTable.IndexOf(sceneName));
 
         static bool Check(int index)
         {

@@ -9,8 +9,6 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
-        public override string ToString() => text;
     }
 
     public class Texture : Object

@@ -6,10 +6,10 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         float? aspectSet;
-        public float orthographicSize { get; set; } = 5f;
+        const float orthographicSize = 5f;
         public float aspect { get => aspectSet ?? (float)Screen.width / Screen.height; set => aspectSet = value; }
 
-        public static Camera main => Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        public static Camera main => Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 

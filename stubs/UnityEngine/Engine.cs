@@ -160,7 +160,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate) =>
             invokes.Add(new Invocation { mb = mb, name = name, at = Time.time + time, rate = rate });
         internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name));
 
         static void RunInvokes()
         {

@@ -31,10 +31,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && !isAsset && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(transform.root.gameObject.sceneHandle);
 
         public void SetActive(bool value)
         {
@@ -61,22 +59,12 @@ namespace UnityEngine
         internal IEnumerable<Component> Live => components.Where(c => !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => Live.Where(type.IsInstanceOfType).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live.OfType<T>()); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => Descend(this, includeInactive).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Descend(this, includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
-        public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Ascend(false).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive) => Ascend(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
+        public T GetComponentInParent<T>() => Ascend(false).SelectMany(g => g.Live).OfType<T>().FirstOrDefault();
 
         IEnumerable<GameObject> Ascend(bool includeInactive)
         {
@@ -113,8 +101,6 @@ namespace UnityEngine
             }
             return Engine.AllActive().FirstOrDefault(g => g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.AllActive().FirstOrDefault(g => g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllActive().Where(g => g.tag == tag).ToArray();
     }
 }

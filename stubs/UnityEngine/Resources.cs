@@ -48,8 +48,6 @@ namespace UnityEngine
             return names.Select(n => Load(path.TrimEnd('/') + "/" + n, typeof(T)) as T).Where(o => o != null).ToArray();
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
-
         static TextAsset LoadText(string file)
         {
             var f = textExts.Select(e => file + e).FirstOrDefault(File.Exists);

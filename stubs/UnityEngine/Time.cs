@@ -8,7 +8,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
+        static float unscaledTime;
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -37,7 +36,6 @@ namespace UnityEngine
             }
             if (wasActive != go.activeInHierarchy) Engine.ActiveChanged(go, !wasActive);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : Engine.RootIndex(go);
         public void SetSiblingIndex(int index)
@@ -89,9 +87,6 @@ namespace UnityEngine
                 return new Vector3(p.x * ls.x, p.y * ls.y, p.z * ls.z);
             }
         }
-        public Vector3 right => Rot(rotation, new Vector3(1, 0, 0));
-        public Vector3 up => Rot(rotation, new Vector3(0, 1, 0));
-        public Vector3 forward => Rot(rotation, new Vector3(0, 0, 1));
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -100,20 +95,14 @@ namespace UnityEngine
             var w = position;
             return new Vector3(w.x + r.x, w.y + r.y, w.z + r.z);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var w = position; var s = lossyScale;
             var r = Rot(Inv(rotation), new Vector3(p.x - w.x, p.y - w.y, p.z - w.z));
             return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => Rot(rotation, d);
-        public Vector3 InverseTransformDirection(Vector3 d) => Rot(Inv(rotation), d);
 
         public void Rotate(float x, float y, float z) => lr = Mul(lr, FromEuler(new Vector3(x, y, z)));
-        public void Rotate(Vector3 euler) => Rotate(euler.x, euler.y, euler.z);
-        public void Translate(Vector3 d) { var r = Rot(rotation, d); var p = position; position = new Vector3(p.x + r.x, p.y + r.y, p.z + r.z); }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Quaternion Inv(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
