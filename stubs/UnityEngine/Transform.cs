@@ -25,7 +25,9 @@ namespace UnityEngine
             if (p == parentT) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 wl = lossyScale;
             bool wasActive = go.activeInHierarchy;
+            int scene = root.go.sceneHandle;
             if (parentT != null) parentT.children.Remove(this); else Engine.RemoveRoot(go);
+            if (p == null) go.sceneHandle = scene;
             parentT = p;
             if (p != null) p.children.Add(this); else Engine.AddRoot(go);
             if (worldPositionStays)
