@@ -81,18 +81,21 @@ namespace UnityEngine
             finally { Engine.buildingAsset = false; }
         }
 
-        static bool loadedAll;
+        static Type[] componentTypes;
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
         {
-            if (!loadedAll)
+            if (componentTypes == null)
             {
-                loadedAll = true;
                 foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
                     try { Assembly.Load(AssemblyName.GetAssemblyName(dll)); } catch (Exception) { }
+                componentTypes = AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                    .Where(t => typeof(Component).IsAssignableFrom(t)).ToArray();
             }
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                .FirstOrDefault(t => (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t));
+            if (!types.TryGetValue(name, out var type))
+                types[name] = type = componentTypes.FirstOrDefault(t => t.FullName == name) ?? componentTypes.FirstOrDefault(t => t.Name == name);
+            return type;
         }
     }
 }
