@@ -20,7 +20,7 @@ namespace UnityPlayer
         public static void Start(int buildIndex)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            SceneManager.LoadNow(buildIndex);
+            MainThreadTasks.Run(() => SceneManager.LoadNow(buildIndex));
         }
 
         public static void Run(TextReader input)
@@ -31,26 +31,26 @@ namespace UnityPlayer
             Quit();
         }
 
-        public static void Frames(int count) { for (int i = 0; i < count && !quitRequested; i++) Engine.Frame(); }
+        public static void Frames(int count) => MainThreadTasks.Run(() => { for (int i = 0; i < count && !quitRequested; i++) Engine.Frame(); });
 
         public static bool Execute(string line)
         {
             var parts = Split(line.Trim());
             if (parts.Count == 0) return true;
             Console.WriteLine("> " + line.Trim());
+            if (parts[0] == "quit") return false;
             string arg = parts.Count > 1 ? line.Trim().Substring(parts[0].Length).Trim() : "";
             try
             {
-                switch (parts[0])
+                MainThreadTasks.Run(() => { switch (parts[0])
                 {
                     case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / Time.Step - 1e-4)); break;
                     case "tap": Tap(arg); break;
                     case "call": Call(parts.Skip(1).ToList()); break;
                     case "key": Input.down.Add((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frames(1); break;
                     case "screen": Screen(); break;
-                    case "quit": return false;
                     default: Console.WriteLine("unknown command: " + parts[0]); break;
-                }
+                } });
             }
             catch (Exception e) { Console.WriteLine("command failed: " + e); }
             return true;

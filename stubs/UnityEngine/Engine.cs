@@ -188,6 +188,7 @@ namespace UnityEngine
                     if (Call(mb, "Start") is IEnumerator e && !mb.destroyed && mb.go.activeInHierarchy) StartCoroutine(mb, e);
                 }
             Each("Update", mb => mb.started);
+            MainThreadTasks.RunPending();
             RunInvokes();
             StepCoroutines(false);
             Each("LateUpdate", mb => mb.started);
