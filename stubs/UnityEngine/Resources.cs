@@ -59,11 +59,19 @@ namespace UnityEngine
             string file = Path.Combine(root, path) + ".prefab";
             if (!File.Exists(file)) return null;
             var types = new List<Type>();
+            var children = new List<(string path, Type[] types)>();
             var lengths = new Dictionary<string, int>();
             foreach (var raw in File.ReadAllLines(file))
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line.StartsWith(">"))
+                {
+                    var parts = line.Substring(1).Split(':');
+                    children.Add((parts[0].Trim(), parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(n => n.Trim()).Where(n => n.Length > 0)
+                        .Select(n => FindType(n) ?? throw new Exception("Prefab " + path + ": no component type " + n)).ToArray()));
+                    continue;
+                }
                 int eq = line.IndexOf('=');
                 if (eq > 0) { lengths[line.Substring(0, eq).Trim()] = int.Parse(line.Substring(eq + 1).Trim()); continue; }
                 var t = FindType(line);
@@ -75,6 +83,18 @@ namespace UnityEngine
             {
                 var go = new GameObject(Path.GetFileName(path));
                 foreach (var t in types) go.AddComponent(t);
+                foreach (var (childPath, childTypes) in children)
+                {
+                    var parent = go.transform;
+                    foreach (var name in childPath.Split('/'))
+                    {
+                        var next = parent.Find(name);
+                        if (next == null) { next = new GameObject(name).transform; next.SetParent(parent, false); }
+                        parent = next;
+                    }
+                    foreach (var t in childTypes) parent.gameObject.AddComponent(t);
+                    Wiring.FillAll(parent.gameObject, lengths);
+                }
                 Wiring.FillAll(go, lengths);
                 return go;
             }
