@@ -1,0 +1,13 @@
+/// <summary>
+/// The match-3 music player: the track of the current page, silent here.
+/// </summary>
+public class AudioAssistant : MonoBehaviourAssistant<AudioAssistant> {
+	public string track { get; private set; }
+
+	public void PlayMusic(string soundTrack) {
+		track = soundTrack;
+	}
+
+	public void UpdateMuteStatus() {
+	}
+}

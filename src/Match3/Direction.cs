@@ -1,0 +1,6 @@
+public enum Direction {
+	Top,
+	Bottom,
+	Left,
+	Right
+}

@@ -1,0 +1,6 @@
+public enum HitReason {
+	Unknown,
+	Matching,
+	BombExplosion,
+	Vacuum
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A chip that never falls.
+/// </summary>
+public interface IAntiGravity {
+}

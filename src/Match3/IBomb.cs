@@ -1,0 +1,5 @@
+/// <summary>
+/// Rockets, bombs and batteries.
+/// </summary>
+public interface IBomb {
+}

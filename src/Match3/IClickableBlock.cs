@@ -1,0 +1,5 @@
+/// <summary>
+/// A block that lets a tap reach the chip under it.
+/// </summary>
+public interface IClickableBlock {
+}

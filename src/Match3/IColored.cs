@@ -1,0 +1,3 @@
+public interface IColored {
+	ItemColor color { get; set; }
+}

@@ -1,0 +1,4 @@
+public interface IDeepLevelGoal {
+	DeepLevelDirection GetDirection();
+	int ChangeDeepIndex();
+}

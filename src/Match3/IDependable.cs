@@ -1,0 +1,5 @@
+/// <summary>
+/// A goal whose counter waits on other counters.
+/// </summary>
+public interface IDependable {
+}

@@ -1,0 +1,3 @@
+public interface IDirection {
+	Direction Direction { get; set; }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A chip collected when it falls onto a DropSlot.
+/// </summary>
+public interface IDropItem {
+}

@@ -1,0 +1,5 @@
+using System.Collections;
+
+public interface IGameMoveDependable {
+	IEnumerator OnGameMovesChanged(int moves);
+}

@@ -1,0 +1,3 @@
+public interface IHitCollectDestroyable {
+	bool canCollect { get; set; }
+}

@@ -1,0 +1,3 @@
+public interface IMultiColored {
+	bool canMultiColored { get; set; }
+}

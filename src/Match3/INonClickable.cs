@@ -1,0 +1,5 @@
+/// <summary>
+/// Content that a tap ignores.
+/// </summary>
+public interface INonClickable {
+}

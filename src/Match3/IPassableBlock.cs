@@ -1,0 +1,5 @@
+/// <summary>
+/// A block that falling chips may pass.
+/// </summary>
+public interface IPassableBlock {
+}

@@ -1,0 +1,5 @@
+using System.Collections;
+
+public interface ISounded {
+	IEnumerator GetSoundNames();
+}

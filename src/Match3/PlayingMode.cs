@@ -1,0 +1,5 @@
+public enum PlayingMode {
+	Wait,
+	Matching,
+	Bonus
+}

@@ -1,0 +1,5 @@
+public enum PreviewType {
+	Complete,
+	Current,
+	Target
+}
