@@ -171,7 +171,7 @@ public class CooldownManager : MonoBehaviour
 
         // The local save runs first. Then the whole list is pushed to the cloud record as one JSON
         // string.
-        SaveManager.SaveGame(sendLog: true, updateCounter: false, force: true);
+        SaveManager.SaveGame(true, false, true);
         FirebaseBackend.FirebaseManager.Instance.UpdatePlayerDataRaw(new Dictionary<string, string>
         {
             {"private/ab", JsonConvert.SerializeObject(SaveManager.playerData.privateData.cooldowns)}
@@ -195,7 +195,7 @@ public class CooldownManager : MonoBehaviour
     {
         SaveManager.playerData.privateData.cooldowns.RemoveAll(data => data.id == id);
 
-        SaveManager.SaveGame(sendLog: true, updateCounter: false, force: true);
+        SaveManager.SaveGame(true, false, true);
         FirebaseBackend.FirebaseManager.Instance.UpdatePlayerDataRaw(new Dictionary<string, string>
         {
             {"private/ab", JsonConvert.SerializeObject(SaveManager.playerData.privateData.cooldowns)}
@@ -226,7 +226,7 @@ public class CooldownManager : MonoBehaviour
         if (data != null)
         {
             data.startDate = time;
-            SaveManager.SaveGame(sendLog: true, updateCounter: false, force: true);
+            SaveManager.SaveGame(true, false, true);
         }
 
         // The cloud copy is pushed even when the id has no entry.

@@ -109,7 +109,7 @@ public class FortuneWheel
             CHANCE_LIST.Add(item._Persen);
         }
 
-        SaveManager.SaveGame(autosave: true);
+        SaveManager.SaveGame(true, false, true);
     }
 
     public void OnSpinComplete()
@@ -120,13 +120,13 @@ public class FortuneWheel
 
         // Local device time, so the cooldown follows the device clock.
         LastSpin = DateTime.Now;
-        SaveManager.SaveGame(autosave: true);
+        SaveManager.SaveGame(true, false, true);
     }
 
     public void ClaimWheelBox()
     {
         CurrentClaimCount = 0;
-        SaveManager.SaveGame(autosave: true);
+        SaveManager.SaveGame(true, false, true);
     }
 
     public double GetNextSpinTime()

@@ -9,6 +9,7 @@ public class GameDetails{
     public enum LevelType {
         Normal,
         WeeklyEvent,
-        LevelOfTheDay
+        LevelOfTheDay,
+        Level
     }
 }

@@ -28,7 +28,8 @@ public enum Status : int {
   spin,
   final_score,
   highest_combo,
-  highest_stage
+  highest_stage,
+  earn_points
 }
 
 /// <summary>
@@ -105,7 +106,7 @@ public class GameStatus {
     }
   }
 
-  public void Add(Status status, int value) {
+  public void Add(Status status, int value = 1) {
     gameStatus[status] += value;
   }
 }

@@ -262,7 +262,7 @@ public class InboxItem : LoopScrollItem
                     read.Add("social/" + valueToAppend + "/" + mailData[0].id + "/i", true);
 
                     FirebaseManager.Instance.UpdatePlayerData(read);
-                    SaveManager.SaveGame(heartBeacon: true);
+                    SaveManager.SaveGame(true, false, true);
                     Core.Instance.mailManager.UpdateNotification();
 
                    
@@ -310,7 +310,7 @@ public class InboxItem : LoopScrollItem
                     read.Add("social/" + valueToAppend + "/" + mailData[0].id + "/i", true);
 
                     FirebaseManager.Instance.UpdatePlayerData(read);
-                    SaveManager.SaveGame(heartBeacon: true);
+                    SaveManager.SaveGame(true, false, true);
                     Core.Instance.mailManager.UpdateNotification();
 
                    

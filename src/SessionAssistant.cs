@@ -359,7 +359,7 @@ public class SessionAssistant : MonoBehaviourAssistant<SessionAssistant> {
         
         // The ad and the follow-up windows run in onComplete, so they appear in the decor scene.
         // That scene needs an object tagged "GameController" that carries a DecorSceneController.
-        Core.Instance.LoadScene(SceneID.DecorScene, onComplete: (obj) =>
+        Core.Instance.LoadScene(SceneID.DecorScene, onLoadCompleteAction: (obj) =>
         {
             WrapperClass.ShowAd(AdsID.Interstitial, AdsTarget.None);
             DecorSceneController dsc = GameObject.FindGameObjectWithTag("GameController").GetComponent<DecorSceneController>();

@@ -3,6 +3,7 @@ public struct Publisher{
     public static string NONE = "None";
     public static string BFG = "BigFishGame";
     public static string GH = "GameHouse";
+    public static string LORVOZA = "Lorvoza";
 }
 
 public struct TargetPlatform {

@@ -32,7 +32,7 @@ public class WJoinPage : MonoBehaviour
 		if(!pauseStatus && hasGoneToPage)
 		{
 			hasGoneToPage = false;
-			Core.Instance.windowManager.CloseActiveWindow(callBack : () =>
+			Core.Instance.windowManager.CloseActiveWindow(closedAction: () =>
 			{
 				Core.Instance.gemsManager.Add(10, true);
 				SaveManager.playerData.privateData.hasLikedPage = true;

@@ -198,7 +198,7 @@ public class WLevelFailed : MonoBehaviour
                         // more-lives window opens once the decor scene has loaded.
                         if (LifeManager.Instance.CurrentLives <= 0 && !LifeManager.Instance.IsInfiniteLife)
                         {
-                            Core.Instance.LoadScene(SceneID.DecorScene, onLoaded: x => Core.Instance.windowManager.ShowWindow("Decor/WMoreLives"));
+                            Core.Instance.LoadScene(SceneID.DecorScene, onLoadCompleteAction: x => Core.Instance.windowManager.ShowWindow("Decor/WMoreLives"));
                         }
                         else
                         {
@@ -223,7 +223,7 @@ public class WLevelFailed : MonoBehaviour
                         // event window.
                         if (EventBypass.Instance.CurrentBypass <= 0)
                         {
-                            Core.Instance.LoadScene(SceneID.DecorScene, onLoaded: x => { Core.Instance.windowManager.ShowWindow("AllScene/WWeeklyEvent"); });
+                            Core.Instance.LoadScene(SceneID.DecorScene, onLoadCompleteAction: x => { Core.Instance.windowManager.ShowWindow("AllScene/WWeeklyEvent"); });
                         }
                         else
                         {
@@ -246,7 +246,7 @@ public class WLevelFailed : MonoBehaviour
                         // tweened out before the window opens.
                         if (LevelOfTheDay.Instance.IsFail())
                         {
-                            Core.Instance.LoadScene(SceneID.DecorScene, onLoaded: x => {
+                            Core.Instance.LoadScene(SceneID.DecorScene, onLoadCompleteAction: x => {
                                 GameObject.FindGameObjectWithTag("GameController").GetComponent<DecorSceneController>().TweenOutAllPanel();
                                 Core.Instance.windowManager.ShowWindow("Decor/WLevelOfTheDay");
                             });

@@ -67,7 +67,7 @@ public class WLevelFeedback : MonoBehaviour {
 
                 // The tooltip is shown from the close callback, so it appears only after the
                 // window has hidden. It is placed at the field's screen position.
-                Core.Instance.windowManager.CloseActiveWindow(playSound: true, onWindowHided: () =>
+                Core.Instance.windowManager.CloseActiveWindow(closedAction: () =>
                 {
                     Core.Instance.tooltipManager.ShowGotSomethingText(LeanLocalization.GetTranslationText("thanks_for_feedback"),
                         Core.Instance.cameraMain.WorldToScreenPoint(FieldArea.main.gameObject.transform.position), Color.white);

@@ -196,7 +196,7 @@ public static class WrapperClass {
     /// <summary>
     /// Nothing is sent in cheat or debug builds. Facebook gets the event only once initialized.
     /// </summary>
-    public static void LogEvent(string eventName, Dictionary<string, object> eventData, bool passToAppsFlyer = true) {
+    public static void LogEvent(string eventName, Dictionary<string, object> eventData = null, bool passToAppsFlyer = true) {
         if(Settings.cheatActivate || Debug.isDebugBuild)
             return;
 

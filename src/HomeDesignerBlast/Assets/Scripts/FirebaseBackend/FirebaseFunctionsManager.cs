@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace HomeDesignerBlast.Assets.Scripts.FirebaseBackend
+namespace FirebaseBackend
 {
     /// <summary>
     /// Calls the named HTTPS callable functions. Callbacks run from ContinueWith directly and are

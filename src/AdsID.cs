@@ -1,0 +1,7 @@
+public enum AdsID
+{
+    Neutral,
+    Helper,
+    Interstitial,
+    SuccessLevelComplete
+}

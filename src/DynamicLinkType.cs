@@ -1,0 +1,6 @@
+public enum DynamicLinkType
+{
+    NONE,
+    INVITE_FRIEND,
+    GIFT
+}

@@ -1,0 +1,7 @@
+public enum EventStatus
+{
+    NotReady,
+    Countdown,
+    OnProgress,
+    Expired
+}

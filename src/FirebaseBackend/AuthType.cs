@@ -1,0 +1,7 @@
+namespace FirebaseBackend
+{
+    public enum AuthType
+    {
+        Facebook
+    }
+}

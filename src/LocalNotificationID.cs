@@ -1,0 +1,5 @@
+public enum LocalNotificationID
+{
+    LifeFull,
+    SpinWheel
+}

@@ -1,0 +1,6 @@
+public enum MailLocation
+{
+    USER,
+    ADMIN,
+    CLOUD
+}

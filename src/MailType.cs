@@ -1,0 +1,7 @@
+public enum MailType
+{
+    MESSAGE,
+    GIFT,
+    ASK_LIVES,
+    SEND_LIVES
+}

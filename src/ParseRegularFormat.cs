@@ -1,0 +1,5 @@
+public enum ParseRegularFormat
+{
+    Normal,
+    NormalWithAmount
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Names of the ShopData _Type column.
+/// </summary>
+public enum ShopType
+{
+    Bundle,
+    SpecialOffer,
+    CashbackPromo
+}

@@ -1,0 +1,7 @@
+public static class SoundLibrary
+{
+    public enum SFXSound
+    {
+        button_click
+    }
+}
