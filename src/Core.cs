@@ -54,6 +54,7 @@ public class Core : Singleton<Core>
     public static bool isQuitting = false;
     public static Match3Mode M3GameMode;
     public static bool reInitializing = false;
+    public static float halfScreenWidth = 540;
 
     public GlobalLogHandler globalLogHandler;
     public DebugPanelController debugPanelController;

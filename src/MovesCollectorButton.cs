@@ -57,7 +57,7 @@ public class MovesCollectorButton : EventPanelButton
 		DOTween.Kill(cooldowntextBG.transform);
 		cooldowntextBG.transform.localScale = Vector3.one;
 		// If current level isn't a normal level or there are no current event or current event has expired.. do not show the button..
-		if (LevelData.Instance.CurrentLevelType != LevelType.Normal || !MovesCollector.Instance.IsAnyEventAvailable() ||
+		if (LevelData.Instance.CurrentLevelType != GameDetails.LevelType.Normal || !MovesCollector.Instance.IsAnyEventAvailable() ||
 				MovesCollector.Instance.currentActiveEvent.HasExpired())
 		{
 			Status = ButtonStatus.NotAvailable;

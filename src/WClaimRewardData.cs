@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class WClaimRewardData
+{
+    public string title;
+    public List<RegularData> rewardList;
+}
