@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using System;
 using Lean.Localization;
 using UnityEngine.UI;
-using Firebase.Auth;
 
 /// <summary>
 /// Persistent singleton that builds all managers, canvases and data tables at startup, then handles

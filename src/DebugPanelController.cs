@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Text;
 using DG.Tweening;
-using GameCore;
-using RootMotion.Dynamics;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-using FirebaseWrapper;
 
 public class FeaturesManager
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Firebase.Auth;
 using Firebase.Database;
 using FirebaseBackend;
-using FirebaseWrapper;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Keeps a copy of the saved friend dictionary as a list sorted by FriendSince. While a user is

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using UnityEngine;
 
 public enum Status : int {
   generate_tile,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Lean.Localization;
-using FirebaseWrapper;
 
 /// <summary>
 /// The gem balance lives in SaveManager totalGems.

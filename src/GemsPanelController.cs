@@ -1,10 +1,3 @@
-using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using Facebook.Unity;
-using GameCore;
-using TMPro;
-using UnityEngine;
 
 public class GemsPanelController : GlobalPanelController {
 

@@ -1,9 +1,7 @@
-using Lean.Localization;
 using System.Collections.Generic;
 using DG.Tweening;
 using EZObjectPools;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.Events;
 using FirebaseBackend;
 

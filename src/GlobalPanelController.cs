@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameCore;
 using TMPro;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
-using DG.Tweening;
 using Firebase;
 using Firebase.Database;
 using FirebaseBackend;
-using MEC;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

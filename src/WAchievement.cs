@@ -1,5 +1,3 @@
-using FirebaseBackend;
-using Meldazo.Tctk;
 using UnityEngine;
 
 public class WAchievement : WindowBase

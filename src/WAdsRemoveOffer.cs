@@ -1,6 +1,3 @@
-using FirebaseBackend;
-using Firebase.Analytics;
-using Meldazo.Tctk;
 using UnityEngine;
 
 public class WAdsRemoveOffer : MonoBehaviour

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Facebook.Unity;
 using FirebaseBackend;
-using Meldazo.Tctk;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 using System;
 using System.Linq;
-using UnityEngine.Events;
 
 /// <summary>
 /// Purchase window for one amulet. A slider picks how many to buy, capped by what the coin balance

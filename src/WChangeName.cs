@@ -1,4 +1,3 @@
-using Firebase.Auth;
 using FirebaseBackend;
 using System.Collections.Generic;
 using TMPro;

@@ -1,10 +1,6 @@
 using FancyScrollView;
-using Lean.Localization;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
-using Event = FirebaseWrapper.Analytics.Event;
 
 public class WChangeRoom : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using Doozy.Engine.UI;
 using UnityEngine.UI;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using TMPro;
-using UnityEngine;
 
 /// <summary>
 /// Yes/no prompt. Each answer closes the window and hands its action to the window manager as the

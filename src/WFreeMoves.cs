@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Firebase.Analytics;
-using TMPro;
 using UnityEngine;
 
 public class WFreeMoves : MonoBehaviour

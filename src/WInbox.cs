@@ -1,8 +1,6 @@
 using DG.Tweening;
 using TMPro;
-using Two;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Inbox window switching between a mail tab and a friends tab. Its two side panels live outside

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Lean.Localization;
-using Google2u;
 
 /// <summary>
 /// Level feedback window. Thumbs up logs and shows a thanks tooltip; thumbs down logs and opens a

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using DG.Tweening;
-using Lean.Localization;
 using FirebaseBackend;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Google2u;
-using Firebase.Database;
 
 /// <summary>
 /// Daily challenge window with three lose markers, a reward row and a countdown. Play is locked

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FirebaseBackend;
-using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using GameCore;
 using Lean.Localization;
 using System.Xml.Serialization;
 using TMPro;

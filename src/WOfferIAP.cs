@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using Google2u;
 using Lean.Localization;
-using DG.Tweening;
 using Assets.Scripts.Interfaces;
 using System.Linq;
 

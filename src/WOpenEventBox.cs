@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using Lean.Localization;
 using UnityEngine.UI;
 using TMPro;
 

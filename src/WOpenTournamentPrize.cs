@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using Lean.Localization;
 using UnityEngine.UI;
 using TMPro;
-using FirebaseBackend;
-using Facebook.Unity;
 
 /// <summary>
 /// Tournament prize window. The rewards and rank come from InitWithData, and the rank picks the box

@@ -1,6 +1,5 @@
 using Google2u;
 using Lean.Localization;
-using Yurowm.GameCore;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Meldazo.Tctk;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FirebaseBackend;
 using Lean.Localization;
 using Newtonsoft.Json;
-using Meldazo.Tctk;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

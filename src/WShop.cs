@@ -1,8 +1,6 @@
-using DG.Tweening;
 using Google2u;
 using System;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

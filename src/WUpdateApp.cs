@@ -1,5 +1,4 @@
 using TMPro;
-using Meldazo.Tctk;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Google2u;
-using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>

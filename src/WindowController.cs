@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using DG.Tweening;
 
 public class WindowController : MonoBehaviour {

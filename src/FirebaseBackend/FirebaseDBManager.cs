@@ -2,7 +2,6 @@ using Firebase.Database;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 
 namespace FirebaseBackend
 {

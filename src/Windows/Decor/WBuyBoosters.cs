@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Firebase.Analytics;
 using Google2u;
 using TMPro;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Lean.Localization;
 using UnityEngine.UI;

@@ -1,11 +1,7 @@
 using System;
-using DG.Tweening;
 using Google2u;
 using TMPro;
-using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
-using FirebaseBackend;
 using System.Linq;
 
 namespace Windows.Decor
