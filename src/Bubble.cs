@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Yurowm.Serializer;
 using UnityEngine;
 using System.Xml.Linq;
 using Yurowm.GameCore;

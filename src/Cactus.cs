@@ -1,4 +1,3 @@
-using Yurowm.Serializer;
 using UnityEngine;
 using System.Xml.Linq;
 

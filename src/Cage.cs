@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Yurowm.Serializer;
 using System.Xml.Linq;
 using Yurowm.GameCore;
 

@@ -31,7 +31,7 @@ public class PaperReaction :Reaction
             var paper = slot.GetCurrentContent() as PaperLantern;
             paper.anim.clip = paper.anim.GetClip("Fadeout");
             paper.anim.Play();
-            paper.Repaint(PaperLantern.currentColor);
+            paper.Repaint((paperSlots[0].GetCurrentContent() as PaperLantern).currentColor);
             paper.anim.clip = paper.anim.GetClip("Fadein");
             paper.anim.Play();
         }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Solsalor.GameCore;
 
 public class Sponge : IChip, IDestroyable {
     public Sponge() : base() { }

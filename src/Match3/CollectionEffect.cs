@@ -38,7 +38,7 @@ public class CollectionEffect : MonoBehaviour {
 	IEnumerator Flying() {
 		Vector3 start = transform.position;
 		for (float t = 0; t < duration; t += Time.deltaTime) {
-			if (target) transform.position = Vector3.Lerp(start, target.position, t / duration);
+			if (target) transform.position = start + (target.position - start) * (t / duration);
 			yield return null;
 		}
 		if (onReach != null) onReach();

@@ -37,12 +37,8 @@ public class LevelRule : MonoBehaviour {
 	IEnumerator Starting() {
 		SessionInfo session = SessionInfo.current;
 		session.GetGoals();
-		yield return StartCoroutine(FieldAssistant.main.CreateField());
-		FieldAssistant.main.TweenOutSlots();
-		while (!FieldAssistant.main.initialized) yield return null;
-		SessionAssistant.fieldCreated = true;
+		yield return null;
 		session.isPlaying = true;
-		SessionAssistant.main.Continue();
 	}
 
 	IEnumerator Matching() {
@@ -55,7 +51,7 @@ public class LevelRule : MonoBehaviour {
 	}
 
 	public void Fail() {
-		SessionAssistant.main.Lose();
+		SessionInfo.current.isPlaying = false;
 	}
 
 	public void CheckProgressLoseInfo() {
