@@ -1,0 +1,4 @@
+public interface IView<T>
+{
+    void UpdateView(T data);
+}
