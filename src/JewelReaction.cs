@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _DevResources.Script.Internal.FirebaseCore;
 using DG.Tweening;
-using ExternalDependencies;
-using GameCore;
-using GameplayEntities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
