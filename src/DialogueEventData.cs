@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Lean.Localization;
 using Newtonsoft.Json;
 using UnityEngine;
 
