@@ -9,6 +9,7 @@ namespace UnityEngine.UI
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget { get; set; } = true;
+        public virtual Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
     }
 }

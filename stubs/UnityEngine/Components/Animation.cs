@@ -32,6 +32,8 @@ namespace UnityEngine
         public void Sample() { }
         public int GetClipCount() => clips.Count;
 
+        public void RemoveClip(string clipName) { clips.Remove(clipName); states.Remove(clipName); }
+
         public AnimationClip GetClip(string name)
         {
             if (!clips.TryGetValue(name, out var c)) clips[name] = c = new AnimationClip { name = name };
