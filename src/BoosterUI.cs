@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Yurowm.GameCore;
-using Yurowm.Serializer;
 using Lean.Localization;
 using UnityEngine.UI;
 using TMPro;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Yurowm.GameCore;
 using UnityEngine.Events;
-using DarkTonic.MasterAudio;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using DG.Tweening;

@@ -223,21 +223,21 @@ public static class WrapperClass {
         // spaces turned to underscores, e.g. "Ad Type" becomes "ad_type".
         if(FirebaseBackend.FirebaseManager.IsInitialized) {
             if(eventData != null) {
-                Parameter[] parameters = new Parameter[0];
-                parameters = new Parameter[eventData.Count];
+                Firebase.Analytics.Parameter[] parameters = new Firebase.Analytics.Parameter[0];
+                parameters = new Firebase.Analytics.Parameter[eventData.Count];
 
                 int i = 0;
                 foreach(KeyValuePair<string, object> item in eventData) {
                     // A boxed int is not a long, so int values reach Firebase as strings; only
                     // long and double go as numbers.
                     if(item.Value is long) {
-                        parameters[i] = new Parameter(item.Key.ToLower().Replace(" ", "_"), (long)item.Value);
+                        parameters[i] = new Firebase.Analytics.Parameter(item.Key.ToLower().Replace(" ", "_"), (long)item.Value);
                     }
                     else if(item.Value is double) {
-                        parameters[i] = new Parameter(item.Key.ToLower().Replace(" ", "_"), (double)item.Value);
+                        parameters[i] = new Firebase.Analytics.Parameter(item.Key.ToLower().Replace(" ", "_"), (double)item.Value);
                     }
                     else {
-                        parameters[i] = new Parameter(item.Key.ToLower().Replace(" ", "_"), item.Value.ToString());
+                        parameters[i] = new Firebase.Analytics.Parameter(item.Key.ToLower().Replace(" ", "_"), item.Value.ToString());
                     }
                     i++;
                 }
