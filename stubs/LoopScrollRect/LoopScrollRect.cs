@@ -20,7 +20,7 @@ namespace UnityEngine.UI
             firstIndex = offset;
             int count = Mathf.Max(0, totalCount - offset);
             var template = count > cells.Count ? Resources.Load<GameObject>(prefabSource.prefabName) : null;
-            while (template != null && cells.Count < count) cells.Add(Instantiate(template, content, false));
+            while (template != null && cells.Count < count) cells.Add(Instantiate(template, content));
             for (int i = 0; i < cells.Count; i++) cells[i].SetActive(i < count);
             RefreshCells();
         }

@@ -9,8 +9,6 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
-        public override string ToString() => text;
     }
 
     public class Texture : Object
@@ -29,7 +27,7 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
-    public class Material : Object { }
+    public class Material : Object { public Shader shader { get; set; } }
 
     public class Font : Object { }
     public class AudioClip : Object { }
