@@ -52,7 +52,7 @@ namespace FirebaseBackend
         public void Init()
         {
             Auth.Init();
-            FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+            FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => UnityMainThreadDispatcher.Instance().Enqueue(() =>
             {
                 if (task.Result != DependencyStatus.Available)
                 {
@@ -63,7 +63,7 @@ namespace FirebaseBackend
                 functions = new FirebaseFunctionsManager();
                 IsInitialized = true;
                 FirebaseInitialized?.Invoke(task.Result);
-            });
+            }));
         }
 
         #region Player record
