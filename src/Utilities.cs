@@ -29,8 +29,7 @@ public static class Utilities
 
     public static string GetTranslationText(string key, string defaultText)
     {
-        string text = Lean.Localization.LeanLocalization.GetTranslationText(key);
-        return string.IsNullOrEmpty(text) ? defaultText : text;
+        return Lean.Localization.LeanLocalization.GetTranslationText(key, defaultText);
     }
 
     /// <summary>
