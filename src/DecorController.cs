@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 public class DecorController : MonoBehaviour {
 	DecorSceneController sceneController;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Newtonsoft.Json;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// List fields start empty, so a row whose JSON omits them keeps an empty list.

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System;
 
 /// <summary>
 /// Shows a marker for each decor category in the current room that is unlocked but not owned. It

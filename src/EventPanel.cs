@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 public class EventPanel : MonoBehaviour {
 

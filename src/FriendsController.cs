@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
 using TMPro;

@@ -1,4 +1,3 @@
-using Google2u;
 using System;
 using System.Collections.Generic;
 using TMPro;

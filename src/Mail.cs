@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using Newtonsoft.Json;
-using UnityEngine;
 
 [Serializable]
 public class Mail {

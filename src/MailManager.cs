@@ -1,4 +1,3 @@
-using Firebase;
 using Firebase.Database;
 using FirebaseBackend;
 using Newtonsoft.Json;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Newtonsoft.Json;
-using UnityEngine.SceneManagement;
 
 public class PrestigeRewardDataRow {
   [JsonProperty(PropertyName = "No")]

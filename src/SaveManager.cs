@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;

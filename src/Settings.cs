@@ -1,4 +1,3 @@
-using UnityEngine;
 public struct Publisher{
     public static string NONE = "None";
     public static string BFG = "BigFishGame";

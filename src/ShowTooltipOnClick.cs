@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
 using Lean.Localization;
 
 [RequireComponent( typeof( Button ) )]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Each condition's target is read as "&lt;Status&gt; &lt;operator&gt; &lt;value&gt;", separated by

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System;
-using System.Linq;
 
 /// <summary>
 /// Purchase window for one amulet. A slider picks how many to buy, capped by what the coin balance

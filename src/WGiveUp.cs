@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using Lean.Localization;
 using UnityEngine.UI;
-using Yurowm.GameCore;
 
 public class WGiveUp : MonoBehaviour
 {

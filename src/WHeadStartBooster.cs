@@ -1,5 +1,4 @@
 using Google2u;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,12 +1,10 @@
 using Lean.Localization;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Google2u;
 using TMPro;
-using Yurowm.GameCore;
 
 /// <summary>
 /// Lose screen. It offers extra moves for gems, with a booster bonus that grows with each play-on

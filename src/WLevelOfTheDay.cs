@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Linq;
 using DG.Tweening;
 using FirebaseBackend;
 using UnityEngine;

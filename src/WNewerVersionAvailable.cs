@@ -1,5 +1,4 @@
 using Lean.Localization;
-using System.Xml.Serialization;
 using TMPro;
 using UnityEngine;
 

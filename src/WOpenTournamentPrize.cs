@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 using DG.Tweening;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using Facebook.Unity;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Facebook.MiniJSON;
-using System.Threading.Tasks;
 	
 namespace FirebaseBackend
 {

@@ -5,7 +5,6 @@ using TMPro;
 using UnityEngine.SceneManagement;
 using Lean.Localization;
 using UnityEngine.UI;
-using Yurowm.GameCore;
 
 namespace Windows.Decor
 {

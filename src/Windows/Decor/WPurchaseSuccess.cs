@@ -2,7 +2,6 @@ using System;
 using Google2u;
 using TMPro;
 using UnityEngine.UI;
-using System.Linq;
 
 namespace Windows.Decor
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Yurowm.GameCore;
 
 namespace Windows.HO
 {
