@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using System;
 using Lean.Localization;
 using UnityEngine.UI;
-using Firebase.Auth;
 
 /// <summary>
 /// Persistent singleton that builds all managers, canvases and data tables at startup, then handles
@@ -54,6 +53,7 @@ public class Core : Singleton<Core>
     public static bool isQuitting = false;
     public static Match3Mode M3GameMode;
     public static bool reInitializing = false;
+    public static float halfScreenWidth = 540;
 
     public GlobalLogHandler globalLogHandler;
     public DebugPanelController debugPanelController;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using UnityEngine;
 
 public enum Status : int {
   generate_tile,
@@ -28,7 +26,8 @@ public enum Status : int {
   spin,
   final_score,
   highest_combo,
-  highest_stage
+  highest_stage,
+  earn_points
 }
 
 /// <summary>
@@ -105,7 +104,7 @@ public class GameStatus {
     }
   }
 
-  public void Add(Status status, int value) {
+  public void Add(Status status, int value = 1) {
     gameStatus[status] += value;
   }
 }

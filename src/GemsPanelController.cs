@@ -1,8 +1,3 @@
-using DG.Tweening;
-using Facebook.Unity;
-using GameCore;
-using TMPro;
-using UnityEngine;
 
 public class GemsPanelController : GlobalPanelController {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Lean.Localization;
-using Google2u;
 
 /// <summary>
 /// Level feedback window. Thumbs up logs and shows a thanks tooltip; thumbs down logs and opens a
@@ -67,7 +66,7 @@ public class WLevelFeedback : MonoBehaviour {
 
                 // The tooltip is shown from the close callback, so it appears only after the
                 // window has hidden. It is placed at the field's screen position.
-                Core.Instance.windowManager.CloseActiveWindow(playSound: true, onWindowHided: () =>
+                Core.Instance.windowManager.CloseActiveWindow(closedAction: () =>
                 {
                     Core.Instance.tooltipManager.ShowGotSomethingText(LeanLocalization.GetTranslationText("thanks_for_feedback"),
                         Core.Instance.cameraMain.WorldToScreenPoint(FieldArea.main.gameObject.transform.position), Color.white);

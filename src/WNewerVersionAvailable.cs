@@ -1,6 +1,4 @@
-using GameCore;
 using Lean.Localization;
-using System.Xml.Serialization;
 using TMPro;
 using UnityEngine;
 

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Firebase.Analytics;
 using Google2u;
 using TMPro;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Lean.Localization;
 using UnityEngine.UI;
-using Yurowm.GameCore;
 
 namespace Windows.Decor
 {
