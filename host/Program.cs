@@ -1,5 +1,6 @@
 // The start: does the engine's part (the scene table) and hands standard input to the player.
 using System;
+using UnityEngine;
 using UnityPlayer;
 
 public static class Program
@@ -8,14 +9,21 @@ public static class Program
     // built as SceneTable.Root("Name", typeof(Component), ...) and SceneTable.Child(parent, "Name", ...).
     static readonly (int index, Action build)[] Scenes =
     {
-        (0, () => { }),
-        (1, () => { }),
-        (2, () => { }),
+        (0, () => SceneTable.Root("SessionAssistant", typeof(SessionAssistant))),
+        (1, () => SceneTable.Root("Startup", typeof(StartupController))),
+        (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)); }),
         (3, () => { }),
         (4, () => { }),
         (5, () => { }),
         (6, () => { }),
     };
+
+    static GameObject MainCamera()
+    {
+        var camera = SceneTable.Root("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        return camera;
+    }
 
     static string SceneName(int index) =>
         Type.GetType("SceneID, Game") is Type id && Enum.IsDefined(id, index) ? Enum.GetName(id, index) : "Scene" + index;

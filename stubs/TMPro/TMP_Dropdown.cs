@@ -13,7 +13,7 @@ namespace TMPro
 
         int m_Value;
 
-        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public List<OptionData> options = new List<OptionData>();
         public int value { get => m_Value; set => m_Value = options.Count == 0 ? 0 : UnityEngine.Mathf.Clamp(value, 0, options.Count - 1); }
 
         public void Hide() { }

@@ -61,6 +61,8 @@ namespace UnityEngine
             var types = new List<Type>();
             var children = new List<(string path, Type[] types)>();
             var lengths = new Dictionary<string, int>();
+            var values = new List<(int child, Type type, string field, string value)>();
+            Type target = null;
             foreach (var raw in File.ReadAllLines(file))
             {
                 var line = raw.Trim();
@@ -70,19 +72,28 @@ namespace UnityEngine
                     var parts = line.Substring(1).Split(':');
                     children.Add((parts[0].Trim(), parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(n => n.Trim()).Where(n => n.Length > 0)
                         .Select(n => FindType(n) ?? throw new Exception("Prefab " + path + ": no component type " + n)).ToArray()));
+                    target = children[children.Count - 1].types.LastOrDefault();
                     continue;
                 }
                 int eq = line.IndexOf('=');
-                if (eq > 0) { lengths[line.Substring(0, eq).Trim()] = int.Parse(line.Substring(eq + 1).Trim()); continue; }
+                if (eq > 0)
+                {
+                    string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+                    var f = target?.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (f == null || typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && children.Count == 0) lengths[field] = int.Parse(value);
+                    else values.Add((children.Count - 1, target, field, value));
+                    continue;
+                }
                 var t = FindType(line);
                 if (t == null) Debug.LogError("Prefab " + path + ": no component type " + line);
-                else types.Add(t);
+                else types.Add(target = t);
             }
             Engine.buildingAsset = true;
             try
             {
                 var go = new GameObject(Path.GetFileName(path));
                 foreach (var t in types) go.AddComponent(t);
+                var holders = new List<GameObject>();
                 foreach (var (childPath, childTypes) in children)
                 {
                     var parent = go.transform;
@@ -94,11 +105,31 @@ namespace UnityEngine
                     }
                     foreach (var t in childTypes) parent.gameObject.AddComponent(t);
                     Wiring.FillAll(parent.gameObject, lengths);
+                    holders.Add(parent.gameObject);
+                }
+                foreach (var (child, type, field, value) in values)
+                {
+                    var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var ft = f.FieldType;
+                    object v = typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
+                        : ft == typeof(string) ? value
+                        : ft.IsEnum ? Enum.Parse(ft, value)
+                        : typeof(Object).IsAssignableFrom(ft) ? Load(value, typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
+                        : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture);
+                    f.SetValue((child < 0 ? go : holders[child]).GetComponent(type), v);
                 }
                 Wiring.FillAll(go, lengths);
                 return go;
             }
             finally { Engine.buildingAsset = false; }
+        }
+
+        static System.Collections.IList BlankList(Type t, int n)
+        {
+            var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+            var list = t.IsArray ? (System.Collections.IList)Array.CreateInstance(et, n) : (System.Collections.IList)Activator.CreateInstance(t);
+            for (int i = 0; i < n; i++) { var x = et.IsValueType ? Activator.CreateInstance(et) : et.GetConstructor(Type.EmptyTypes)?.Invoke(null); if (t.IsArray) list[i] = x; else list.Add(x); }
+            return list;
         }
 
         static Type[] componentTypes;

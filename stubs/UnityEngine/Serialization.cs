@@ -191,6 +191,7 @@ namespace UnityEngine
             {
                 if (t.IsAbstract || chain.Contains(t)) return null;
                 var g = Child(name, parent);
+                if (g.GetComponent(t) is Component existing) return existing;
                 var c = g.AddComponent(t);
                 FillAll(g, null, new HashSet<Type>(chain) { t });
                 return c;
@@ -207,6 +208,7 @@ namespace UnityEngine
 
         static GameObject Child(string name, Transform parent)
         {
+            if (parent.Find(name) is Transform found) return found.gameObject;
             var g = new GameObject(name);
             g.transform.SetParent(parent, false);
             return g;
