@@ -9,7 +9,7 @@ public static class Program
     // built as SceneTable.Root("Name", typeof(Component), ...) and SceneTable.Child(parent, "Name", ...).
     static readonly (int index, Action build)[] Scenes =
     {
-        (0, () => SceneTable.Root("SessionAssistant", typeof(SessionAssistant))),
+        (0, () => SceneTable.Child(null, "SessionAssistant", new[] { "windowFailed", "ProgressLoseWindow" }, typeof(SessionAssistant))),
         (1, () => SceneTable.Root("Startup", typeof(StartupController))),
         (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)); }),
         (3, () => { }),
