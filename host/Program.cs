@@ -11,8 +11,8 @@ public static class Program
     {
         (0, () => SceneTable.Child(null, "SessionAssistant", new[] { "windowFailed", "ProgressLoseWindow" }, typeof(SessionAssistant))),
         (1, () => SceneTable.Root("Startup", typeof(StartupController))),
-        (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)); }),
-        (3, () => { }),
+        (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)).tag = "GameController"; }),
+        (3, () => { MainCamera(); SceneTable.Root("DecorSceneController", typeof(DecorSceneController)).tag = "GameController"; }),
         (4, () => { }),
         (5, () => { }),
         (6, () => { }),
