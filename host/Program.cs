@@ -12,7 +12,13 @@ public static class Program
         (0, () => SceneTable.Child(null, "SessionAssistant", new[] { "windowFailed", "ProgressLoseWindow" }, typeof(SessionAssistant))),
         (1, () => SceneTable.Root("Startup", typeof(StartupController))),
         (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)).tag = "GameController"; }),
-        (3, () => { MainCamera(); SceneTable.Root("DecorSceneController", typeof(DecorSceneController)).tag = "GameController"; }),
+        (3, () =>
+        {
+            MainCamera();
+            var decor = SceneTable.Root("DecorSceneController", typeof(DecorSceneController));
+            decor.tag = "GameController";
+            SceneTable.Child(decor.transform.Find("mailButton").gameObject, "mailNotif", typeof(MailNotifController));
+        }),
         (4, () => { }),
         (5, () => { }),
         (6, () => { }),

@@ -179,9 +179,9 @@ public class InboxItem : LoopScrollItem
                     Dictionary<string, object> socialObject = new Dictionary<string, object>();
 
              
-                    // "c" selects the cloud mail branch and "g" every other location. Read flags
+                    // "c" selects the admin mail branch and "g" every other location. Read flags
                     // use the same path.
-                    string valueToAppend = _mail.mailLocation == MailLocation.CLOUD ? "c" : "g";
+                    string valueToAppend = _mail.mailLocation == MailLocation.ADMIN ? "c" : "g";
                     socialObject.Add("social/" + valueToAppend + "/" + _mail.id, null);
                     FirebaseManager.Instance.UpdatePlayerData(socialObject);
                    
@@ -254,7 +254,7 @@ public class InboxItem : LoopScrollItem
                 {
                     mailData[0].readStatus = true;
 
-                    string valueToAppend = mailData[0].mailLocation == MailLocation.CLOUD ? "c" : "g";
+                    string valueToAppend = mailData[0].mailLocation == MailLocation.ADMIN ? "c" : "g";
 
                     Dictionary<string, object> read = new Dictionary<string, object>();
                     // Writes true to the "i" child of the mail's node, then saves and refreshes
@@ -304,7 +304,7 @@ public class InboxItem : LoopScrollItem
                 {
                     mailData[0].readStatus = true;
 
-                    string valueToAppend = mailData[0].mailLocation == MailLocation.CLOUD ? "c" : "g";
+                    string valueToAppend = mailData[0].mailLocation == MailLocation.ADMIN ? "c" : "g";
 
                     Dictionary<string, object> read = new Dictionary<string, object>();
                     read.Add("social/" + valueToAppend + "/" + mailData[0].id + "/i", true);

@@ -545,13 +545,19 @@ public class MailManager: MonoBehaviour
                                             objectDictionary.Add("social/d/" + mailsToRemove[i], null);
                                         }
 
-                                        foreach (var key in adminMail.Keys)
+                                        foreach (var key in new List<string>(adminMail.Keys))
                                         {
                                             if (SaveManager.playerData.socialData.adminMails.ContainsKey(key))
                                             {
-                                                // Mails already stored keep their local read flag.
-                                                // Others are recorded as received.
+                                                // Mails already stored keep their local read flag,
+                                                // mails the player removed stay out, and others
+                                                // are recorded as received.
                                                 adminMail[key].readStatus = SaveManager.playerData.socialData.adminMails[key].readStatus;
+                                            }
+                                            else if (SaveManager.playerData.socialData.receivedAdminMails.ContainsKey(key))
+                                            {
+                                                adminMail.Remove(key);
+                                                continue;
                                             }
                                             else
                                             {

@@ -100,14 +100,14 @@ namespace Firebase.Functions
         static object UpdateFriends(string uid, JObject args)
         {
             string inviter = (string)args["inviteId"];
-            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             Set($"users/{inviter}/social/friends/{uid}", new JObject
             {
-                ["name"] = args["my_name"], ["facebookId"] = args["my_facebook_id"], ["level"] = args["my_level"], ["lastUpdateProfile"] = now
+                ["name"] = args["my_name"], ["facebookId"] = args["my_facebook_id"], ["level"] = args["my_level"], ["friendSince"] = now, ["lastUpdateProfile"] = now
             });
             Set($"users/{uid}/social/friends/{inviter}", new JObject
             {
-                ["name"] = Get($"users/{inviter}/public/a"), ["level"] = Get($"users/{inviter}/public/b"), ["lastUpdateProfile"] = now
+                ["name"] = Get($"users/{inviter}/public/a"), ["level"] = Get($"users/{inviter}/public/b"), ["friendSince"] = now, ["lastUpdateProfile"] = now
             });
             return null;
         }

@@ -79,7 +79,7 @@ namespace UnityEngine
                 if (eq > 0)
                 {
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-                    var f = target?.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var f = target?.GetField(field.Split('.')[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null || typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && children.Count == 0) lengths[field] = int.Parse(value);
                     else values.Add((children.Count - 1, target, field, value));
                     continue;
@@ -109,14 +109,20 @@ namespace UnityEngine
                 }
                 foreach (var (child, type, field, value) in values)
                 {
-                    var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                    object owner = (child < 0 ? go : holders[child]).GetComponent(type);
+                    var names = field.Split('.');
+                    var f = type.GetField(names[0], any);
+                    for (int i = 1; i < names.Length; i++) { owner = f.GetValue(owner); f = owner.GetType().GetField(names[i], any); }
                     var ft = f.FieldType;
+                    var inPrefab = typeof(Object).IsAssignableFrom(ft) ? go.transform.Find(value) : null;
                     object v = typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
                         : ft == typeof(string) ? value
                         : ft.IsEnum ? Enum.Parse(ft, value)
+                        : inPrefab != null ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
                         : typeof(Object).IsAssignableFrom(ft) ? Load(value, typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                         : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture);
-                    f.SetValue((child < 0 ? go : holders[child]).GetComponent(type), v);
+                    f.SetValue(owner, v);
                 }
                 Wiring.FillAll(go, lengths);
                 return go;
