@@ -81,7 +81,9 @@ namespace UnityPlayer
         public static GameObject FindActive(string nameOrPath)
         {
             var all = Engine.AllActive().ToList();
-            return all.FirstOrDefault(g => g.name == nameOrPath) ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + nameOrPath) || PathOf(g) == nameOrPath);
+            return all.FirstOrDefault(g => g.name == nameOrPath) ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + nameOrPath) || PathOf(g) == nameOrPath)
+                ?? all.FirstOrDefault(g => g.Live.Any(c => c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public) is PropertyInfo p
+                    && p.PropertyType == typeof(string) && p.GetValue(c) as string == nameOrPath));
         }
 
         static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;

@@ -61,7 +61,7 @@ namespace UnityEngine
             var types = new List<Type>();
             var children = new List<(string path, Type[] types)>();
             var lengths = new Dictionary<string, int>();
-            var values = new List<(int child, Type type, string field, string value)>();
+            var values = new List<(int child, int comp, Type type, string field, string value)>();
             Type target = null;
             foreach (var raw in File.ReadAllLines(file))
             {
@@ -81,7 +81,7 @@ namespace UnityEngine
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
                     var f = target?.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null || typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && children.Count == 0) lengths[field] = int.Parse(value);
-                    else values.Add((children.Count - 1, target, field, value));
+                    else values.Add((children.Count - 1, types.Count - 1, target, field, value));
                     continue;
                 }
                 var t = FindType(line);
@@ -92,7 +92,7 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(Path.GetFileName(path));
-                foreach (var t in types) go.AddComponent(t);
+                var added = types.Select(t => go.AddComponent(t)).ToList();
                 var holders = new List<GameObject>();
                 foreach (var (childPath, childTypes) in children)
                 {
@@ -107,7 +107,7 @@ namespace UnityEngine
                     Wiring.FillAll(parent.gameObject, lengths);
                     holders.Add(parent.gameObject);
                 }
-                foreach (var (child, type, field, value) in values)
+                foreach (var (child, comp, type, field, value) in values)
                 {
                     var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var ft = f.FieldType;
@@ -116,7 +116,7 @@ namespace UnityEngine
                         : ft.IsEnum ? Enum.Parse(ft, value)
                         : typeof(Object).IsAssignableFrom(ft) ? Load(value, typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                         : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture);
-                    f.SetValue((child < 0 ? go : holders[child]).GetComponent(type), v);
+                    f.SetValue(child < 0 ? added[comp] : holders[child].GetComponent(type), v);
                 }
                 Wiring.FillAll(go, lengths);
                 return go;
