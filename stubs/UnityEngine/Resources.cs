@@ -61,7 +61,7 @@ namespace UnityEngine
             var types = new List<Type>();
             var children = new List<(string path, Type[] types)>();
             var lengths = new Dictionary<string, int>();
-            var values = new List<(int child, Type type, string field, string value)>();
+            var values = new List<(int child, int comp, Type type, string field, string value)>();
             Type target = null;
             foreach (var raw in File.ReadAllLines(file))
             {
@@ -81,7 +81,7 @@ namespace UnityEngine
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
                     var f = target?.GetField(field.Split('.')[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null || typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && children.Count == 0) lengths[field] = int.Parse(value);
-                    else values.Add((children.Count - 1, target, field, value));
+                    else values.Add((children.Count - 1, types.Count - 1, target, field, value));
                     continue;
                 }
                 var t = FindType(line);
@@ -92,7 +92,7 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(Path.GetFileName(path));
-                foreach (var t in types) go.AddComponent(t);
+                var added = types.Select(t => go.AddComponent(t)).ToList();
                 var holders = new List<GameObject>();
                 foreach (var (childPath, childTypes) in children)
                 {
@@ -107,10 +107,10 @@ namespace UnityEngine
                     Wiring.FillAll(parent.gameObject, lengths);
                     holders.Add(parent.gameObject);
                 }
-                foreach (var (child, type, field, value) in values)
+                foreach (var (child, comp, type, field, value) in values)
                 {
                     const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                    object owner = (child < 0 ? go : holders[child]).GetComponent(type);
+                    object owner = child < 0 ? added[comp] : holders[child].GetComponent(type);
                     var names = field.Split('.');
                     var f = type.GetField(names[0], any);
                     for (int i = 1; i < names.Length; i++) { owner = f.GetValue(owner); f = owner.GetType().GetField(names[i], any); }
