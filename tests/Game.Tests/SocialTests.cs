@@ -58,7 +58,7 @@ public class SocialTests
             'k1': {'a': 'localuser1', 'c': 'Bob', 'd': ['1 lives'], 'e': 2, 'h': 1700000003000}}}}}}");
         var output = game.Play(ReturningPlayerToTheHouse.Concat(new[] {
             "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen", "tap actionButton", "wait 2", "screen",
-            "call WInbox.OnButtonClick friends", "wait 2", "screen" }).ToArray());
+            "call WInbox.OnButtonClick friends", "wait 2", "tap gemRewardButton", "screen" }).ToArray());
         var screens = output.Split("> screen");
         Assert.Contains("senderText \"Bob\"\n                    description \"Asked for a life\"", screens[1]);
         Assert.Contains("descriptionText \"Carol and 1 other friends\\n<color=#FF8211FF>Sent you lives\"", screens[1]);
@@ -66,6 +66,8 @@ public class SocialTests
         Assert.Contains("descriptionText \"Carol and 2 other friends\\n<color=#FF8211FF>Sent you lives\"", screens[2]);
         var names = screens[3].Split('\n').Where(l => l.Contains("playerName \"")).Select(l => l.Trim()).ToArray();
         Assert.Equal(new[] { "playerName \"Dave\"", "playerName \"Bob\"", "playerName \"Carol\"" }, names);
+        Assert.Contains("Tooltip Text \"Invite 7 more friends to earn 30 gems\"", screens[3]);
+        Assert.DoesNotContain("Own Gems", output);
     }
 
     [Fact]
