@@ -22,6 +22,10 @@ public class SocialTests
     static string Friend(string id, string name, long since) =>
         $"'{id}': {{'name': '{name}', 'level': '3', 'friendSince': {since}, 'lastUpdateProfile': 1700000000000}}";
 
+    // Each screen's lines without their indentation.
+    static string[] Screens(string output) =>
+        output.Split("> screen").Select(s => string.Join("\n", s.Split('\n').Select(l => l.Trim()))).ToArray();
+
     [Fact]
     public void AdminAndUserMailReachTheInboxAndAGiftIsClaimedOnce()
     {
@@ -32,10 +36,10 @@ public class SocialTests
         var output = game.Play(NewPlayerToTheHouse.Concat(new[] {
             "screen", "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen",
             "tap actionButton", "wait 2", "screen", "tap acceptGiftButton", "wait 2", "screen", "tap acceptGiftButton" }).ToArray());
-        var screens = output.Split("> screen");
-        Assert.Contains("mailNotif\n      countText \"2\"", screens[1]);
-        Assert.Contains("senderText \"Admin\"\n                    description \"Welcome Bob\"", screens[2]);
-        Assert.Contains("senderText \"Hazel\"\n                    description \"Hello\"", screens[2]);
+        var screens = Screens(output);
+        Assert.Contains("mailNotif\ncountText \"2\"", screens[1]);
+        Assert.Contains("senderText \"Admin\"\ndescription \"Welcome Bob\"", screens[2]);
+        Assert.Contains("senderText \"Hazel\"\ndescription \"Hello\"", screens[2]);
         Assert.Contains("countText \"1\"", screens[3]);
         Assert.Contains("Own Gems {Value=50}", screens[3]);
         Assert.DoesNotContain("\"Admin\"", screens[4]);
@@ -59,12 +63,12 @@ public class SocialTests
         var output = game.Play(ReturningPlayerToTheHouse.Concat(new[] {
             "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen", "tap actionButton", "wait 2", "screen",
             "call WInbox.OnButtonClick friends", "wait 2", "tap gemRewardButton", "screen" }).ToArray());
-        var screens = output.Split("> screen");
-        Assert.Contains("senderText \"Bob\"\n                    description \"Asked for a life\"", screens[1]);
+        var screens = Screens(output);
+        Assert.Contains("senderText \"Bob\"\ndescription \"Asked for a life\"", screens[1]);
         Assert.Contains("descriptionText \"Carol and 1 other friends\\n<color=#FF8211FF>Sent you lives\"", screens[1]);
         Assert.DoesNotContain("Asked for a life", screens[2]);
         Assert.Contains("descriptionText \"Carol and 2 other friends\\n<color=#FF8211FF>Sent you lives\"", screens[2]);
-        var names = screens[3].Split('\n').Where(l => l.Contains("playerName \"")).Select(l => l.Trim()).ToArray();
+        var names = screens[3].Split('\n').Where(l => l.StartsWith("playerName")).ToArray();
         Assert.Equal(new[] { "playerName \"Dave\"", "playerName \"Bob\"", "playerName \"Carol\"" }, names);
         Assert.Contains("Tooltip Text \"Invite 7 more friends to earn 30 gems\"", screens[3]);
         Assert.DoesNotContain("Own Gems", output);
@@ -82,8 +86,8 @@ public class SocialTests
             "call FriendsController.OnButtonClick invite", "tap gemRewardButton", "wait 2", "tap gemRewardButton",
             "call WindowController.CloseWindow", "wait 2", "call DecorSceneController.OnButtonClicked mail", "wait 1",
             "call WInbox.OnButtonClick friends", "wait 2", "screen" }).ToArray());
-        var screens = output.Split("> screen");
-        Assert.Contains("playerName \"Frank\"\n                playerLevel \"Level 14\"", screens[1]);
+        var screens = Screens(output);
+        Assert.Contains("playerName \"Frank\"\nplayerLevel \"Level 14\"", screens[1]);
         Assert.Contains("friendsCounter \"Friends : 10/25\"", screens[1]);
         Assert.Contains("Share: Invitation\n", screens[1]);
         Assert.Contains("?invitedby=localuser1\n", screens[1]);
