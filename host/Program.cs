@@ -1,5 +1,6 @@
 // The start: does the engine's part (the scene table) and hands standard input to the player.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityPlayer;
 
@@ -12,7 +13,7 @@ public static class Program
         (0, () => SceneTable.Child(null, "SessionAssistant", new[] { "windowFailed", "ProgressLoseWindow" }, typeof(SessionAssistant))),
         (1, () => SceneTable.Root("Startup", typeof(StartupController))),
         (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)).tag = "GameController"; }),
-        (3, () => { MainCamera(); SceneTable.Root("DecorSceneController", typeof(DecorSceneController)).tag = "GameController"; }),
+        (3, DecorScene),
         (4, () => { }),
         (5, () => { }),
         (6, () => { }),
@@ -23,6 +24,46 @@ public static class Program
         var camera = SceneTable.Root("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
         return camera;
+    }
+
+    // The decor scene: its controller with the room (DecorController) and the decor shop wired to each other,
+    // its UI under the "Canvas" (uiCanvas), the quest managers, the bought-decor effect, and the names the
+    // tutorial points at.
+    static void DecorScene()
+    {
+        MainCamera();
+        var quests = SceneTable.Root("Quest Managers", typeof(MondayFundayManager), typeof(WhoopeeWednesdayManager));
+        UnityEngine.Object.DestroyImmediate(quests.transform.Find("activePrefab").gameObject);
+        SceneTable.Root("Decor Bought Effect", typeof(DecorBoughtEffect));
+        var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController" }, typeof(DecorSceneController));
+        root.tag = "GameController";
+        var scene = root.GetComponent<DecorSceneController>();
+        var shop = scene.decorShopManager;
+        UnityEngine.Object.DestroyImmediate(shop.decorsController.gameObject);
+        UnityEngine.Object.DestroyImmediate(scene.decorController.decorShopManager.gameObject);
+        shop.decorSceneController = scene;
+        shop.decorsController = scene.decorController;
+        scene.decorController.decorShopManager = shop;
+        var canvas = scene.uiCanvas;
+        canvas.name = "Canvas";
+        canvas.AddComponent<Canvas>();
+        foreach (var child in root.transform.Cast<Transform>().ToList())
+            if (child.gameObject != canvas && child != scene.decorController.transform && child != scene.background.transform && child != scene.currentCamera.transform)
+                child.SetParent(canvas.transform, false);
+        shop.decorShopPanel.gameObject.AddComponent<CanvasGroup>();
+        shop.decorShopPanel.gameObject.SetActive(false);
+        shop.decorShopPanel.name = "Decor Shop Panel";
+        shop.decorShopItemTemplate.gameObject.AddComponent<Animation>();
+        shop.confirmButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+        scene.gemsPanel.type = GlobalPanelType.Gem;
+        shop.coinPanel.gameObject.AddComponent<CoinsPanelController>();
+        foreach (var panel in new[] { scene.coinsPanel.gameObject, scene.gemsPanel.gameObject, scene.prestigePanel.gameObject, shop.coinPanel.gameObject })
+            SceneTable.Child(panel, "Text", typeof(TMPro.TextMeshProUGUI));
+        scene.spinWheelGO.AddComponent<UnityEngine.UI.Image>();
+        scene.loadingSprites = new System.Collections.Generic.List<Sprite> { Resources.Load<Sprite>("DecorScene/loading_0") };
+        scene.selectRoomButton.name = "Client Button";
+        scene.sketchButton.name = "Sketch Button";
+        scene.playButton.name = "Play Button";
     }
 
     static string SceneName(int index) =>
