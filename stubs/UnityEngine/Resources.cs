@@ -54,31 +54,77 @@ namespace UnityEngine
             return f == null ? null : new TextAsset(Path.GetFileName(file), File.ReadAllBytes(f));
         }
 
+        // A prefab file: a component type a line; "field = N" gives a list or array field N blank elements,
+        // "field = a, b" blank assets with those names, "field = @Path" the prefab at that Resources path;
+        // "child/path: Type ..." adds components to that child ("name*" matches every child so named).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
             if (!File.Exists(file)) return null;
             var types = new List<Type>();
             var lengths = new Dictionary<string, int>();
+            var values = new Dictionary<string, string>();
+            var children = new List<(string path, string[] types)>();
             foreach (var raw in File.ReadAllLines(file))
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                int eq = line.IndexOf('=');
-                if (eq > 0) { lengths[line.Substring(0, eq).Trim()] = int.Parse(line.Substring(eq + 1).Trim()); continue; }
+                int eq = line.IndexOf('='), colon = line.IndexOf(':');
+                if (eq > 0)
+                {
+                    string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+                    if (int.TryParse(value, out int n)) lengths[key] = n; else values[key] = value;
+                    continue;
+                }
+                if (colon > 0) { children.Add((line.Substring(0, colon).Trim(), line.Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries))); continue; }
                 var t = FindType(line);
                 if (t == null) Debug.LogError("Prefab " + path + ": no component type " + line);
                 else types.Add(t);
             }
+            bool building = Engine.buildingAsset;
             Engine.buildingAsset = true;
             try
             {
                 var go = new GameObject(Path.GetFileName(path));
                 foreach (var t in types) go.AddComponent(t);
+                foreach (var pair in values) SetField(go, pair.Key, pair.Value);
                 Wiring.FillAll(go, lengths);
+                foreach (var (childPath, names) in children)
+                    foreach (var child in Match(go.transform, childPath.Split('/'), 0).ToList())
+                        foreach (var name in names)
+                            if (FindType(name) is Type t && child.GetComponent(t) == null) child.gameObject.AddComponent(t);
                 return go;
             }
-            finally { Engine.buildingAsset = false; }
+            finally { Engine.buildingAsset = building; }
+        }
+
+        static void SetField(GameObject go, string name, string value)
+        {
+            foreach (var c in go.Live)
+                for (var type = c.GetType(); type != null; type = type.BaseType)
+                {
+                    var f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f == null) continue;
+                    var ft = f.FieldType;
+                    if (value.StartsWith("@")) { f.SetValue(c, Load(value.Substring(1), ft)); return; }
+                    var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                    var items = value.Split(',').Select(n => Assets.Blank(et, n.Trim())).ToList();
+                    if (ft.IsArray) { var a = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); f.SetValue(c, a); }
+                    else { var l = (System.Collections.IList)Activator.CreateInstance(ft); foreach (var x in items) l.Add(x); f.SetValue(c, l); }
+                    return;
+                }
+            Debug.LogError("Prefab " + go.name + ": no field " + name);
+        }
+
+        static IEnumerable<Transform> Match(Transform t, string[] path, int i)
+        {
+            if (i == path.Length) return new[] { t };
+            string seg = path[i];
+            if (seg.EndsWith("*"))
+                return t.Cast<Transform>().Where(c => c.name.StartsWith(seg.TrimEnd('*'))).SelectMany(c => Match(c, path, i + 1));
+            var child = t.Find(seg);
+            if (child == null) { child = new GameObject(seg).transform; child.SetParent(t, false); }
+            return Match(child, path, i + 1);
         }
 
         static Type[] componentTypes;
