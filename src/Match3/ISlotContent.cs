@@ -111,6 +111,8 @@ public abstract class ISlotContent : ILiveContent {
 	public static void Repaint(ISlotContent content, ItemColor color) {
 		if (content.colored == null) return;
 		if (color != ItemColor.Unknown) content.colored.color = color;
+		foreach (SpriteHelper helper in content.GetComponentsInChildren<SpriteHelper>(true))
+			helper.SetTexture(content, helper.renderer ? helper.renderer.sprite : null);
 	}
 
 	public void Repaint(ItemColor color) {

@@ -66,6 +66,7 @@ public class SessionInfo {
 	}
 
 	static ISlotContent TargetOf(ILevelGoal goal) {
+		if (goal is SpongeBubbleGoal) return ((SpongeBubbleGoal) goal).target;
 		if (goal is CollectionGoal) return ((CollectionGoal) goal).target;
 		return null;
 	}

@@ -86,6 +86,10 @@ public class Slot : MonoBehaviour {
 		return content ? content.Hit(reason) : 0;
 	}
 
+	void OnMouseDown() {
+		if (ControlAssistant.main) ControlAssistant.main.Tap(this);
+	}
+
 	public int HitAndScore(HitReason reason = HitReason.Unknown) {
 		int score = Hit(reason);
 		if (SessionInfo.current != null) SessionInfo.current.AddScorePoint(score);
