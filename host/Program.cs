@@ -8,7 +8,7 @@ public static class Program
     // built as SceneTable.Root("Name", typeof(Component), ...) and SceneTable.Child(parent, "Name", ...).
     static readonly (int index, Action build)[] Scenes =
     {
-        (0, () => { }),
+        (0, Match3Scene.Build),
         (1, () => { }),
         (2, () => { }),
         (3, () => { }),

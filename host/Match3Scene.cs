@@ -1,0 +1,81 @@
+// The match-3 scene's root objects as the scene holds them: the session, board and input assistants,
+// the UI pages with their panels (hidden until a page shows them), and the controller that starts the
+// chosen level.
+using System;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityPlayer;
+using Object = UnityEngine.Object;
+
+public static class Match3Scene
+{
+    public static void Build()
+    {
+        var session = SceneTable.Root("SessionAssistant", typeof(SessionAssistant)).GetComponent<SessionAssistant>();
+        session.sprites = Resources.LoadAll<Sprite>("Match3/Tiles").ToList();
+        SceneTable.Root("Match3BG", typeof(Image));
+        SceneTable.Root("Project", typeof(Project));
+        SceneTable.Root("ControlAssistant", typeof(ControlAssistant));
+        SceneTable.Root("AudioAssistant", typeof(AudioAssistant));
+
+        var ui = SceneTable.Root("UI", typeof(UIAssistant)).GetComponent<UIAssistant>();
+        var field = Page(ui, "Field", null, "SOUNDTRACK");
+        var level = SceneTable.Child(field, "Level", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+        var goal = SceneTable.Child(field, "Goal", typeof(TargetPanel)).GetComponent<TargetPanel>();
+        var moves = SceneTable.Child(field, "Moves", typeof(ItemCounter));
+        var helper = Button(field, "Helper", session.ShowHelperWindow);
+        Button(field, "Pause", session.Pause);
+        var pause = Page(ui, "Pause", typeof(Windows.HO.WPauseGame)).GetComponent<Windows.HO.WPauseGame>();
+        Button(pause.gameObject, "Resume", () => pause.OnButtonClick("resume"));
+        Button(pause.gameObject, "Map", () => pause.OnButtonClick("map"));
+        SceneTable.Child(Page(ui, "HelperPanel", null), "List", typeof(LoopVerticalScrollRect));
+        var lose = Page(ui, "Lose", typeof(WLevelFailed)).GetComponent<WLevelFailed>();
+        Button(lose.gameObject, "Play On", () => lose.OnButtonClicked("play"));
+        Button(lose.gameObject, "Give Up", () => lose.OnButtonClicked("giveup"));
+        var progressLose = Page(ui, "ProgressLoseInfo", typeof(WProgressLoseInfo)).GetComponent<WProgressLoseInfo>();
+        Button(progressLose.gameObject, "Continue", () => progressLose.OnButtonClick("continue"));
+        Page(ui, "LevelList", null);
+        var store = Page(ui, "Store", typeof(Windows.Decor.WBuyBoosters)).GetComponent<Windows.Decor.WBuyBoosters>();
+        session.windowFailed = Use(session.windowFailed, lose);
+        session.ProgressLoseWindow = Use(session.ProgressLoseWindow, progressLose);
+
+        var board = SceneTable.Root("FieldAssistant", typeof(FieldAssistant)).GetComponent<FieldAssistant>();
+        board.levelText = Use(board.levelText, level);
+        board.uiTargetPanel = Use(board.uiTargetPanel, goal);
+        board.movesCounter = Use(board.movesCounter, moves);
+        board.helperButton = Use(board.helperButton, helper);
+        board.wBuyBoosters = Use(board.wBuyBoosters, store);
+        foreach (var shown in new Component[] { board.completeInfoText, board.earnedText, board.resultStarText, board.quitBlackBG,
+            board.customResult, board.coinContainer, board.goalContainer, board.levelCompleteAnimator, board.starAnimation,
+            board.gemsPanelController, board.iapChest, board.tournamentTargetImage })
+            shown.gameObject.SetActive(false);
+        foreach (var shown in new[] { board.skipInfo, board.iapChestContainer, board.tournamentTargetContainer })
+            shown.SetActive(false);
+
+        SceneTable.Root("Match3SceneController", typeof(Match3SceneController));
+    }
+
+    static GameObject Page(UIAssistant ui, string name, Type window, params string[] tags)
+    {
+        var panel = SceneTable.Child(ui.gameObject, name, window == null ? new[] { typeof(CPanel) } : new[] { typeof(CPanel), window });
+        panel.SetActive(false);
+        ui.pages.Add(new UIAssistant.Page { name = name, panels = { panel.GetComponent<CPanel>() }, tags = tags.ToList() });
+        return panel;
+    }
+
+    static GameObject Button(GameObject parent, string name, Action onClick)
+    {
+        var button = SceneTable.Child(parent, name, typeof(Button));
+        button.GetComponent<Button>().onClick.AddListener(() => onClick());
+        return button;
+    }
+
+    // The scene's own object takes the place of the blank one wired for the field.
+    static T Use<T>(T blank, T scene) where T : Object
+    {
+        Object.DestroyImmediate(blank is Component c ? c.gameObject : blank as GameObject);
+        return scene;
+    }
+}
