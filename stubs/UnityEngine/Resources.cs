@@ -54,6 +54,10 @@ namespace UnityEngine
             return f == null ? null : new TextAsset(Path.GetFileName(file), File.ReadAllBytes(f));
         }
 
+        // A prefab file: a component type a line on the root; "field = value" sets a field of the component above
+        // (a number, text, or a Resources path, "@" optional, for an asset field; for a list a number gives that
+        // many blank elements, "a, b" blank assets so named); "> child/path: TypeA, TypeB" adds a child with
+        // those components ("name*" matches every wired child so named).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
@@ -63,31 +67,36 @@ namespace UnityEngine
             var lengths = new Dictionary<string, int>();
             var values = new List<(int child, int comp, Type type, string field, string value)>();
             Type target = null;
+            int targetChild = -1;
             foreach (var raw in File.ReadAllLines(file))
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                if (line.StartsWith(">"))
+                int eq = line.IndexOf('='), colon = line.IndexOf(':');
+                if (line.StartsWith(">") || colon > 0 && (eq < 0 || colon < eq))
                 {
-                    var parts = line.Substring(1).Split(':');
-                    children.Add((parts[0].Trim(), parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(n => n.Trim()).Where(n => n.Length > 0)
+                    if (colon < 0) colon = line.Length;
+                    children.Add((line.Substring(0, colon).TrimStart('>').Trim(), line.Substring(Math.Min(colon + 1, line.Length)).Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
                         .Select(n => FindType(n) ?? throw new Exception("Prefab " + path + ": no component type " + n)).ToArray()));
                     target = children[children.Count - 1].types.LastOrDefault();
+                    targetChild = children.Count - 1;
                     continue;
                 }
-                int eq = line.IndexOf('=');
                 if (eq > 0)
                 {
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-                    var f = target?.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (f == null || typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && children.Count == 0) lengths[field] = int.Parse(value);
-                    else values.Add((children.Count - 1, types.Count - 1, target, field, value));
+                    var owner = Owner(target, field) ?? types.FirstOrDefault(t => Owner(t, field) != null);
+                    var f = owner == null ? null : Field(owner, field);
+                    int child = owner == target ? targetChild : -1;
+                    if (f == null || int.TryParse(value, out _) && typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && child < 0) lengths[field] = int.Parse(value);
+                    else values.Add((child, owner == target && child < 0 ? types.Count - 1 : types.IndexOf(owner), owner, field, value));
                     continue;
                 }
                 var t = FindType(line);
                 if (t == null) Debug.LogError("Prefab " + path + ": no component type " + line);
-                else types.Add(target = t);
+                else { types.Add(target = t); targetChild = -1; }
             }
+            bool building = Engine.buildingAsset;
             Engine.buildingAsset = true;
             try
             {
@@ -96,32 +105,61 @@ namespace UnityEngine
                 var holders = new List<GameObject>();
                 foreach (var (childPath, childTypes) in children)
                 {
-                    var parent = go.transform;
-                    foreach (var name in childPath.Split('/'))
-                    {
-                        var next = parent.Find(name);
-                        if (next == null) { next = new GameObject(name).transform; next.SetParent(parent, false); }
-                        parent = next;
-                    }
-                    foreach (var t in childTypes) parent.gameObject.AddComponent(t);
-                    Wiring.FillAll(parent.gameObject, lengths);
-                    holders.Add(parent.gameObject);
+                    if (childPath.Contains("*")) { holders.Add(null); continue; }
+                    var holder = Match(go.transform, childPath.Split('/'), 0).First().gameObject;
+                    foreach (var t in childTypes) holder.AddComponent(t);
+                    Wiring.FillAll(holder, lengths);
+                    holders.Add(holder);
                 }
-                foreach (var (child, comp, type, field, value) in values)
-                {
-                    var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    var ft = f.FieldType;
-                    object v = typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
-                        : ft == typeof(string) ? value
-                        : ft.IsEnum ? Enum.Parse(ft, value)
-                        : typeof(Object).IsAssignableFrom(ft) ? Load(value, typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
-                        : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture);
-                    f.SetValue(child < 0 ? added[comp] : holders[child].GetComponent(type), v);
-                }
+                foreach (var (child, comp, type, field, value) in values.Where(v => v.child < 0 || holders[v.child] != null))
+                    SetField(child < 0 ? added[comp] : holders[child].GetComponent(type), Field(type, field), value);
                 Wiring.FillAll(go, lengths);
+                foreach (var (childPath, childTypes) in children.Where(c => c.path.Contains("*")))
+                    foreach (var holder in Match(go.transform, childPath.Split('/'), 0).ToList())
+                        foreach (var t in childTypes)
+                            if (holder.GetComponent(t) == null) holder.gameObject.AddComponent(t);
                 return go;
             }
-            finally { Engine.buildingAsset = false; }
+            finally { Engine.buildingAsset = building; }
+        }
+
+        static Type Owner(Type type, string field) => type != null && Field(type, field) != null ? type : null;
+
+        static FieldInfo Field(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+            return null;
+        }
+
+        static void SetField(Component c, FieldInfo f, string value)
+        {
+            var ft = f.FieldType;
+            if (typeof(System.Collections.IList).IsAssignableFrom(ft) && !int.TryParse(value, out _))
+            {
+                var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                var items = value.Split(',').Select(n => Assets.Blank(et, n.Trim())).ToList();
+                var list = ft.IsArray ? (System.Collections.IList)Array.CreateInstance(et, items.Count) : (System.Collections.IList)Activator.CreateInstance(ft);
+                for (int i = 0; i < items.Count; i++) if (ft.IsArray) list[i] = items[i]; else list.Add(items[i]);
+                f.SetValue(c, list);
+                return;
+            }
+            f.SetValue(c, typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
+                : ft == typeof(string) ? value
+                : ft.IsEnum ? Enum.Parse(ft, value)
+                : typeof(Object).IsAssignableFrom(ft) ? Load(value.TrimStart('@'), typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
+                : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        static IEnumerable<Transform> Match(Transform t, string[] path, int i)
+        {
+            if (i == path.Length) return new[] { t };
+            string seg = path[i];
+            if (seg.EndsWith("*"))
+                return t.Cast<Transform>().Where(c => c.name.StartsWith(seg.TrimEnd('*'))).SelectMany(c => Match(c, path, i + 1));
+            var child = t.Find(seg);
+            if (child == null) { child = new GameObject(seg).transform; child.SetParent(t, false); }
+            return Match(child, path, i + 1);
         }
 
         static System.Collections.IList BlankList(Type t, int n)
