@@ -3,6 +3,7 @@
 /// </summary>
 public enum ShopType
 {
+    Single,
     Bundle,
     SpecialOffer,
     CashbackPromo
