@@ -28,9 +28,14 @@ public static class Program
     static string SceneName(int index) =>
         Type.GetType("SceneID, Game") is Type id && Enum.IsDefined(id, index) ? Enum.GetName(id, index) : "Scene" + index;
 
-    public static int Main(string[] args)
+    public static void RegisterScenes()
     {
         foreach (var (index, build) in Scenes) SceneTable.Register(index, SceneName(index), build);
+    }
+
+    public static int Main(string[] args)
+    {
+        RegisterScenes();
         Player.Start(0);
         Player.Run(Console.In);
         return 0;

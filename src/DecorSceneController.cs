@@ -908,6 +908,7 @@ public class DecorSceneController : MonoBehaviour {
         while (Core.Instance.windowManager.currentActiveWindow && Core.Instance.windowManager.currentActiveWindow.name != string.Empty)
             yield return null;
 
+        Core.Instance.specialOfferManager.ActivateAvailableOfferForButtonID();
         if (!alreadyShowSpecialOffer && Core.Instance.specialOfferManager.currentActiveOffer != null && decorSessionCount == 1)
         {
             Core.Instance.windowManager.ShowWindow("Decor/WOfferIAP", Core.Instance.specialOfferManager.currentActiveOffer);

@@ -40,6 +40,7 @@ public class SpecialOfferManager : MonoBehaviour
     private void Awake()
     {
         allOffers = ShopData.Instance.Rows.FindAll(x => x._Type == ShopType.SpecialOffer.ToString());
+        OnSpecialOfferActivated += offer => currentActiveOffer = offer;
 
         // Drops saved entries whose ID no longer matches any shop row of any type.
         CleanUnusedOffers();
