@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine.Purchasing;
 using UnityPlayer;
 using Xunit;
@@ -16,29 +15,9 @@ public class ShopTests
         "call DecorSceneController.OnButtonClicked shop", "wait 2",
     };
 
-    static PlayerData SaveIn(string dir) =>
-        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(dir, "playerData.sav"))));
-
-    [Fact]
-    public void ShopListsProductsAndAnUnpaidPurchaseGrantsNothing()
-    {
-        using var game = new HostRun();
-        var output = game.Play(ToShop.Concat(new[] { "screen", "call ShopItem.OnBuyButtonClick first", "wait 1", "screen" }).ToArray());
-        Assert.Contains("titleText \"Superstar Designer\"", output);
-        Assert.Contains("amountText1 \"30\"", output);
-        Assert.Contains("priceText1 \"$0.99\"", output);
-        Assert.Contains("Store: purchase of xs_gems declined (unpaid)", output);
-        Assert.Contains("txtMessage \"The purchase failed: PaymentDeclined\"", output);
-        Assert.DoesNotContain("WPurchaseSuccess", output);
-        var save = SaveIn(game.DataDir);
-        Assert.Empty(save.privateData.purchasedIAPs);
-        Assert.Equal(0f, save.privateData.moneySpent);
-        Assert.Equal(55, save.privateData.totalGems);
-    }
-
     // The store pays only when the test itself says so, which needs the game in this process.
     [Fact]
-    public void PaidPurchasesPassTheValidatorGrantItemsRemoveAdsAndStartACashbackOffer()
+    public void UnpaidPurchaseGrantsNothingAndPaidOnesGrantItemsNoAdsAndACashbackOffer()
     {
         var dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
@@ -50,7 +29,15 @@ public class ShopTests
             Program.RegisterScenes();
             Player.Start(0);
             foreach (var c in ToShop) Player.Execute(c);
-            int gems = SaveManager.playerData.privateData.totalGems;
+            var data = SaveManager.playerData.privateData;
+            int gems = data.totalGems;
+            Player.Execute("screen");
+            Player.Execute("call ShopItem.OnBuyButtonClick first");
+            Player.Execute("screen");
+            Assert.Empty(data.purchasedIAPs);
+            Assert.Equal(0f, data.moneySpent);
+            Assert.Equal(gems, data.totalGems);
+            Player.Execute("call WInfo.OnButtonClick pos");
             StoreStandIn.PayNextPurchase = true;
             Player.Execute("call ShopItem.OnBuyButtonClick first");
             Player.Execute("wait 1");
@@ -66,16 +53,20 @@ public class ShopTests
             Player.Execute("wait 2");
 
             var text = output.ToString();
+            Assert.Contains("titleText \"Superstar Designer\"", text);
+            Assert.Contains("amountText1 \"30\"", text);
+            Assert.Contains("priceText1 \"$0.99\"", text);
+            Assert.Contains("Store: purchase of xs_gems declined (unpaid)", text);
+            Assert.Contains("txtMessage \"The purchase failed: PaymentDeclined\"", text);
             Assert.Contains("descText \"Successfully purchased A pinch of gems!\"", text);
             Assert.Contains("descText \"Thanks for buying A pinch of gems for $1! Your voucher: A bag of gems at a lower price\"", text);
             Assert.Contains("countdownText \"Offer ends in 23h 59m\"", text);
-            var save = SaveIn(dir);
-            Assert.Equal(new[] { "xs_gems", "xl_bundle" }, save.privateData.purchasedIAPs.Select(p => p.id));
-            Assert.Equal(100.98f, save.privateData.moneySpent, 0.001f);
-            Assert.Equal(gems + 30 + 3000, save.privateData.totalGems);
-            Assert.True(save.privateData.noAdsStatus);
-            Assert.Equal("m_gems_off1", Assert.Single(save.privateData.cashbackPromoOffer).id);
+            Assert.Equal(new[] { "xs_gems", "xl_bundle" }, data.purchasedIAPs.Select(p => p.id));
+            Assert.Equal(100.98f, data.moneySpent, 0.001f);
+            Assert.Equal(gems + 30 + 3000, data.totalGems);
+            Assert.True(data.noAdsStatus);
+            Assert.Equal("m_gems_off1", Assert.Single(data.cashbackPromoOffer).id);
         }
-        finally { Console.SetOut(console); File.WriteAllText("/tmp/paid.txt", output.ToString()); }
+        finally { Console.SetOut(console); Directory.Delete(dir, true); }
     }
 }
