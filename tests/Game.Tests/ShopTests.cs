@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine.Purchasing;
 using UnityPlayer;
 using Xunit;
@@ -68,5 +70,29 @@ public class ShopTests
             Assert.Equal("m_gems_off1", Assert.Single(data.cashbackPromoOffer).id);
         }
         finally { Console.SetOut(console); Directory.Delete(dir, true); }
+    }
+
+    // A returning player (level 20, tutorials seen) holding a cashback offer started an hour ago and one two days old.
+    [Fact]
+    public void OffersShowWhileValidAndBuyThroughTheStore()
+    {
+        using var game = new HostRun();
+        var data = new PlayerData { publicData = new PublicData { currentLevelPlayed = 20, playerName = "Bob" }, privateData = new PrivateData() };
+        data.privateData.dialogueShowed = Enumerable.Repeat(true, 100).ToList();
+        data.privateData.cashbackPromoOffer = new List<CashbackPromoData>
+        {
+            new CashbackPromoData { id = "m_gems_off1", startDate = DateTime.UtcNow.AddHours(-1) },
+            new CashbackPromoData { id = "xl_gems_off5", startDate = DateTime.UtcNow.AddDays(-2) },
+        };
+        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        var output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 15",
+            "call DecorSceneController.OnButtonClicked shop", "wait 2", "call ShopItemPromo.OnBuyButtonClick", "wait 1", "screen");
+        Assert.Contains("countdownText \"Offer ends in 22h 59m\"", output);
+        Assert.Equal(1, output.Split("ShopItemPromo(Clone)").Length - 1);
+        Assert.Contains("Store: purchase of m_gems_off1 declined (unpaid)", output);
+        Assert.Contains("txtMessage \"The purchase failed: PaymentDeclined\"", output);
+        var save = JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        Assert.Equal("m_gems_off1", Assert.Single(save.privateData.cashbackPromoOffer).id);
+        Assert.Empty(save.privateData.purchasedIAPs);
     }
 }
