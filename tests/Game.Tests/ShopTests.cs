@@ -72,21 +72,29 @@ public class ShopTests
         finally { Console.SetOut(console); Directory.Delete(dir, true); }
     }
 
-    // A returning player (level 20, tutorials seen) holding a cashback offer started an hour ago and one two days old.
+    // A returning player past the last level, tutorials seen and today's login counted, holding a cashback offer
+    // started an hour ago and one two days old; remote config names the starter pack's variant.
     [Fact]
-    public void OffersShowWhileValidAndBuyThroughTheStore()
+    public void OffersShowWhileTheirConditionsHoldAndBuyThroughTheStore()
     {
         using var game = new HostRun();
         var data = new PlayerData { publicData = new PublicData { currentLevelPlayed = 20, playerName = "Bob" }, privateData = new PrivateData() };
         data.privateData.dialogueShowed = Enumerable.Repeat(true, 100).ToList();
+        data.privateData.lastLoginBonusIncrease = DateTime.UtcNow;
         data.privateData.cashbackPromoOffer = new List<CashbackPromoData>
         {
             new CashbackPromoData { id = "m_gems_off1", startDate = DateTime.UtcNow.AddHours(-1) },
             new CashbackPromoData { id = "xl_gems_off5", startDate = DateTime.UtcNow.AddDays(-2) },
         };
         File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
-        var output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 15",
-            "call DecorSceneController.OnButtonClicked shop", "wait 2", "call ShopItemPromo.OnBuyButtonClick", "wait 1", "screen");
+        File.WriteAllText(game.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(game.DataDir, "remote.json"), "{\"starter_pack_id\": \"starter_pack_2\"}");
+        string[] toDecor = { "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 15" };
+        var output = game.Play(new[] { "wait 5" }.Concat(toDecor).Concat(new[] { "call DecorSceneController.OnButtonClicked settings", "wait 2",
+            "call WSettings.OnButtonClick mainmenu", "wait 10" }).Concat(toDecor).Concat(new[] { "screen", "call WOfferIAP.OnPayClick", "wait 1",
+            "call WInfo.OnButtonClick pos", "call WindowController.CloseWindow", "wait 2", "call DecorSceneController.OnButtonClicked shop", "wait 2", "call ShopItemPromo.OnBuyButtonClick", "wait 1", "screen" }).ToArray());
+        Assert.Contains("offerEndText \"Offer ends 23h 59m\"", output);
+        Assert.Contains("mainItemText \"120\"", output);
+        Assert.Contains("Store: purchase of starter_pack_2 declined (unpaid)", output);
         Assert.Contains("countdownText \"Offer ends in 22h 59m\"", output);
         Assert.Equal(1, output.Split("ShopItemPromo(Clone)").Length - 1);
         Assert.Contains("Store: purchase of m_gems_off1 declined (unpaid)", output);
