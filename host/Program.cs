@@ -50,6 +50,8 @@ public static class Program
         foreach (var child in root.transform.Cast<Transform>().ToList())
             if (child.gameObject != canvas && child != scene.decorController.transform && child != scene.background.transform && child != scene.currentCamera.transform)
                 child.SetParent(canvas.transform, false);
+        shop.decorSelectContainer.SetParent(shop.decorShopPanel, false);
+        shop.confirmButton.transform.SetParent(shop.decorShopPanel, false);
         shop.decorShopPanel.gameObject.AddComponent<CanvasGroup>();
         shop.decorShopPanel.gameObject.SetActive(false);
         shop.decorShopPanel.name = "Decor Shop Panel";
@@ -58,8 +60,12 @@ public static class Program
         scene.gemsPanel.type = GlobalPanelType.Gem;
         shop.coinPanel.gameObject.AddComponent<CoinsPanelController>();
         foreach (var panel in new[] { scene.coinsPanel.gameObject, scene.gemsPanel.gameObject, scene.prestigePanel.gameObject, shop.coinPanel.gameObject })
+        {
+            if (panel.transform.Find("globalPanelBase") is Transform local) UnityEngine.Object.DestroyImmediate(local.gameObject);
             SceneTable.Child(panel, "Text", typeof(TMPro.TextMeshProUGUI));
+        }
         scene.spinWheelGO.AddComponent<UnityEngine.UI.Image>();
+        scene.playButton.gameObject.AddComponent<UnityEngine.UI.Image>();
         scene.loadingSprites = new System.Collections.Generic.List<Sprite> { Resources.Load<Sprite>("DecorScene/loading_0") };
         scene.selectRoomButton.name = "Client Button";
         scene.sketchButton.name = "Sketch Button";
