@@ -43,7 +43,7 @@ namespace DG.Tweening
 
         internal static bool TargetGone(object target) => target is UnityEngine.Object o && o == null;
 
-        static bool Matches(Tween t, object targetOrId) => Equals(t.id, targetOrId) || Equals(t.target, targetOrId);
+        static bool Matches(Tween t, object targetOrId) => targetOrId != null && (Equals(t.id, targetOrId) || Equals(t.target, targetOrId));
 
         public static Tween To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
             => Make(null, duration, () => getter(), v => setter(v), (s, f) => (int)Math.Round(s + (endValue - s) * f));
