@@ -70,7 +70,6 @@ public static class Program
         scene.selectRoomButton.name = "Client Button";
         scene.sketchButton.name = "Sketch Button";
         scene.playButton.name = "Play Button";
-        scene.playButton.gameObject.AddComponent<UnityEngine.UI.Image>();
     }
 
     static string SceneName(int index) =>
