@@ -18,6 +18,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = (long)value;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() => Values.Clear();
-        public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
+        public static void Save() { Directory.CreateDirectory(Path.GetDirectoryName(FilePath)); File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
     }
 }

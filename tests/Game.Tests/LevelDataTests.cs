@@ -1,6 +1,7 @@
 using System.Linq;
 using Xunit;
 
+[Collection("InProcess")]
 public class LevelDataTests
 {
     [Fact]

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+[Collection("InProcess")]
 public class SaveManagerTests
 {
     [Fact]

@@ -69,7 +69,7 @@ public class ShopTests
             Assert.True(data.noAdsStatus);
             Assert.Equal("m_gems_off1", Assert.Single(data.cashbackPromoOffer).id);
         }
-        finally { Console.SetOut(console); Directory.Delete(dir, true); }
+        finally { Console.SetOut(console); if (Directory.Exists(dir)) Directory.Delete(dir, true); }
     }
 
     // A returning player past the last level, tutorials seen and today's login counted, holding a cashback offer
