@@ -1,4 +1,4 @@
-// Stand-in for the Firebase Realtime Database server: one in-memory JSON tree per process, seeded from the file named by FIREBASE_DB_JSON.
+// Stand-in for the Firebase Realtime Database server: one in-memory JSON tree per process, seeded from the file named by FIREBASE_DB_JSON (its ".info" sets the server's .info, e.g. serverTimeOffset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +10,8 @@ namespace Firebase.Database
 {
     internal static class DatabaseTree
     {
-        static JObject root = Load();
         static readonly JObject info = new JObject { ["serverTimeOffset"] = 0L, ["connected"] = true };
+        static JObject root = Load();
         static readonly List<Query> watched = new List<Query>();
         static readonly Regex arrayIndex = new Regex("^(0|[1-9][0-9]{0,8})$");
 
@@ -19,7 +19,9 @@ namespace Firebase.Database
         {
             string file = Environment.GetEnvironmentVariable("FIREBASE_DB_JSON");
             if (string.IsNullOrEmpty(file)) return new JObject();
-            return Normalize(JToken.Parse(File.ReadAllText(file))) as JObject ?? new JObject();
+            var seed = Normalize(JToken.Parse(File.ReadAllText(file))) as JObject ?? new JObject();
+            if (seed[".info"] is JObject seedInfo) { info.Merge(seedInfo); seed.Remove(".info"); }
+            return seed;
         }
 
         internal static string[] Split(string path) => (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries);
