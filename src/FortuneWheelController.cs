@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The spin wheel (DecorScene/fortunewheel/FortuneWheel): one slot per reward of FortuneWheel,
 /// clockwise from the top. "spin" turns the wheel to a reward picked by weight and grants it once
-/// the wheel stops; "close" hides it.
+/// the wheel stops; "close" hides it and brings back the decor scene's UI.
 /// </summary>
 public class FortuneWheelController : MonoBehaviour
 {
@@ -33,6 +33,7 @@ public class FortuneWheelController : MonoBehaviour
     public void Hide()
     {
         transform.DOScale(Vector3.zero, 0.2f).SetUpdate(true).OnComplete(() => Destroy(gameObject));
+        GameObject.FindGameObjectWithTag("GameController").GetComponent<DecorSceneController>().TweenInAllUI();
     }
 
     public void OnButtonClick(string btnName)
