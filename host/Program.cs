@@ -10,7 +10,7 @@ public static class Program
     // built as SceneTable.Root("Name", typeof(Component), ...) and SceneTable.Child(parent, "Name", ...).
     static readonly (int index, Action build)[] Scenes =
     {
-        (0, () => SceneTable.Child(null, "SessionAssistant", new[] { "windowFailed", "ProgressLoseWindow" }, typeof(SessionAssistant))),
+        (0, Match3Scene.Build),
         (1, () => SceneTable.Root("Startup", typeof(StartupController))),
         (2, () => { MainCamera(); SceneTable.Root("TitleSceneController", typeof(TitleSceneController)).tag = "GameController"; }),
         (3, DecorScene),
@@ -75,9 +75,14 @@ public static class Program
     static string SceneName(int index) =>
         Type.GetType("SceneID, Game") is Type id && Enum.IsDefined(id, index) ? Enum.GetName(id, index) : "Scene" + index;
 
-    public static int Main(string[] args)
+    public static void RegisterScenes()
     {
         foreach (var (index, build) in Scenes) SceneTable.Register(index, SceneName(index), build);
+    }
+
+    public static int Main(string[] args)
+    {
+        RegisterScenes();
         Player.Start(0);
         Player.Run(Console.In);
         return 0;
