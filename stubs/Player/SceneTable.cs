@@ -13,7 +13,10 @@ namespace UnityPlayer
         public static void Register(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
 
         public static GameObject Root(string name, params Type[] components) => Child(null, name, components);
-        public static GameObject Child(GameObject parent, string name, params Type[] components)
+        public static GameObject Child(GameObject parent, string name, params Type[] components) => Child(parent, name, new string[0], components);
+
+        /// <summary>Builds an object whose children at the given paths start inactive, as a scene holds its hidden windows.</summary>
+        public static GameObject Child(GameObject parent, string name, string[] inactive, params Type[] components)
         {
             Engine.suspend++;
             GameObject go;
@@ -23,6 +26,7 @@ namespace UnityPlayer
                 if (parent != null) go.transform.SetParent(parent.transform, false);
                 foreach (var t in components) go.AddComponent(t);
                 Wiring.FillAll(go, null);
+                foreach (var path in inactive) go.transform.Find(path).gameObject.SetActive(false);
             }
             finally { Engine.suspend--; }
             if (Engine.suspend == 0) Engine.WakeTree(go);
