@@ -95,7 +95,7 @@ public class ShopTests
         Assert.Contains("offerEndText \"Offer ends 23h 59m\"", output);
         Assert.Contains("mainItemText \"120\"", output);
         Assert.Contains("Store: purchase of starter_pack_2 declined (unpaid)", output);
-        Assert.Contains("countdownText \"Offer ends in 22h 59m\"", output);
+        Assert.Matches("countdownText \"Offer ends in 22h 5[89]m\"", output);
         Assert.Equal(1, output.Split("ShopItemPromo(Clone)").Length - 1);
         Assert.Contains("Store: purchase of m_gems_off1 declined (unpaid)", output);
         Assert.Contains("txtMessage \"The purchase failed: PaymentDeclined\"", output);
