@@ -17,7 +17,7 @@ public abstract class ILiveContent : MonoBehaviour {
 	public virtual void OnKill() {
 	}
 
-	public void Kill() {
+	public virtual void Kill() {
 		live.Remove(this);
 		OnKill();
 		if (this) Destroy(gameObject);

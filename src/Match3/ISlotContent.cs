@@ -51,8 +51,12 @@ public abstract class ISlotContent : ILiveContent {
 	/// Takes the content off the board at once, with no destroy events.
 	/// </summary>
 	public void Hide() {
-		Detach();
 		Kill();
+	}
+
+	public override void Kill() {
+		Detach();
+		base.Kill();
 	}
 
 	void Detach() {
@@ -93,7 +97,6 @@ public abstract class ISlotContent : ILiveContent {
 			yield return StartCoroutine(destroyable.Destroying());
 		OnEndDestroying();
 		Project.onSlotContentDestroyed.Invoke(this);
-		Detach();
 		Kill();
 	}
 

@@ -67,7 +67,7 @@ public class LevelRule : MonoBehaviour {
 	}
 
 	static bool Matchable(Slot slot) {
-		return slot.chip is SimpleChip && !slot.chip.destroying && (!slot.block || slot.block is IClickableBlock);
+		return slot.chip && slot.chip is SimpleChip && !slot.chip.destroying && (!slot.block || slot.block is IClickableBlock);
 	}
 
 	static List<Slot> Group(Slot slot) {
@@ -106,13 +106,15 @@ public class LevelRule : MonoBehaviour {
 			GameStatus.Instance.Add(DestroyStatus(color), group.Count);
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("chip_matched");
 		}
+		var fills = new List<Coroutine>();
 		foreach (Slot slot in group) {
 			INeedToFilled collector = NeedToFilledChips.OrderByDescending(x => x.Priority).FirstOrDefault(x => x.CanFill(slot.chip));
-			if (collector != null && !slot.block) StartCoroutine(collector.Fill(slot.chip));
+			if (collector != null && !slot.block) fills.Add(StartCoroutine(collector.Fill(slot.chip)));
 			else slot.HitAndScore(HitReason.Matching);
 		}
 		matchDate++;
 		matched = true;
+		foreach (Coroutine fill in fills) yield return fill;
 		yield return StartCoroutine(WaitForDestroying());
 		IChip bombPrefab = bomb != null ? Content.GetPrefab<IChip>(bomb) : null;
 		if (bombPrefab && !tapped.chip) {
@@ -273,7 +275,6 @@ public class LevelRule : MonoBehaviour {
 		}
 		player.consecutiveFailCount = 0;
 		LevelData.Instance.currentLevelFailCount = 0;
-		GameStatus.Instance.Add(Status.final_score, session.score);
 		LevelStar.Instance.IncreaseCounter();
 		Core.Instance.coinsManager.Add(session.score, false);
 		SaveManager.SaveGame();
@@ -282,7 +283,8 @@ public class LevelRule : MonoBehaviour {
 		field.completeInfoText.text = LeanLocalization.GetTranslationText("complete");
 		field.earnedText.text = session.score.ToString();
 		field.quitBlackBG.onClick.AddListener(SessionAssistant.main.Quit);
-		field.quitBlackBG.gameObject.SetActive(true);
+		foreach (Component shown in new Component[] { field.completeInfoText, field.earnedText, field.quitBlackBG })
+			shown.gameObject.SetActive(true);
 	}
 
 	public void Fail() {

@@ -55,7 +55,8 @@ namespace UnityEngine
         }
 
         // A prefab file: a component type a line; "field = N" gives a list or array field N blank elements,
-        // "field = a, b" blank assets with those names, "field = @Path" the prefab at that Resources path;
+        // "field = a, b" blank assets with those names, "field = @Path" the prefab at that Resources path,
+        // "field = ." the prefab's own component of the field's type;
         // "child/path: Type ..." adds components to that child ("name*" matches every child so named).
         static GameObject LoadPrefab(string path)
         {
@@ -106,6 +107,7 @@ namespace UnityEngine
                     var f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (f == null) continue;
                     var ft = f.FieldType;
+                    if (value == ".") { f.SetValue(c, go.GetComponent(ft)); return; }
                     if (value.StartsWith("@")) { f.SetValue(c, Load(value.Substring(1), ft)); return; }
                     var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
                     var items = value.Split(',').Select(n => Assets.Blank(et, n.Trim())).ToList();
