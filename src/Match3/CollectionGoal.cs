@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Collect a number of one piece, of one colour when the level names one: each piece that starts
-/// dying counts.
+/// dying, or that drops out at the bottom, counts.
 /// </summary>
 public class CollectionGoal : ILevelGoal {
 	public ISlotContent target;
@@ -22,10 +22,16 @@ public class CollectionGoal : ILevelGoal {
 		color = info["color"].ItemColor;
 		count = info["count"].Int;
 		source.AddListener(OnCollect);
+		Project.onDropItemCollected.AddListener(OnDrop);
 	}
 
 	public override void OnKill() {
 		source.RemoveListener(OnCollect);
+		Project.onDropItemCollected.RemoveListener(OnDrop);
+	}
+
+	void OnDrop(IChip chip) {
+		OnCollect(chip);
 	}
 
 	void OnCollect(ISlotContent content) {
