@@ -101,6 +101,13 @@ public class LevelRule : MonoBehaviour {
 		ItemColor color = tapped.color;
 		string bomb = BombFor(group.Count);
 		if (tapped.chip is IBomb) {
+			Slot partner = straight.Select(x => tapped[x]).FirstOrDefault(x => x && x.chip is IBomb && !x.chip.destroying);
+			IChipMix mixPrefab = Content.GetPrefab<IChipMix>();
+			if (partner && mixPrefab) {
+				yield return StartCoroutine(Mixing(mixPrefab, tapped, partner));
+				yield return StartCoroutine(Resolving(true));
+				yield break;
+			}
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("bomb_triggered");
 		} else {
 			GameStatus.Instance.Add(DestroyStatus(color), group.Count);
@@ -122,6 +129,23 @@ public class LevelRule : MonoBehaviour {
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("generated_bomb_landing");
 		}
 		yield return StartCoroutine(Resolving(true));
+	}
+
+	/// <summary>
+	/// Two bombs side by side go off together in one bigger blast.
+	/// </summary>
+	IEnumerator Mixing(IChipMix prefab, Slot first, Slot second) {
+		Core.Instance.dialogueManager.DialogueEvent.Invoke("bomb_mix_triggered");
+		IChipMix mix = Content.Emit(prefab);
+		mix.transform.position = second.transform.position;
+		mix.Prepare(first.chip, second.chip);
+		first.chip.Hide();
+		second.chip.Hide();
+		matched = true;
+		yield return StartCoroutine(mix.Destroying());
+		matchDate++;
+		Destroy(mix.gameObject);
+		yield return StartCoroutine(WaitForDestroying());
 	}
 
 	static string BombFor(int count) {

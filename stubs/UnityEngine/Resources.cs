@@ -56,7 +56,8 @@ namespace UnityEngine
 
         // A prefab file: a component type a line; "field = N" gives a list or array field N blank elements,
         // "field = a, b" blank assets with those names, "field = @Path" the prefab at that Resources path,
-        // "field = ." the prefab's own component of the field's type;
+        // "field = ." the prefab's own component of the field's type, "field = value" a bool, enum, string or
+        // float field's value;
         // "child/path: Type ..." adds components to that child ("name*" matches every child so named).
         static GameObject LoadPrefab(string path)
         {
@@ -108,6 +109,11 @@ namespace UnityEngine
                     if (f == null) continue;
                     var ft = f.FieldType;
                     if (value == ".") { f.SetValue(c, go.GetComponent(ft)); return; }
+                    if (ft.IsEnum || ft == typeof(bool) || ft == typeof(string) || ft == typeof(float))
+                    {
+                        f.SetValue(c, ft.IsEnum ? Enum.Parse(ft, value) : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
+                        return;
+                    }
                     if (value.StartsWith("@")) { f.SetValue(c, Load(value.Substring(1), ft)); return; }
                     var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
                     var items = value.Split(',').Select(n => Assets.Blank(et, n.Trim())).ToList();
