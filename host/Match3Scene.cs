@@ -19,12 +19,16 @@ public static class Match3Scene
         SceneTable.Root("Project", typeof(Project));
         SceneTable.Root("ControlAssistant", typeof(ControlAssistant));
         SceneTable.Root("AudioAssistant", typeof(AudioAssistant));
+        SceneTable.Root("BoosterAssistant", typeof(BoosterAssistant));
+        SceneTable.Root("LocalizationAssistant", typeof(LocalizationAssistant));
 
         var ui = SceneTable.Root("UI", typeof(UIAssistant)).GetComponent<UIAssistant>();
         var field = Page(ui, "Field", null, "SOUNDTRACK");
         var level = SceneTable.Child(field, "Level", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
         var goal = SceneTable.Child(field, "Goal", typeof(TargetPanel)).GetComponent<TargetPanel>();
         var moves = SceneTable.Child(field, "Moves", typeof(ItemCounter));
+        var boosters = SceneTable.Child(field, "Boosters", typeof(BoosterPanel)).GetComponent<BoosterPanel>();
+        SceneTable.Child(field, "BoosterUI", typeof(BoosterUI), typeof(Animation));
         var helper = Button(field, "Helper", session.ShowHelperWindow);
         Button(field, "Pause", session.Pause);
         var pause = Page(ui, "Pause", typeof(Windows.HO.WPauseGame)).GetComponent<Windows.HO.WPauseGame>();
@@ -47,6 +51,7 @@ public static class Match3Scene
         board.movesCounter = Use(board.movesCounter, moves);
         board.helperButton = Use(board.helperButton, helper);
         board.wBuyBoosters = Use(board.wBuyBoosters, store);
+        board.boosterPanel = Use(board.boosterPanel, boosters);
         foreach (var shown in new Component[] { board.completeInfoText, board.earnedText, board.resultStarText, board.quitBlackBG,
             board.customResult, board.coinContainer, board.goalContainer, board.levelCompleteAnimator, board.starAnimation,
             board.gemsPanelController, board.iapChest, board.tournamentTargetImage })

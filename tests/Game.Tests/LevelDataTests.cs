@@ -39,7 +39,7 @@ public class LevelDataTests
             LevelDesign design = LevelData.Instance.LoadLevel(i);
             Assert.NotEmpty(design.goals);
             foreach (var content in design.slots.SelectMany(s => s.content))
-                Assert.True(Content.GetPrefab<ISlotContent>(content.name) != null || content.name == "HorizontalRocket" || content.name == "Bomb", content.name);
+                Assert.True(Content.GetPrefab<ISlotContent>(content.name) != null, content.name);
         }
         Assert.Null(LevelData.Instance.LoadLevel(15));
     }

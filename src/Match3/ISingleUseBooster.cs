@@ -1,0 +1,5 @@
+/// <summary>
+/// A booster used before the level starts.
+/// </summary>
+public abstract class ISingleUseBooster : IBooster {
+}
