@@ -316,6 +316,12 @@ public class LevelRule : MonoBehaviour {
 		SessionAssistant.main.Lose();
 	}
 
+	/// <summary>
+	/// Before the player gives up: when the level's tournament, Whoopee Wednesday or Monday Funday
+	/// progress would be lost, the progress-lose page shows it first.
+	/// </summary>
 	public void CheckProgressLoseInfo() {
+		if (FieldAssistant.main.tournamentData != null || Core.Instance.whoopeeWednesdayManager.CurrentStep > 0 || Core.Instance.mondayFundayManager.CurrentStep > 0)
+			SessionAssistant.main.ShowTournamentOnLoseInfo();
 	}
 }
