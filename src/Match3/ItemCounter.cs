@@ -3,17 +3,11 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Shows a value of the session (the moves left, the score); every counter refreshes on RefreshAll.
+/// Shows the moves left in the session; every counter refreshes on RefreshAll.
 /// </summary>
 public class ItemCounter : MonoBehaviour {
-	public enum Item {
-		Moves,
-		Score
-	}
-
 	public static event Action refresh = delegate { };
 
-	public Item item;
 	public TextMeshProUGUI valueText;
 
 	public static void RefreshAll() {
@@ -30,7 +24,6 @@ public class ItemCounter : MonoBehaviour {
 	}
 
 	void Refresh() {
-		if (SessionInfo.current == null) return;
-		valueText.text = (item == Item.Moves ? SessionInfo.current.movesCount : SessionInfo.current.score).ToString();
+		if (SessionInfo.current != null) valueText.text = SessionInfo.current.movesCount.ToString();
 	}
 }
