@@ -122,6 +122,8 @@ public class LevelRule : MonoBehaviour {
 		matchDate++;
 		matched = true;
 		foreach (Coroutine fill in fills) yield return fill;
+		foreach (INeedToFilled full in NeedToFilledChips.Where(x => x.MaxFill > 0 && x.CurrentFill >= x.MaxFill).ToList())
+			((ISlotContent) full).slot.HitAndScore(HitReason.Unknown);
 		yield return StartCoroutine(WaitForDestroying());
 		IChip bombPrefab = bomb != null ? Content.GetPrefab<IChip>(bomb) : null;
 		if (bombPrefab && !tapped.chip) {
