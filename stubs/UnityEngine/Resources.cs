@@ -55,7 +55,8 @@ namespace UnityEngine
         }
 
         // A prefab file: a component type a line on the root; "field = value" sets a field of the component above
-        // (a number, text, or for an object field a child path in this prefab or a Resources path, "@" optional;
+        // (a number, text, or for an object field "." the root's own component, a child path in this prefab or a
+        // Resources path, "@" optional;
         // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
         // of field a); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
         // wired child so named).
@@ -154,6 +155,7 @@ namespace UnityEngine
             f.SetValue(c, typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
                 : ft == typeof(string) ? value
                 : ft.IsEnum ? Enum.Parse(ft, value)
+                : value == "." ? root.GetComponent(ft)
                 : root.Find(value) is Transform inPrefab && typeof(Object).IsAssignableFrom(ft) ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
                 : typeof(Object).IsAssignableFrom(ft) ? Load(value.TrimStart('@'), typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                 : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
