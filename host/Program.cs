@@ -60,6 +60,7 @@ public static class Program
         foreach (var panel in new[] { scene.coinsPanel.gameObject, scene.gemsPanel.gameObject, scene.prestigePanel.gameObject, shop.coinPanel.gameObject })
             SceneTable.Child(panel, "Text", typeof(TMPro.TextMeshProUGUI));
         scene.spinWheelGO.AddComponent<UnityEngine.UI.Image>();
+        scene.playButton.gameObject.AddComponent<UnityEngine.UI.Image>();
         scene.loadingSprites = new System.Collections.Generic.List<Sprite> { Resources.Load<Sprite>("DecorScene/loading_0") };
         scene.selectRoomButton.name = "Client Button";
         scene.sketchButton.name = "Sketch Button";
