@@ -13,6 +13,7 @@ public static class Match3Scene
 {
     public static void Build()
     {
+        SceneTable.Root("Main Camera", typeof(Camera)).tag = "MainCamera";
         var session = SceneTable.Root("SessionAssistant", typeof(SessionAssistant)).GetComponent<SessionAssistant>();
         session.sprites = Resources.LoadAll<Sprite>("Match3/Tiles").ToList();
         SceneTable.Root("Match3BG", typeof(Image));
