@@ -1,7 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 using Xunit;
 
 public class TournamentTests
 {
+    static readonly string[] FacebookPlayerToTheHouse = { "wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20" };
+    // The entry pop-ups before the tournament's: Facebook linked, daily bonus, today's login bonus (claimed first).
+    static readonly string[] ThroughThePopUps = { "key escape", "wait 2", "key escape", "wait 2", "tap claimBtn", "wait 2", "key escape", "wait 3" };
+    static readonly string Dialogues = string.Join(",", Enumerable.Repeat("true", 86));
+
+    static long Micros(int secondsFromNow) => (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + secondsFromNow * 1000L) * 1000;
+
+    // A tournament under tournament/settings/ that started ten minutes ago, costs 100 coins and gives
+    // progress to a game that meets its target; the prizes go by rank.
+    static string Settings(int endsIn, string target = "destroy_tile_red >= 3", string gain = "value", bool facebook = false) =>
+        $@"'settings': {{'cup1': {{'internalTesting': false, 'name': 'spring cup', 'type': 'regular', 'maxParticipant': -1,
+            'countdownStartDate': {Micros(-3600)}, 'startDate': {Micros(-600)}, 'endDate': {Micros(endsIn)}, 'progressRequiredToJoin': 0,
+            'targets': [{{'conditions': [{{'target': '{target}', 'consecutive': 0}}], 'progressGain': '{gain}'}}],
+            'tournamentRequirements': {{'tournamentTargetRequirements': [{{'conditions': [{{'target': '{target}', 'consecutive': 0}}], 'progressGain': '{gain}'}}],
+                'tournamentCostRequirements': ['100 money']}},
+            'tournamentProgressPrizes': [{{'target': '0', 'prizes': ['0']}}],
+            'tournamentPrizes': [{{'rank': '1', 'prizes': ['50 gem']}}, {{'rank': '2', 'prizes': ['30 gem']}}, {{'rank': '3', 'prizes': ['20 gem']}}, {{'rank': '4-10', 'prizes': ['500 money']}}],
+            'badgeUrl': '', 'saveToPlayerData': true, 'requiredFBLogin': {facebook.ToString().ToLower()}}}}}";
+
+    // Zoe, already in the room of levels 0-49 with the given record.
+    static string Room(string zoe, string me = "") =>
+        $@"'cup1': {{'participantsCount': 1, 'players': {{'p2': {{'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Zoe', {zoe}}}{me}}},
+            'rooms': {{'0-49': {{'roomIds': {{'room1|0-49': {{'players': {{'p2': {{'playerName': 'Zoe', {zoe}}}{me}}}}}}}}}}}}}";
+
+    // The cloud copy of a player at the given level who has seen the tutorials, which a Facebook sign-in merges.
+    static string Player(int level, int coins = 1000) =>
+        $"'users': {{'localuser1': {{'public': {{'a': 'Cloud Bob', 'b': {level}}}, 'private': {{'e': {coins}, 'f': 20, 'dialogueShowed': [{Dialogues}]}}}}}}";
+
+    static void Database(HostRun game, string tournament, string users)
+    {
+        string file = Path.Combine(game.DataDir, "db.json");
+        File.WriteAllText(file, ("{'tournament': {" + tournament + "}, " + users + "}").Replace('\'', '"'));
+        game.Env["FIREBASE_DB_JSON"] = file;
+    }
+
+    static string Leaderboard(string screen) =>
+        string.Join(" ", screen.Split('\n').Where(l => l.Contains("playerNameText") || l.Contains("progressText") || l.Contains("rankText")).Select(l => l.Split('"')[1]));
+
+    [Fact]
+    public void EnteringPaysJoinsWithHalfAnHourOfInfiniteLifeAndAWonGameLiftsTheRank()
+    {
+        using var game = new HostRun();
+        Database(game, Settings(600, "destroy_tile_red >= 0", "2") + ", " + Room("'progress': 1"), Player(30));
+        var start = DateTime.UtcNow;
+        var output = game.Play(FacebookPlayerToTheHouse.Concat(new[] { "screen" }).Concat(ThroughThePopUps).Concat(new[] {
+            "screen", "call WTournament.OnButtonClick enter", "wait 3", "screen", "call WTournament.OnButtonClick close", "wait 2",
+            "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
+            "call WHeadStartBooster.OnButtonClick play", "wait 10",
+            // What a won level runs: the match-3 rule's win does not call it yet.
+            "call TournamentManager.AddProgressIfConditionMet", "call SessionAssistant.Quit", "wait 10", "key escape", "wait 2",
+            "call TournamentButton.OnClick", "wait 3", "screen" }).ToArray());
+        var screens = output.Split("> screen");
+        Assert.Contains("Tournament Button(Clone)", screens[1]);
+        Assert.Contains("titleText \"Spring cup\"", screens[2]);
+        Assert.Contains("tournamentTimeText \"Tournament ends in : 9m", screens[2]);
+        Assert.Contains("Text \"ENTER - 100 <sprite name=\"money\">\"", screens[2]);
+        Assert.Contains("descText \"Destroy 0 red tiles to participate in the Tournament\"", screens[2]);
+        Assert.Contains("Prize Rank \"1st Prize\"", screens[2]);
+        Assert.Contains("Amount \"50\"", screens[2]);
+        Assert.Contains("Analytics: event Spend Coins {Amount=100}", output);
+        Assert.Contains("Join Tournament Success", output);
+        Assert.Equal("Zoe 1 1 Cloud Bob 0 2", Leaderboard(screens[3]));
+        Assert.Equal("Cloud Bob 2 1 Zoe 1 2", Leaderboard(screens[4]));
+        var save = JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        Assert.InRange((save.privateData.infiniteLifeEndDate - start).TotalMinutes, 30, 32);
+    }
+
+    [Fact]
+    public void AfterTheEndThePrizeOfTheRankIsClaimedOnce()
+    {
+        using var game = new HostRun();
+        Database(game, Settings(-60) + ", " + Room("'progress': 5, 'rank': 2", ", 'localuser1': {'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Cloud Bob', 'progress': 12, 'rank': 1}"), Player(30));
+        var output = game.Play(FacebookPlayerToTheHouse.Concat(ThroughThePopUps).Concat(new[] {
+            "screen", "call WTournament.OnButtonClick claim", "wait 3", "call WTournament.OnButtonClick claim" }).ToArray());
+        var ranked = output.Split("> screen")[1];
+        Assert.Contains("tournamentTimeText \"This tournament is over!\"", ranked);
+        Assert.Equal("Cloud Bob 12 1 Zoe 5 2", Leaderboard(ranked));
+        Assert.Contains("Prize Amount Text \"50\"", ranked);
+        Assert.Single(output.Split('\n'), l => l == "Analytics: event Claim Tournament Reward {}");
+        Assert.Contains("Analytics: event Own Gems {Value=70}", output);
+        Assert.Contains("call: no active WTournament", output);
+    }
+
+    [Fact]
+    public void EnterIsRefusedToAnOlderAppAndToAPlayerShortOfTheCost()
+    {
+        string[] enter = FacebookPlayerToTheHouse.Concat(new[] { "call TournamentButton.OnClick", "wait 2", "call WTournament.OnButtonClick enter", "wait 2", "screen" }).ToArray();
+        using var old = new HostRun();
+        Database(old, Settings(600), Player(30));
+        File.WriteAllText(Path.Combine(old.DataDir, "remote.json"), "{\"min_tournament_version\": \"9.0\"}");
+        old.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(old.DataDir, "remote.json");
+        var output = old.Play(enter);
+        Assert.Contains("WUpdateApp(Clone)\n      closeButton [button closeButton]\n      descText \"Please update the game to the newest version to join the tournament\"", output);
+        Assert.DoesNotContain("Spend Coins", output);
+        Assert.DoesNotContain("Join Tournament", output);
+
+        using var poor = new HostRun();
+        Database(poor, Settings(600), Player(30, 50));
+        output = poor.Play(enter);
+        Assert.Contains("Tooltip Text \"You don't have enough requirements item to join\"", output);
+        Assert.DoesNotContain("Spend Coins", output);
+        Assert.DoesNotContain("Join Tournament", output);
+    }
+
+    [Fact]
+    public void NoTournamentBeforeLevel29AndAFacebookOneIsNotOfferedWithoutFacebook()
+    {
+        using var low = new HostRun();
+        Database(low, Settings(600), Player(28));
+        var output = low.Play(FacebookPlayerToTheHouse.Concat(new[] { "screen" }).ToArray());
+        Assert.Contains("scene: DecorScene (3)", output);
+        Assert.DoesNotContain("Tournament Button", output);
+
+        // A player at level 30 on this device who never signed in with Facebook.
+        using var local = new HostRun();
+        Database(local, Settings(600, facebook: true), "'users': {}");
+        File.WriteAllText(Path.Combine(local.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(
+            "{'publicData': {'a': 'Bob', 'b': 30}, 'privateData': {'e': 1000, 'dialogueShowed': [" + Dialogues + "]}, 'socialData': {}}"));
+        var screens = local.Play(new[] { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 15" }
+            .Concat(ThroughThePopUps.Skip(2)).Concat(new[] { "screen" }).ToArray()).Split("> screen");
+        Assert.Contains("Tournament Button(Clone)", screens[1]);
+        Assert.DoesNotContain("WTournament", screens[1]);
+    }
+
     [Fact]
     public void PrizeRangeMatchesRanksInclusivelyAndSingleRankExactly()
     {
