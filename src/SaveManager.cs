@@ -280,6 +280,11 @@ public static class SaveManager
         {
             playerData.privateData.dialogueShowed = new List<bool>();
         }
+
+        if (playerData.privateData.achievementState == null)
+        {
+            playerData.privateData.achievementState = new List<int>();
+        }
         
         if (playerData.privateData.cooldowns == null)
         {
@@ -552,6 +557,12 @@ public static class SaveManager
         while (playerData.privateData.dialogueShowed.Count < DialogueEventData.Instance.AllRows.Count)
         {
             playerData.privateData.dialogueShowed.Add(false);
+            hasAnythingDifferent = true;
+        }
+
+        while (playerData.privateData.achievementState.Count < Google2u.Achievements.Instance.Rows.Count)
+        {
+            playerData.privateData.achievementState.Add(0);
             hasAnythingDifferent = true;
         }
 
