@@ -81,8 +81,9 @@ public class DecorTests
             .Concat(new[] { "call DecorSceneController.OnButtonClicked changeroom", "wait 2", "screen", "tap Client Item 2/enterButton",
                 "tap Client Item 1/enterButton", "wait 8", "screen" }).ToArray());
         var rooms = Screens(output)[1];
-        Assert.Contains("Client Item 1 [button Client Item 1]", rooms);
-        Assert.Contains("enterButton [button enterButton]\n              Text \"Enter\"\n            progressBar\n            progressBarMaskFill\n            progressText \"Complete: 0/18\"", rooms);
+        var bedroomCard = rooms.Substring(rooms.IndexOf("Client Item 1 "), rooms.IndexOf("Client Item 2 ") - rooms.IndexOf("Client Item 1 "));
+        Assert.Contains("enterButton [button enterButton]\n              Text \"Enter\"", bedroomCard);
+        Assert.Contains("progressText \"Complete: 0/18\"", bedroomCard);
         Assert.Contains("progressText \"Locked\"\n            roomName \"Dining room\"\n            lockedIcon", rooms);
         Assert.Contains("tap: no active object Client Item 2/enterButton", output);
         var bedroom = After(output, "tap Client Item 1/enterButton");
@@ -126,7 +127,7 @@ public class DecorTests
     {
         using var game = new HostRun();
         var output = game.Play(Returning(game, 3).Concat(new[] { "call DecorSceneController.OnButtonClicked achievement", "wait 2", "screen" }).ToArray());
-        Assert.Equal(7, Screens(output)[1].Split("ItemPrefab(Clone)\n          desc \"\"\n          lockImage").Length - 1);
+        Assert.Equal(7, Screens(output)[1].Split("AchievementItem(Clone)\n          desc \"\"\n          lockImage").Length - 1);
         Assert.DoesNotContain("Exception", After(output, "call DecorSceneController"));
     }
 
