@@ -55,9 +55,10 @@ namespace UnityEngine
         }
 
         // A prefab file: a component type a line on the root; "field = value" sets a field of the component above
-        // (a number, text, or a Resources path, "@" optional, for an asset field; for a list a number gives that
-        // many blank elements, "a, b" blank assets so named); "> child/path: TypeA, TypeB" adds a child with
-        // those components ("name*" matches every wired child so named).
+        // (a number, text, or for an object field a child path in this prefab or a Resources path, "@" optional;
+        // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
+        // of field a); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
+        // wired child so named).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
@@ -112,7 +113,11 @@ namespace UnityEngine
                     holders.Add(holder);
                 }
                 foreach (var (child, comp, type, field, value) in values.Where(v => v.child < 0 || holders[v.child] != null))
-                    SetField(child < 0 ? added[comp] : holders[child].GetComponent(type), Field(type, field), value);
+                {
+                    object owner = child < 0 ? added[comp] : holders[child].GetComponent(type);
+                    foreach (var part in field.Split('.').SkipLast(1)) owner = Field(owner.GetType(), part).GetValue(owner);
+                    SetField(go.transform, owner, Field(type, field), value);
+                }
                 Wiring.FillAll(go, lengths);
                 foreach (var (childPath, childTypes) in children.Where(c => c.path.Contains("*")))
                     foreach (var holder in Match(go.transform, childPath.Split('/'), 0).ToList())
@@ -127,12 +132,14 @@ namespace UnityEngine
 
         static FieldInfo Field(Type type, string name)
         {
+            int dot = name.IndexOf('.');
+            if (dot > 0) return Field(type, name.Substring(0, dot)) is FieldInfo outer ? Field(outer.FieldType, name.Substring(dot + 1)) : null;
             for (; type != null; type = type.BaseType)
                 if (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
             return null;
         }
 
-        static void SetField(Component c, FieldInfo f, string value)
+        static void SetField(Transform root, object c, FieldInfo f, string value)
         {
             var ft = f.FieldType;
             if (typeof(System.Collections.IList).IsAssignableFrom(ft) && !int.TryParse(value, out _))
@@ -147,6 +154,7 @@ namespace UnityEngine
             f.SetValue(c, typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
                 : ft == typeof(string) ? value
                 : ft.IsEnum ? Enum.Parse(ft, value)
+                : root.Find(value) is Transform inPrefab && typeof(Object).IsAssignableFrom(ft) ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
                 : typeof(Object).IsAssignableFrom(ft) ? Load(value.TrimStart('@'), typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                 : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
         }
