@@ -35,9 +35,8 @@ public static class Program
         var quests = SceneTable.Root("Quest Managers", typeof(MondayFundayManager), typeof(WhoopeeWednesdayManager));
         UnityEngine.Object.DestroyImmediate(quests.transform.Find("activePrefab").gameObject);
         SceneTable.Root("Decor Bought Effect", typeof(DecorBoughtEffect));
-        var root = SceneTable.Root("DecorSceneController", typeof(DecorSceneController));
+        var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController" }, typeof(DecorSceneController));
         root.tag = "GameController";
-        foreach (var hidden in new[] { "mondayFunday", "whoopeeWednesdayController" }) root.transform.Find(hidden).gameObject.SetActive(false);
         var scene = root.GetComponent<DecorSceneController>();
         var shop = scene.decorShopManager;
         UnityEngine.Object.DestroyImmediate(shop.decorsController.gameObject);
