@@ -166,6 +166,7 @@ namespace UnityPlayer
                 if (p != null && p.PropertyType == typeof(string) && (c is not Behaviour b || b.enabled))
                     line += " \"" + (p.GetValue(c) as string ?? "").Replace("\n", "\\n") + "\"";
             }
+            if (go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.enabled && r.sprite != null) line += " (" + r.sprite.name + ")";
             if (go.GetComponents<IPointerClickHandler>().Length > 0) line += " [button " + go.name + "]";
             Console.WriteLine(line);
             foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
