@@ -15,7 +15,7 @@ public static class Match3Scene
     {
         SceneTable.Root("Main Camera", typeof(Camera)).tag = "MainCamera";
         var session = SceneTable.Root("SessionAssistant", typeof(SessionAssistant)).GetComponent<SessionAssistant>();
-        session.sprites = Resources.LoadAll<Sprite>("Match3/Tiles").ToList();
+        session.sprites = Resources.LoadAll<Sprite>("Match3/Tiles").Concat(Resources.LoadAll<Sprite>("Match3/Helper")).GroupBy(x => x.name).Select(x => x.First()).ToList();
         SceneTable.Root("Match3BG", typeof(Image));
         SceneTable.Root("Project", typeof(Project));
         SceneTable.Root("ControlAssistant", typeof(ControlAssistant));
@@ -35,10 +35,15 @@ public static class Match3Scene
         var pause = Page(ui, "Pause", typeof(Windows.HO.WPauseGame)).GetComponent<Windows.HO.WPauseGame>();
         Button(pause.gameObject, "Resume", () => pause.OnButtonClick("resume"));
         Button(pause.gameObject, "Map", () => pause.OnButtonClick("map"));
-        SceneTable.Child(Page(ui, "HelperPanel", null), "List", typeof(LoopVerticalScrollRect));
+        var helpers = Page(ui, "HelperPanel", typeof(LoopVerticalScrollRect)).GetComponent<LoopVerticalScrollRect>();
+        helpers.prefabSource.prefabName = "Match3/GameHelperItem";
+        helpers.content = (RectTransform)SceneTable.Child(helpers.gameObject, "List").transform;
+        Button(helpers.gameObject, "Close", session.Continue);
         var lose = Page(ui, "Lose", typeof(WLevelFailed)).GetComponent<WLevelFailed>();
         Button(lose.gameObject, "Play On", () => lose.OnButtonClicked("play"));
         Button(lose.gameObject, "Give Up", () => lose.OnButtonClicked("giveup"));
+        lose.weeklyEventWarning.SetActive(false);
+        SceneTable.Child(lose.boosterTemplate, "Icon", typeof(Image));
         var progressLose = Page(ui, "ProgressLoseInfo", typeof(WProgressLoseInfo)).GetComponent<WProgressLoseInfo>();
         Button(progressLose.gameObject, "Continue", () => progressLose.OnButtonClick("continue"));
         Page(ui, "LevelList", null);
@@ -53,6 +58,11 @@ public static class Match3Scene
         board.helperButton = Use(board.helperButton, helper);
         board.wBuyBoosters = Use(board.wBuyBoosters, store);
         board.boosterPanel = Use(board.boosterPanel, boosters);
+        board.gemsPanelController.type = GlobalPanelType.Gem;
+        board.gemsPanelController.gameObject.AddComponent<PanelController>();
+        board.gemsPanelController.gameObject.AddComponent<Canvas>();
+        Object.DestroyImmediate(board.gemsPanelController.globalPanelBase.gameObject);
+        SceneTable.Child(board.gemsPanelController.gameObject, "Text", typeof(TextMeshProUGUI));
         foreach (var shown in new Component[] { board.completeInfoText, board.earnedText, board.resultStarText, board.quitBlackBG,
             board.customResult, board.coinContainer, board.goalContainer, board.levelCompleteAnimator, board.starAnimation,
             board.gemsPanelController, board.iapChest, board.tournamentTargetImage })
@@ -60,6 +70,7 @@ public static class Match3Scene
         foreach (var shown in new[] { board.skipInfo, board.iapChestContainer, board.tournamentTargetContainer })
             shown.SetActive(false);
 
+        SceneTable.Root("FieldArea", typeof(FieldArea));
         SceneTable.Root("Match3SceneController", typeof(Match3SceneController));
     }
 

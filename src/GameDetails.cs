@@ -9,7 +9,6 @@ public class GameDetails{
     public enum LevelType {
         Normal,
         WeeklyEvent,
-        LevelOfTheDay,
-        Level
+        LevelOfTheDay
     }
 }

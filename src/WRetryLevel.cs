@@ -36,7 +36,7 @@ public class WRetryLevel : WindowBase {
     }
 
     void Start() {
-        if (Core.Instance.mondayFundayManager.CurrentStep > 0 && LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Level) {
+        if (Core.Instance.mondayFundayManager.CurrentStep > 0 && LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Normal) {
             StartCoroutine(FieldAssistant.main.AnimateMondayFunday(transform.parent.parent, false));
             destroyMondayFunday = DestroyMondayFunday;
         }
@@ -91,7 +91,7 @@ public class WRetryLevel : WindowBase {
             boosterItems.Add(RT);
         }
 
-        if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Level) {
+        if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Normal) {
             lifeIcon.sprite = Core.Instance.windowAtlas["broken_heart"];
             if (LevelData.Instance.HasPassedNormalLeveling) {
                 titleText.text = LeanLocalization.GetTranslationText("challenge") + " " + (SaveManager.playerData.privateData.currentChallengingLevel + 1);

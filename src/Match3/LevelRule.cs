@@ -291,6 +291,7 @@ public class LevelRule : MonoBehaviour {
 		SessionAssistant.winSessionCounter++;
 		PlayerData player = SaveManager.playerData;
 		if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Normal) {
+			Core.Instance.tournamentManager.AddProgressIfConditionMet();
 			if (LevelData.Instance.HasPassedNormalLeveling) player.privateData.currentChallengingLevel++;
 			else player.publicData.currentLevelPlayed++;
 			WrapperClass.LogEvent("Level Complete", new Dictionary<string, object>() { { "af_level", session.design.number } });
