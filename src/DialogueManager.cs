@@ -9,7 +9,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Runs the tutorial and story dialogues. A dialogue is a DialogueEventData row: rows
 /// _DialogueStart to _DialogueEnd of DialogueData, shown in order. A row with an _AppearTrigger waits
-/// for that event; a row with a _HideTrigger stays until that event, any other until it is tapped.
+/// for that event; a row with a _HideTrigger stays until that event, a row forcing a click until the
+/// event that shows the next row, any other until it is tapped.
 /// A row's _ShowAction and _HideAction go to DialogueActionEvent. The object is named
 /// "DialogueManager" so that blocking input leaves its canvas alone; its highlighted and
 /// force-click targets stay clickable while input is blocked.
@@ -104,11 +105,11 @@ public class DialogueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tap on the dialogue: moves on from a row that waits for no event.
+    /// Tap on the dialogue: moves on from a row that waits for no event and forces no click.
     /// </summary>
     public void OnDialogueClicked()
     {
-        if (currentRow != null && string.IsNullOrEmpty(currentRow._HideTrigger)) NextRow();
+        if (currentRow != null && string.IsNullOrEmpty(currentRow._HideTrigger) && currentRow._ForceClickObject.Count == 0) NextRow();
     }
 
     bool MeetsRequirement(DialogueEventDataRow row)
@@ -130,6 +131,11 @@ public class DialogueManager : MonoBehaviour
         else if (currentRow._HideTrigger == eventName)
         {
             NextRow();
+        }
+        else if (string.IsNullOrEmpty(currentRow._HideTrigger) && currentRow._ForceClickObject.Count > 0 && GetRow(currentDialogueCounter + 1)._AppearTrigger == eventName)
+        {
+            NextRow();
+            ShowRow(GetRow(currentDialogueCounter));
         }
     }
 
