@@ -169,6 +169,7 @@ public class DialogueManager : MonoBehaviour
         characterImage.sprite = Resources.Load<Sprite>("AllScene/Character/" + row._Char_1);
         dialogueBox.anchoredPosition = row._Position.ToVector2();
         if (!string.IsNullOrEmpty(row._SFX)) SoundManager.PlaySFX(row._SFX);
+        DialogueShow?.Invoke(row);
 
         GameObject arrowTarget = row._Arrow.Select(FindTarget).FirstOrDefault(x => x != null);
         arrow.gameObject.SetActive(arrowTarget != null);
@@ -182,7 +183,6 @@ public class DialogueManager : MonoBehaviour
         if (highlighted.Count > 0) Core.Instance.blockInput = true;
 
         if (!string.IsNullOrEmpty(row._ShowAction)) DialogueActionEvent.Invoke(row._ShowAction);
-        DialogueShow?.Invoke(row);
     }
 
     void NextRow()

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Xunit;
+
+public class PromptTests
+{
+    static readonly string[] ToDecor = { "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 10" };
+    static readonly string[] BackToTitle = { "call DecorSceneController.OnButtonClicked settings", "wait 2", "call WSettings.OnButtonClick mainmenu", "wait 8" };
+
+    // A returning player at `level` who has seen every tutorial and taken today's login bonus.
+    static HostRun Player(int level, bool reviewed)
+    {
+        var game = new HostRun();
+        var data = new PlayerData
+        {
+            publicData = new PublicData { playerName = "Bob", currentLevelPlayed = level },
+            privateData = new PrivateData
+            {
+                dialogueShowed = Enumerable.Repeat(true, 86).ToList(), appReviewed = reviewed,
+                totalLoginDays = 1, lastDayLoginBonusClaimed = 1, lastLoginBonusIncrease = DateTime.UtcNow,
+            },
+        };
+        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        return game;
+    }
+
+    // Enters the house `visits` times from the title, closing what pops up first on each earlier visit.
+    static string[] Visits(int visits, string close, params string[] then)
+    {
+        var commands = new List<string> { "wait 5" };
+        for (int i = 1; i < visits; i++) commands.AddRange(ToDecor.Append(close).Append("wait 2").Concat(BackToTitle));
+        return commands.Concat(ToDecor).Concat(then).ToArray();
+    }
+
+    [Theory]
+    [InlineData(5, @"^OpenURL: market://details\?id=")]
+    [InlineData(2, @"^OpenURL: mailto:.*Rating 2★")]
+    public void RatingPromptOnTheSecondVisitSendsHighStarsToTheStoreAndLowStarsToTheFeedbackMail(int stars, string url)
+    {
+        using var game = Player(21, false);
+        var output = game.Play(Visits(2, "screen", "screen", "call WReviewApp.RenderStar " + stars, "call WReviewApp.OnButtonClick submit", "wait 2", "screen"));
+        Assert.DoesNotContain("WReviewApp", output.Substring(0, output.IndexOf("> call WSettings")));
+        Assert.Contains("    WReviewApp", output.Substring(output.LastIndexOf("> call WConnectInfo")));
+        var submitted = output.Substring(output.IndexOf("> call WReviewApp.OnButtonClick"));
+        Assert.Matches(url, submitted.Split('\n')[1]);
+        Assert.DoesNotContain("WReviewApp", submitted.Substring(submitted.IndexOf("> screen")));
+    }
+
+    [Fact]
+    public void CommunityPageOnTheThirdVisitWithTheDailyBonusGivesTenGemsOnReturningFromThePage()
+    {
+        using var game = Player(28, true);
+        var output = game.Play(Visits(3, "call WindowController.CloseWindow", "call WindowController.CloseWindow", "wait 2", "screen",
+            "call WJoinPage.OnButtonClicked go", "call WJoinPage.OnApplicationPause False", "wait 2", "screen"));
+        Assert.Contains("    WJoinPage", output.Substring(output.LastIndexOf("> call WConnectInfo")));
+        Assert.Contains("OpenURL: https://www.facebook.com/", output);
+        var back = output.Substring(output.LastIndexOf("> screen"));
+        Assert.DoesNotContain("WJoinPage", back);
+        Assert.Contains("gemsPanel\n      Text \"10\"", back);
+    }
+}
