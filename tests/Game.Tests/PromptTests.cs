@@ -7,16 +7,16 @@ using Xunit;
 
 public class PromptTests
 {
-    static readonly string[] ToDecor = { "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 10" };
+    internal static readonly string[] ToDecor = { "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 10" };
     static readonly string[] BackToTitle = { "call DecorSceneController.OnButtonClicked settings", "wait 2", "call WSettings.OnButtonClick mainmenu", "wait 8" };
 
     // A returning player at `level` who has seen every tutorial and taken today's login bonus.
-    static HostRun Player(int level, bool reviewed)
+    internal static HostRun Player(int level, bool reviewed, string name = "Bob")
     {
         var game = new HostRun();
         var data = new PlayerData
         {
-            publicData = new PublicData { playerName = "Bob", currentLevelPlayed = level },
+            publicData = new PublicData { playerName = name, currentLevelPlayed = level },
             privateData = new PrivateData
             {
                 dialogueShowed = Enumerable.Repeat(true, 86).ToList(), appReviewed = reviewed,
