@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 /// </summary>
 public class PublicData
 {
-    [JsonProperty("a")] public string playerName;
+    [JsonProperty("a")] public string playerName = "";
     [JsonProperty("b")] public int currentLevelPlayed;
     [JsonProperty("c")] public List<bool> roomUnlocked;
     [JsonProperty("d"), JsonConverter(typeof(UnixTimeStampConverter))] public DateTime lastTimePlayed;

@@ -3,17 +3,17 @@ using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
-/// A box that a match beside it opens; hit again while open, it is collected. JewelReaction closes
-/// it again when it is left open.
+/// A jewellery box: a match beside it opens it, a second hit while open breaks it. Left open for two
+/// matches, it closes again (JewelReaction).
 /// </summary>
-public class JewelleryBox : IChip, ILayered, IDestroyable, INeedToBeSetup {
+public class JewelleryBox : IChip, ILayered, IDestroyable, IAntiGravity {
 	public GameObject[] layerObjects;
-	public bool changeLayer;
 	public bool destroyed;
+	public bool changeLayer;
 	public int reactCount;
 
-	public int layer { get; set; }
-	public bool hiddenLayer { get { return true; } set { } }
+	public int layer { get; set; } = 2;
+	public bool hiddenLayer { get; set; }
 
 	public int destroyReward { get { return 3; } }
 
@@ -23,6 +23,8 @@ public class JewelleryBox : IChip, ILayered, IDestroyable, INeedToBeSetup {
 
 	public override void Initialize() {
 		base.Initialize();
+		for (int i = 0; i < layerObjects.Length; i++)
+			layerObjects[i].SetActive(i == layer - 1);
 		Project.onSlotContentPrepareToDestroy.AddListener(OnContentDestroyed);
 	}
 
@@ -31,11 +33,9 @@ public class JewelleryBox : IChip, ILayered, IDestroyable, INeedToBeSetup {
 	}
 
 	void OnContentDestroyed(ISlotContent content) {
-		if (content.hitReason != HitReason.Matching)
-			return;
-		if (content is IChip && !(content is IBomb) && slot.position.FourSideDistanceTo(content.slot.position) <= 1 && layerDecreasedDate != SessionInfo.current.rule.matchDate) {
+		if (content.hitReason != HitReason.Matching || !(content is SimpleChip)) return;
+		if (slot.position.FourSideDistanceTo(content.slot.position) <= 1 && layerDecreasedDate != SessionInfo.current.rule.matchDate) {
 			layerDecreasedDate = SessionInfo.current.rule.matchDate;
-			destroyed = true;
 			slot.HitAndScore(HitReason.Unknown);
 		}
 	}
@@ -44,26 +44,18 @@ public class JewelleryBox : IChip, ILayered, IDestroyable, INeedToBeSetup {
 		return layerObjects.Length;
 	}
 
-	public void OnChangeLayer(int layer) {
+	public void OnChangeLayer(int newLayer) {
 		sound.Play("LayerDown");
+		destroyed = true;
 		changeLayer = true;
 		reactCount = 0;
 		for (int i = 0; i < layerObjects.Length; i++)
-			layerObjects[i].SetActive(i == layer - 1);
+			layerObjects[i].SetActive(i == newLayer - 1);
 	}
 
 	public IEnumerator Destroying() {
 		sound.Play("Destroying");
 		yield return animator.PlayAndWait("Destroying");
-	}
-
-	public void OnSetupByContentInfo(Slot slot, SlotContent info) {
-		layer = 2;
-		for (int i = 0; i < layerObjects.Length; i++)
-			layerObjects[i].SetActive(i == layer - 1);
-	}
-
-	public void OnSetup(Slot slot) {
 	}
 
 	public override void Serialize(XElement xContent) {
