@@ -46,6 +46,7 @@ public static class Match3Scene
         session.windowFailed = Use(session.windowFailed, lose);
         session.ProgressLoseWindow = Use(session.ProgressLoseWindow, progressLose);
 
+        SceneTable.Root("FieldArea", typeof(FieldArea));
         var board = SceneTable.Root("FieldAssistant", typeof(FieldAssistant)).GetComponent<FieldAssistant>();
         board.levelText = Use(board.levelText, level);
         board.uiTargetPanel = Use(board.uiTargetPanel, goal);

@@ -20,7 +20,7 @@ public class PromptTests
             privateData = new PrivateData
             {
                 dialogueShowed = Enumerable.Repeat(true, 86).ToList(), appReviewed = reviewed,
-                totalLoginDays = 1, lastDayLoginBonusClaimed = 1, lastLoginBonusIncrease = DateTime.UtcNow,
+                lives = 5, totalLoginDays = 1, lastDayLoginBonusClaimed = 1, lastLoginBonusIncrease = DateTime.UtcNow,
             },
         };
         File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
@@ -60,5 +60,21 @@ public class PromptTests
         var back = output.Substring(output.LastIndexOf("> screen"));
         Assert.DoesNotContain("WJoinPage", back);
         Assert.Contains("gemsPanel\n      Text \"10\"", back);
+    }
+
+    [Fact]
+    public void LevelFeedbackThumbsDownMailsTheLevelAndThumbsUpThanks()
+    {
+        using var game = Player(0, false);
+        var output = game.Play(new[] { "wait 5" }.Concat(ToDecor).Concat(new[] { "call DecorSceneController.OnButtonClicked play", "wait 2",
+            "call WHeadStartBooster.OnButtonClick play", "wait 10", "call SessionAssistant.ShowFeedbackWindow", "wait 2", "screen",
+            "call WLevelFeedback.OnButtonClicked down", "wait 2", "call SessionAssistant.ShowFeedbackWindow", "wait 2",
+            "call WLevelFeedback.OnButtonClicked up", "wait 2", "screen" }).ToArray());
+        var played = output.Substring(output.IndexOf("> call SessionAssistant"));
+        Assert.Contains("scene: Match3Scene (0)", played);
+        Assert.Contains("    WLevelFeedback", played);
+        Assert.Matches(@"OpenURL: mailto:\S*Player%20Name:%20Bob\S*Current%20Level%20\(Retries\):%201%20\(0\)", played);
+        Assert.Contains("Text Info(Clone) \"Thanks for feedback\"", played.Substring(played.LastIndexOf("> screen")));
+        Assert.DoesNotContain("Exception", played);
     }
 }
