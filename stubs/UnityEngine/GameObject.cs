@@ -92,7 +92,7 @@ namespace UnityEngine
                 var path = name.TrimStart('/');
                 int i = path.IndexOf('/');
                 string first = i < 0 ? path : path.Substring(0, i);
-                foreach (var r in Engine.Roots().Where(r => r.name == first && r.activeInHierarchy))
+                foreach (var r in (name.StartsWith("/") ? Engine.Roots() : Engine.AllActive()).Where(r => r.name == first && r.activeInHierarchy))
                 {
                     var t = i < 0 ? r.transform : r.transform.Find(path.Substring(i + 1));
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;

@@ -38,7 +38,7 @@ public class DecorTests
         var output = game.Play(NewPlayer.Concat(new[] {
             "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DialogueManager.OnDialogueClicked", "call DecorSceneController.OnButtonClicked changeroom", "wait 2",
-            "tap Client Item 0/enterButton", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
+            "tap Client Item 0/Desc Container/Enter Room Button", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DecorSceneController.OnButtonClicked sketch", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked",
             "call DecorShopManager.OnDecorShopItemClick 0", "wait 1", "screen", "call DecorShopManager.OnButtonClick confirm", "wait 3",
@@ -78,15 +78,15 @@ public class DecorTests
     {
         using var game = new HostRun();
         var output = game.Play(Returning(game, 3, ",\"t\":[[1,1,1,1,0,1,0,0,0,0,0,0,0,1,0,0,3]],\"s\":[[0,0,0,0,-1,0,-1,-1,-1,-1,-1,-1,-1,0,-1,-1,1]]")
-            .Concat(new[] { "call DecorSceneController.OnButtonClicked changeroom", "wait 2", "screen", "tap Client Item 2/enterButton",
-                "tap Client Item 1/enterButton", "wait 8", "screen" }).ToArray());
+            .Concat(new[] { "call DecorSceneController.OnButtonClicked changeroom", "wait 2", "screen", "tap Client Item 2/Desc Container/Enter Room Button",
+                "tap Client Item 1/Desc Container/Enter Room Button", "wait 8", "screen" }).ToArray());
         var rooms = Screens(output)[1];
         var bedroomCard = rooms.Substring(rooms.IndexOf("Client Item 1 "), rooms.IndexOf("Client Item 2 ") - rooms.IndexOf("Client Item 1 "));
-        Assert.Contains("enterButton [button enterButton]\n              Text \"Enter\"", bedroomCard);
+        Assert.Contains("Enter Room Button [button Enter Room Button]\n                Text \"Enter\"", bedroomCard);
         Assert.Contains("progressText \"Complete: 0/18\"", bedroomCard);
         Assert.Contains("progressText \"Locked\"\n            roomName \"Dining room\"\n            lockedIcon", rooms);
-        Assert.Contains("tap: no active object Client Item 2/enterButton", output);
-        var bedroom = After(output, "tap Client Item 1/enterButton");
+        Assert.Contains("tap: no active object Client Item 2/Desc Container/Enter Room Button", output);
+        var bedroom = After(output, "tap Client Item 1/Desc Container/Enter Room Button");
         Assert.Contains("scene: DecorScene (3)", bedroom);
         Assert.Contains("\n    bed\n", bedroom);
         Assert.DoesNotContain("Exception", bedroom);
