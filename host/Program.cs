@@ -70,6 +70,7 @@ public static class Program
         scene.selectRoomButton.name = "Client Button";
         scene.sketchButton.name = "Sketch Button";
         scene.playButton.name = "Play Button";
+        scene.starBoxGO.name = "Star Box Button";
         SceneTable.Child(scene.mailButton.gameObject, "mailNotif", typeof(MailNotifController));
     }
 
