@@ -6,7 +6,7 @@ using Xunit;
 
 public class TournamentTests
 {
-    static readonly string[] FacebookPlayerToTheHouse = { "wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20" };
+    internal static readonly string[] FacebookPlayerToTheHouse = { "wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20" };
     // The entry pop-ups before the tournament's: Facebook linked, daily bonus, today's login bonus (claimed first).
     static readonly string[] ThroughThePopUps = { "key escape", "wait 2", "key escape", "wait 2", "tap claimBtn", "wait 2", "key escape", "wait 3" };
     static readonly string Dialogues = string.Join(",", Enumerable.Repeat("true", 86));
@@ -15,7 +15,7 @@ public class TournamentTests
 
     // A tournament under tournament/settings/ that started ten minutes ago, costs 100 coins and gives
     // progress to a game that meets its target; the prizes go by rank.
-    static string Settings(int endsIn, string target = "destroy_tile_red >= 3", string gain = "value", bool facebook = false) =>
+    internal static string Settings(int endsIn, string target = "destroy_tile_red >= 3", string gain = "value", bool facebook = false) =>
         $@"'settings': {{'cup1': {{'internalTesting': false, 'name': 'spring cup', 'type': 'regular', 'maxParticipant': -1,
             'countdownStartDate': {Micros(-3600)}, 'startDate': {Micros(-600)}, 'endDate': {Micros(endsIn)}, 'progressRequiredToJoin': 0,
             'targets': [{{'conditions': [{{'target': '{target}', 'consecutive': 0}}], 'progressGain': '{gain}'}}],
@@ -31,10 +31,10 @@ public class TournamentTests
             'rooms': {{'0-49': {{'roomIds': {{'room1|0-49': {{'players': {{'p2': {{'playerName': 'Zoe', {zoe}}}{me}}}}}}}}}}}}}";
 
     // The cloud copy of a player at the given level who has seen the tutorials, which a Facebook sign-in merges.
-    static string Player(int level, int coins = 1000) =>
+    internal static string Player(int level, int coins = 1000) =>
         $"'users': {{'localuser1': {{'public': {{'a': 'Cloud Bob', 'b': {level}}}, 'private': {{'e': {coins}, 'f': 20, 'dialogueShowed': [{Dialogues}]}}}}}}";
 
-    static void Database(HostRun game, string tournament, string users)
+    internal static void Database(HostRun game, string tournament, string users)
     {
         string file = Path.Combine(game.DataDir, "db.json");
         File.WriteAllText(file, ("{'tournament': {" + tournament + "}, " + users + "}").Replace('\'', '"'));
