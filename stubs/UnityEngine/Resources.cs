@@ -86,7 +86,7 @@ namespace UnityEngine
                 {
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
                     var owner = Owner(target, field) ?? types.FirstOrDefault(t => Owner(t, field) != null);
-                    var f = owner == null ? null : Field(owner, field);
+                    var f = owner == null ? null : Field(owner, field.Split('.')[0]);
                     int child = owner == target ? targetChild : -1;
                     if (f == null || int.TryParse(value, out _) && typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && child < 0) lengths[field] = int.Parse(value);
                     else values.Add((child, owner == target && child < 0 ? types.Count - 1 : types.IndexOf(owner), owner, field, value));
@@ -112,7 +112,13 @@ namespace UnityEngine
                     holders.Add(holder);
                 }
                 foreach (var (child, comp, type, field, value) in values.Where(v => v.child < 0 || holders[v.child] != null))
-                    SetField(child < 0 ? added[comp] : holders[child].GetComponent(type), Field(type, field), value);
+                {
+                    object owner = child < 0 ? added[comp] : holders[child].GetComponent(type);
+                    var names = field.Split('.');
+                    var f = Field(type, names[0]);
+                    for (int i = 1; i < names.Length; i++) { owner = f.GetValue(owner); f = Field(owner.GetType(), names[i]); }
+                    SetField(owner, f, value, go.transform);
+                }
                 Wiring.FillAll(go, lengths);
                 foreach (var (childPath, childTypes) in children.Where(c => c.path.Contains("*")))
                     foreach (var holder in Match(go.transform, childPath.Split('/'), 0).ToList())
@@ -123,7 +129,7 @@ namespace UnityEngine
             finally { Engine.buildingAsset = building; }
         }
 
-        static Type Owner(Type type, string field) => type != null && Field(type, field) != null ? type : null;
+        static Type Owner(Type type, string field) => type != null && Field(type, field.Split('.')[0]) != null ? type : null;
 
         static FieldInfo Field(Type type, string name)
         {
@@ -132,7 +138,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void SetField(Component c, FieldInfo f, string value)
+        static void SetField(object c, FieldInfo f, string value, Transform prefab)
         {
             var ft = f.FieldType;
             if (typeof(System.Collections.IList).IsAssignableFrom(ft) && !int.TryParse(value, out _))
@@ -147,6 +153,7 @@ namespace UnityEngine
             f.SetValue(c, typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
                 : ft == typeof(string) ? value
                 : ft.IsEnum ? Enum.Parse(ft, value)
+                : typeof(Object).IsAssignableFrom(ft) && prefab.Find(value) is Transform inPrefab ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
                 : typeof(Object).IsAssignableFrom(ft) ? Load(value.TrimStart('@'), typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                 : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
         }
