@@ -66,7 +66,7 @@ public class LifeManager : Singleton<LifeManager>
 
     public void AddLives(int amount)
     {
-        SetLives(CurrentLives + amount, Now);
+        SetLives(Math.Min(CurrentLives + amount, MaxLives), Now);
         LivesAdded?.Invoke(CurrentLives, amount);
     }
 

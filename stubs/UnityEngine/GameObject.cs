@@ -61,7 +61,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) => Live.OfType<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Descend(this, includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
         public T GetComponentInParent<T>() => Ascend(false).SelectMany(g => g.Live).OfType<T>().FirstOrDefault();
