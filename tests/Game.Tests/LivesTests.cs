@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Xunit;
+
+public class LivesTests
+{
+    static readonly string[] ToDecor =
+    {
+        "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 2", "call TMP_InputField.set_text Bob",
+        "call WChangeName.OnButtonClick ok", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 10",
+    };
+
+    // A player past every dialogue with `lives` lives, the last one lost `minutesAgo`, and infinite life for `infiniteMinutes` more.
+    static HostRun Player(int lives, double minutesAgo, int gems, double infiniteMinutes = 0)
+    {
+        var game = new HostRun();
+        var now = DateTime.UtcNow;
+        var data = new PlayerData
+        {
+            publicData = new PublicData { currentLevelPlayed = 2 },
+            privateData = new PrivateData
+            {
+                dialogueShowed = Enumerable.Repeat(true, 100).ToList(), lives = lives, totalGems = gems,
+                lastTimeLivesChanged = now.AddMinutes(-minutesAgo), infiniteLifeEndDate = now.AddMinutes(infiniteMinutes),
+            },
+        };
+        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        return game;
+    }
+
+    static PlayerData Saved(HostRun game) =>
+        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+
+    // Each screen's lines without their indentation; [0] is what came before the first screen.
+    static string[] Screens(HostRun game, params string[] commands) =>
+        game.Play(ToDecor.Concat(commands).ToArray()).Split("> screen").Select(s => string.Join("\n", s.Split('\n').Select(l => l.Trim()))).ToArray();
+
+    [Fact]
+    public void ALifeComesBackOnTheClockAndGemsRefillTheRest()
+    {
+        using var game = Player(2, 29, 100);
+        var screens = Screens(game, "call DecorSceneController.OnButtonClicked lives", "wait 1", "screen", "wait 60", "screen",
+            "call WMoreLives.OnButtonClick refill", "wait 2", "screen");
+        Assert.Matches("livesText \"2\"\ndescText \"Next life in [0-9]+s\"", screens[1]);
+        Assert.Matches("livesText \"3\"\ndescText \"Next life in 29m [0-9]+s\"", screens[2]);
+        Assert.DoesNotContain("WMoreLives", screens[3]);
+        var saved = Saved(game).privateData;
+        Assert.Equal((5, 40), (saved.lives, saved.totalGems));
+    }
+
+    [Fact]
+    public void WithoutLivesPlayOpensTheLivesWindowWhoseRefillShortOfGemsOpensTheShop()
+    {
+        using var game = Player(0, 0, 59);
+        var screens = Screens(game, "call DecorSceneController.OnButtonClicked play", "wait 1", "screen",
+            "call WMoreLives.OnButtonClick refill", "wait 2", "screen");
+        Assert.Contains("WMoreLives\nrefillButton \"Refill <sprite name=\"gem\">60\"", screens[1]);
+        Assert.Contains("livesText \"0\"", screens[1]);
+        Assert.Contains("WShop", screens[2]);
+        var saved = Saved(game).privateData;
+        Assert.Equal((0, 59), (saved.lives, saved.totalGems));
+    }
+
+    [Fact]
+    public void InfiniteLifeCountsDownAndLetsPlayWithoutLives()
+    {
+        using var game = Player(0, 0, 100, 60);
+        var screens = Screens(game, "call DecorSceneController.OnButtonClicked lives", "wait 1", "screen", "wait 60", "screen",
+            "key escape", "wait 1", "call DecorSceneController.OnButtonClicked play", "wait 1", "screen");
+        Assert.Matches("unlimitedText \"Unlimited lives end 59m [0-9]+s\"", screens[1]);
+        Assert.DoesNotContain("refillButton", screens[1]);
+        Assert.Matches("unlimitedText \"Unlimited lives end 58m [0-9]+s\"", screens[2]);
+        Assert.Contains("WHeadStartBooster", screens[3]);
+        Assert.DoesNotContain("WMoreLives", screens[3]);
+    }
+
+    [Fact]
+    public void LivesAreAskedOfFriendsNotAskedTodayThroughTheirMailAndNotAgain()
+    {
+        using var game = Player(2, 10, 0);
+        string[] ask = { "call DecorSceneController.OnButtonClicked lives", "wait 1", "call WMoreLives.OnButtonClick request", "wait 1", "screen" };
+        Assert.Contains("decscriptionText \"Have no friends\"", Screens(game, ask)[1]);
+
+        // Bob is his own friend, so what he sends lands in the mailbox this game reads; Dave was asked an hour ago.
+        string db = Path.Combine(game.DataDir, "db.json"), friend = "'name': '{0}', 'level': '{1}', 'friendSince': 1600000000000, 'lastUpdateProfile': 1700000000000";
+        File.WriteAllText(db, ("{'users': {'localuser1': {'social': {'lastUpdateFriendList': 1700000000000, 'friends': {"
+            + "'f1': {" + string.Format(friend, "Carol", 3) + "}, 'localuser1': {" + string.Format(friend, "Bob", 2) + "}, "
+            + "'f2': {" + string.Format(friend, "Dave", 7) + ", 'lastAskLives': " + DateTime.UtcNow.AddHours(-1).ToUnixTimeStamp() + "}}}}}}").Replace('\'', '"'));
+        game.Env["FIREBASE_DB_JSON"] = db;
+        var screens = Screens(game, ask.Concat(new[] { "call WAskLives.OnButtonClick ask", "wait 2", "call WMoreLives.OnButtonClick request", "wait 1", "screen",
+            "key escape", "wait 1", "key escape", "wait 1", "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen" }).ToArray());
+        Assert.Equal(new[] { "nameText \"Carol\"", "nameText \"Bob\"" }, screens[1].Split('\n').Where(l => l.StartsWith("nameText")));
+        Assert.Contains("decscriptionText \"Already asked lives\"", screens[2]);
+        Assert.Contains("senderText \"Bob\"\ndescription \"Asked for a life\"", screens[3]);
+        Assert.True(Saved(game).socialData.friends["f1"].LastAskLives > DateTime.UtcNow.AddMinutes(-5));
+    }
+}
