@@ -67,7 +67,7 @@ public class LevelRule : MonoBehaviour {
 	}
 
 	static bool Matchable(Slot slot) {
-		return slot.chip is SimpleChip && !slot.chip.destroying && (!slot.block || slot.block is IClickableBlock);
+		return slot.chip && slot.chip is SimpleChip && !slot.chip.destroying && (!slot.block || slot.block is IClickableBlock);
 	}
 
 	static List<Slot> Group(Slot slot) {
@@ -101,18 +101,29 @@ public class LevelRule : MonoBehaviour {
 		ItemColor color = tapped.color;
 		string bomb = BombFor(group.Count);
 		if (tapped.chip is IBomb) {
+			Slot partner = straight.Select(x => tapped[x]).FirstOrDefault(x => x && x.chip is IBomb && !x.chip.destroying);
+			IChipMix mixPrefab = Content.GetPrefab<IChipMix>();
+			if (partner && mixPrefab) {
+				yield return StartCoroutine(Mixing(mixPrefab, tapped, partner));
+				yield return StartCoroutine(Resolving(true));
+				yield break;
+			}
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("bomb_triggered");
 		} else {
 			GameStatus.Instance.Add(DestroyStatus(color), group.Count);
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("chip_matched");
 		}
+		var fills = new List<Coroutine>();
 		foreach (Slot slot in group) {
 			INeedToFilled collector = NeedToFilledChips.OrderByDescending(x => x.Priority).FirstOrDefault(x => x.CanFill(slot.chip));
-			if (collector != null && !slot.block) StartCoroutine(collector.Fill(slot.chip));
+			if (collector != null && !slot.block) fills.Add(StartCoroutine(collector.Fill(slot.chip)));
 			else slot.HitAndScore(HitReason.Matching);
 		}
 		matchDate++;
 		matched = true;
+		foreach (Coroutine fill in fills) yield return fill;
+		foreach (INeedToFilled full in NeedToFilledChips.Where(x => x.MaxFill > 0 && x.CurrentFill >= x.MaxFill).ToList())
+			((ISlotContent) full).slot.HitAndScore(HitReason.Unknown);
 		yield return StartCoroutine(WaitForDestroying());
 		IChip bombPrefab = bomb != null ? Content.GetPrefab<IChip>(bomb) : null;
 		if (bombPrefab && !tapped.chip) {
@@ -120,6 +131,23 @@ public class LevelRule : MonoBehaviour {
 			Core.Instance.dialogueManager.DialogueEvent.Invoke("generated_bomb_landing");
 		}
 		yield return StartCoroutine(Resolving(true));
+	}
+
+	/// <summary>
+	/// Two bombs side by side go off together in one bigger blast.
+	/// </summary>
+	IEnumerator Mixing(IChipMix prefab, Slot first, Slot second) {
+		Core.Instance.dialogueManager.DialogueEvent.Invoke("bomb_mix_triggered");
+		IChipMix mix = Content.Emit(prefab);
+		mix.transform.position = second.transform.position;
+		mix.Prepare(first.chip, second.chip);
+		first.chip.Hide();
+		second.chip.Hide();
+		matched = true;
+		yield return StartCoroutine(mix.Destroying());
+		matchDate++;
+		Destroy(mix.gameObject);
+		yield return StartCoroutine(WaitForDestroying());
 	}
 
 	static string BombFor(int count) {
@@ -273,7 +301,6 @@ public class LevelRule : MonoBehaviour {
 		}
 		player.consecutiveFailCount = 0;
 		LevelData.Instance.currentLevelFailCount = 0;
-		GameStatus.Instance.Add(Status.final_score, session.score);
 		LevelStar.Instance.IncreaseCounter();
 		Core.Instance.coinsManager.Add(session.score, false);
 		SaveManager.SaveGame();
@@ -282,7 +309,8 @@ public class LevelRule : MonoBehaviour {
 		field.completeInfoText.text = LeanLocalization.GetTranslationText("complete");
 		field.earnedText.text = session.score.ToString();
 		field.quitBlackBG.onClick.AddListener(SessionAssistant.main.Quit);
-		field.quitBlackBG.gameObject.SetActive(true);
+		foreach (Component shown in new Component[] { field.completeInfoText, field.earnedText, field.quitBlackBG })
+			shown.gameObject.SetActive(true);
 	}
 
 	public void Fail() {
@@ -290,6 +318,12 @@ public class LevelRule : MonoBehaviour {
 		SessionAssistant.main.Lose();
 	}
 
+	/// <summary>
+	/// Before the player gives up: when the level's tournament, Whoopee Wednesday or Monday Funday
+	/// progress would be lost, the progress-lose page shows it first.
+	/// </summary>
 	public void CheckProgressLoseInfo() {
+		if (FieldAssistant.main.tournamentData != null || Core.Instance.whoopeeWednesdayManager.CurrentStep > 0 || Core.Instance.mondayFundayManager.CurrentStep > 0)
+			SessionAssistant.main.ShowTournamentOnLoseInfo();
 	}
 }

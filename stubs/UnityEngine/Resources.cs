@@ -55,9 +55,11 @@ namespace UnityEngine
         }
 
         // A prefab file: a component type a line on the root; "field = value" sets a field of the component above
-        // (a number, text, or a Resources path, "@" optional, for an asset field; for a list a number gives that
-        // many blank elements, "a, b" blank assets so named); "> child/path: TypeA, TypeB" adds a child with
-        // those components ("name*" matches every wired child so named).
+        // (a number, text, or for an object field "." the root's own component, a child path in this prefab or a
+        // Resources path, "@" optional;
+        // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
+        // of field a); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
+        // wired child so named).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
@@ -86,7 +88,7 @@ namespace UnityEngine
                 {
                     string field = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
                     var owner = Owner(target, field) ?? types.FirstOrDefault(t => Owner(t, field) != null);
-                    var f = owner == null ? null : Field(owner, field.Split('.')[0]);
+                    var f = owner == null ? null : Field(owner, field);
                     int child = owner == target ? targetChild : -1;
                     if (f == null || int.TryParse(value, out _) && typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && child < 0) lengths[field] = int.Parse(value);
                     else values.Add((child, owner == target && child < 0 ? types.Count - 1 : types.IndexOf(owner), owner, field, value));
@@ -114,10 +116,8 @@ namespace UnityEngine
                 foreach (var (child, comp, type, field, value) in values.Where(v => v.child < 0 || holders[v.child] != null))
                 {
                     object owner = child < 0 ? added[comp] : holders[child].GetComponent(type);
-                    var names = field.Split('.');
-                    var f = Field(type, names[0]);
-                    for (int i = 1; i < names.Length; i++) { owner = f.GetValue(owner); f = Field(owner.GetType(), names[i]); }
-                    SetField(owner, f, value, go.transform);
+                    foreach (var part in field.Split('.').SkipLast(1)) owner = Field(owner.GetType(), part).GetValue(owner);
+                    SetField(go.transform, owner, Field(type, field), value);
                 }
                 Wiring.FillAll(go, lengths);
                 foreach (var (childPath, childTypes) in children.Where(c => c.path.Contains("*")))
@@ -129,16 +129,18 @@ namespace UnityEngine
             finally { Engine.buildingAsset = building; }
         }
 
-        static Type Owner(Type type, string field) => type != null && Field(type, field.Split('.')[0]) != null ? type : null;
+        static Type Owner(Type type, string field) => type != null && Field(type, field) != null ? type : null;
 
         static FieldInfo Field(Type type, string name)
         {
+            int dot = name.IndexOf('.');
+            if (dot > 0) return Field(type, name.Substring(0, dot)) is FieldInfo outer ? Field(outer.FieldType, name.Substring(dot + 1)) : null;
             for (; type != null; type = type.BaseType)
                 if (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
             return null;
         }
 
-        static void SetField(object c, FieldInfo f, string value, Transform prefab)
+        static void SetField(Transform root, object c, FieldInfo f, string value)
         {
             var ft = f.FieldType;
             if (typeof(System.Collections.IList).IsAssignableFrom(ft) && !int.TryParse(value, out _))
@@ -153,7 +155,8 @@ namespace UnityEngine
             f.SetValue(c, typeof(System.Collections.IList).IsAssignableFrom(ft) ? BlankList(ft, int.Parse(value))
                 : ft == typeof(string) ? value
                 : ft.IsEnum ? Enum.Parse(ft, value)
-                : typeof(Object).IsAssignableFrom(ft) && prefab.Find(value) is Transform inPrefab ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
+                : value == "." ? root.GetComponent(ft)
+                : root.Find(value) is Transform inPrefab && typeof(Object).IsAssignableFrom(ft) ? (ft == typeof(GameObject) ? inPrefab.gameObject : inPrefab.GetComponent(ft))
                 : typeof(Object).IsAssignableFrom(ft) ? Load(value.TrimStart('@'), typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject) || ft == typeof(TextAsset) ? ft : typeof(Object))
                 : Convert.ChangeType(value, ft, System.Globalization.CultureInfo.InvariantCulture));
         }
