@@ -50,30 +50,32 @@ public class LivesTests
         Assert.Equal((5, 40), (saved.lives, saved.totalGems));
     }
 
+    static readonly string[] PlayLevel = { "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick play", "wait 10" };
+
     [Fact]
-    public void WithoutLivesPlayOpensTheLivesWindowWhoseRefillShortOfGemsOpensTheShop()
+    public void APlayedLevelCostsALifeAndWithoutLivesARefillShortOfGemsOpensTheShop()
     {
-        using var game = Player(0, 0, 59);
-        var screens = Screens(game, "call DecorSceneController.OnButtonClicked play", "wait 1", "screen",
-            "call WMoreLives.OnButtonClick refill", "wait 2", "screen");
-        Assert.Contains("WMoreLives\nrefillButton \"Refill <sprite name=\"gem\">60\"", screens[1]);
-        Assert.Contains("livesText \"0\"", screens[1]);
+        using var game = Player(1, 10, 59);
+        var screens = Screens(game, PlayLevel.Concat(new[] { "tap Pause", "wait 2", "tap Map", "wait 2", "call WGiveUp.OnButtonClicked confirm", "wait 10",
+            "call DecorSceneController.OnButtonClicked play", "wait 1", "screen", "call WMoreLives.OnButtonClick refill", "wait 2", "screen" }).ToArray());
+        // The life lost leaves the clock of the one coming back running.
+        Assert.Matches("livesText \"0\"\ndescText \"Next life in 1[89]m", screens[1]);
         Assert.Contains("WShop", screens[2]);
         var saved = Saved(game).privateData;
         Assert.Equal((0, 59), (saved.lives, saved.totalGems));
     }
 
     [Fact]
-    public void InfiniteLifeCountsDownAndLetsPlayWithoutLives()
+    public void InfiniteLifeCountsDownAndPlayingCostsNoLife()
     {
-        using var game = Player(0, 0, 100, 60);
-        var screens = Screens(game, "call DecorSceneController.OnButtonClicked lives", "wait 1", "screen", "wait 60", "screen",
-            "key escape", "wait 1", "call DecorSceneController.OnButtonClicked play", "wait 1", "screen");
+        using var game = Player(2, 0, 100, 60);
+        var screens = Screens(game, new[] { "call DecorSceneController.OnButtonClicked lives", "wait 1", "screen", "wait 60", "screen", "key escape", "wait 1" }
+            .Concat(PlayLevel).Append("screen").ToArray());
         Assert.Matches("unlimitedText \"Unlimited lives end 59m [0-9]+s\"", screens[1]);
         Assert.DoesNotContain("refillButton", screens[1]);
         Assert.Matches("unlimitedText \"Unlimited lives end 58m [0-9]+s\"", screens[2]);
-        Assert.Contains("WHeadStartBooster", screens[3]);
-        Assert.DoesNotContain("WMoreLives", screens[3]);
+        Assert.Contains("scene: Match3Scene", screens[3]);
+        Assert.Equal(2, Saved(game).privateData.lives);
     }
 
     [Fact]
