@@ -86,14 +86,14 @@ public class LivesTests
         Assert.Contains("decscriptionText \"Have no friends\"", Screens(game, ask)[1]);
 
         // Bob is his own friend, so what he sends lands in the mailbox this game reads; Dave was asked an hour ago.
-        string db = Path.Combine(game.DataDir, "db.json"), friend = "'name': '{0}', 'level': '{1}', 'friendSince': 1600000000000, 'lastUpdateProfile': 1700000000000";
+        string db = Path.Combine(game.DataDir, "db.json"), friend = "'name': '{0}', 'level': '{1}', 'friendSince': 160000000{1}000, 'lastUpdateProfile': 1700000000000";
         File.WriteAllText(db, ("{'users': {'localuser1': {'social': {'lastUpdateFriendList': 1700000000000, 'friends': {"
             + "'f1': {" + string.Format(friend, "Carol", 3) + "}, 'localuser1': {" + string.Format(friend, "Bob", 2) + "}, "
             + "'f2': {" + string.Format(friend, "Dave", 7) + ", 'lastAskLives': " + DateTime.UtcNow.AddHours(-1).ToUnixTimeStamp() + "}}}}}}").Replace('\'', '"'));
         game.Env["FIREBASE_DB_JSON"] = db;
         var screens = Screens(game, ask.Concat(new[] { "call WAskLives.OnButtonClick ask", "wait 2", "call WMoreLives.OnButtonClick request", "wait 1", "screen",
             "key escape", "wait 1", "key escape", "wait 1", "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen" }).ToArray());
-        Assert.Equal(new[] { "nameText \"Carol\"", "nameText \"Bob\"" }, screens[1].Split('\n').Where(l => l.StartsWith("nameText")));
+        Assert.Equal(new[] { "nameText \"Bob\"", "nameText \"Carol\"" }, screens[1].Split('\n').Where(l => l.StartsWith("nameText")));
         Assert.Contains("decscriptionText \"Already asked lives\"", screens[2]);
         Assert.Contains("senderText \"Bob\"\ndescription \"Asked for a life\"", screens[3]);
         Assert.True(Saved(game).socialData.friends["f1"].LastAskLives > DateTime.UtcNow.AddMinutes(-5));
