@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.Random (real pseudo-random numbers, Unity's range rules).
+// Stand-in for UnityEngine.Random (real pseudo-random numbers, Unity's range rules; RANDOM_SEED fixes the sequence, as Random.InitState would).
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        static System.Random rng = int.TryParse(System.Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 
         public static float value => rng.Next(0x1000001) / (float)0x1000000;
 
