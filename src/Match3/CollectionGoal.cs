@@ -5,12 +5,13 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Collect a number of one piece, of one colour when the level names one: each piece that starts
-/// dying, or that drops out at the bottom, counts.
+/// dying, or that drops out at the bottom, counts once (a piece replaced while dying is told again).
 /// </summary>
 public class CollectionGoal : ILevelGoal {
 	public ISlotContent target;
 	ItemColor color;
 	int count;
+	readonly List<ISlotContent> collected = new List<ISlotContent>();
 
 	protected virtual UnityEvent<ISlotContent> source {
 		get { return Project.onSlotContentPrepareToDestroy; }
@@ -37,6 +38,10 @@ public class CollectionGoal : ILevelGoal {
 	void OnCollect(ISlotContent content) {
 		if (count <= 0 || !target.EqualContent(content)) return;
 		if (color != ItemColor.Unknown && (content.colored == null || content.colored.color != color)) return;
+		if (content.destroying) {
+			if (collected.Contains(content)) return;
+			collected.Add(content);
+		}
 		count--;
 		Control();
 	}
