@@ -47,6 +47,7 @@ public static class Program
         var canvas = scene.uiCanvas;
         canvas.name = "Canvas";
         canvas.AddComponent<Canvas>();
+        SceneTable.Child(canvas, "Weekly Event Button", typeof(WeeklyEventButton));
         foreach (var child in root.transform.Cast<Transform>().ToList())
             if (child.gameObject != canvas && child != scene.decorController.transform && child != scene.background.transform && child != scene.currentCamera.transform)
                 child.SetParent(canvas.transform, false);

@@ -770,6 +770,8 @@ public class WeeklyEvent : MonoBehaviour
             }, null, false, true);
         }
 
+        var progress = SaveManager.playerData.privateData.weeklyEventProgress;
+        EventBypass.Instance.Init(progress.currentBypass, progress.lastTimeCharged, currentActiveEvent.lifeSystem.lifeCooldown, currentActiveEvent.lifeSystem.maxLives);
         needToSyncData = false;
         ProgressSynced = true;
     }

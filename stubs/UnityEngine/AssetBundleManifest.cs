@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundleManifest: no manifest is ever fetched here, so none lists bundles.
+// Stand-in for UnityEngine.AssetBundleManifest: a fetched manifest here lists no bundles; every hash is the zero hash.
 namespace UnityEngine
 {
     public class AssetBundleManifest : Object
