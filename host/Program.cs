@@ -27,13 +27,11 @@ public static class Program
     }
 
     // The decor scene: its controller with the room (DecorController) and the decor shop wired to each other,
-    // its UI under the "Canvas" (uiCanvas), the quest managers, the bought-decor effect, and the names the
+    // its UI under the "Canvas" (uiCanvas), the bought-decor effect, and the names the
     // tutorial points at.
     static void DecorScene()
     {
         MainCamera();
-        var quests = SceneTable.Root("Quest Managers", typeof(MondayFundayManager), typeof(WhoopeeWednesdayManager));
-        UnityEngine.Object.DestroyImmediate(quests.transform.Find("activePrefab").gameObject);
         SceneTable.Root("Decor Bought Effect", typeof(DecorBoughtEffect));
         var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController" }, typeof(DecorSceneController));
         root.tag = "GameController";

@@ -448,6 +448,8 @@ public class Core : Singleton<Core>
         specialOfferManager = gameObject.AddComponent<SpecialOfferManager>();
         localNotificationManager = gameObject.AddComponent<LocalNotificationManager>();
         tournamentManager = gameObject.AddComponent<TournamentManager>();
+        mondayFundayManager = gameObject.AddComponent<MondayFundayManager>();
+        whoopeeWednesdayManager = gameObject.AddComponent<WhoopeeWednesdayManager>();
 
         tournamentManager.InitLevelLimit(details);
 

@@ -1472,6 +1472,7 @@ public class DecorSceneController : MonoBehaviour {
         if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Normal)
         {
             LifeManager.Instance.ReducesLives(1);
+            Core.Instance.mondayFundayManager.UpdateQuestStatus(-1);
         }
         else if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.WeeklyEvent)
         {

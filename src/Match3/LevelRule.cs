@@ -266,10 +266,14 @@ public class LevelRule : MonoBehaviour {
 			if (LevelData.Instance.HasPassedNormalLeveling) player.privateData.currentChallengingLevel++;
 			else player.publicData.currentLevelPlayed++;
 			WrapperClass.LogEvent("Level Complete", new Dictionary<string, object>() { { "af_level", session.design.number } });
+			if (MovesCollector.Instance.CanPopUpWindow()) MovesCollector.Instance.AddMovesCount(session.movesCount);
+			Core.Instance.mondayFundayManager.UpdateQuestStatus(1);
 		} else if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.WeeklyEvent) {
-			player.privateData.weeklyEventProgress.currentLevel++;
+			WeeklyEvent.Instance.CompleteLevel();
+			EventBypass.Instance.RechargeBypass(1);
 		} else {
 			player.privateData.levelofthedayComplete = true;
+			LevelOfTheDay.Instance.rewardsList.AddRegular();
 		}
 		player.consecutiveFailCount = 0;
 		LevelData.Instance.currentLevelFailCount = 0;
