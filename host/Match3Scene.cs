@@ -13,18 +13,23 @@ public static class Match3Scene
 {
     public static void Build()
     {
+        SceneTable.Root("Main Camera", typeof(Camera)).tag = "MainCamera";
         var session = SceneTable.Root("SessionAssistant", typeof(SessionAssistant)).GetComponent<SessionAssistant>();
         session.sprites = Resources.LoadAll<Sprite>("Match3/Tiles").ToList();
         SceneTable.Root("Match3BG", typeof(Image));
         SceneTable.Root("Project", typeof(Project));
         SceneTable.Root("ControlAssistant", typeof(ControlAssistant));
         SceneTable.Root("AudioAssistant", typeof(AudioAssistant));
+        SceneTable.Root("BoosterAssistant", typeof(BoosterAssistant));
+        SceneTable.Root("LocalizationAssistant", typeof(LocalizationAssistant));
 
         var ui = SceneTable.Root("UI", typeof(UIAssistant)).GetComponent<UIAssistant>();
         var field = Page(ui, "Field", null, "SOUNDTRACK");
         var level = SceneTable.Child(field, "Level", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
         var goal = SceneTable.Child(field, "Goal", typeof(TargetPanel)).GetComponent<TargetPanel>();
         var moves = SceneTable.Child(field, "Moves", typeof(ItemCounter));
+        var boosters = SceneTable.Child(field, "Boosters", typeof(BoosterPanel)).GetComponent<BoosterPanel>();
+        SceneTable.Child(field, "BoosterUI", typeof(BoosterUI), typeof(Animation));
         var helper = Button(field, "Helper", session.ShowHelperWindow);
         Button(field, "Pause", session.Pause);
         var pause = Page(ui, "Pause", typeof(Windows.HO.WPauseGame)).GetComponent<Windows.HO.WPauseGame>();
@@ -47,6 +52,7 @@ public static class Match3Scene
         board.movesCounter = Use(board.movesCounter, moves);
         board.helperButton = Use(board.helperButton, helper);
         board.wBuyBoosters = Use(board.wBuyBoosters, store);
+        board.boosterPanel = Use(board.boosterPanel, boosters);
         foreach (var shown in new Component[] { board.completeInfoText, board.earnedText, board.resultStarText, board.quitBlackBG,
             board.customResult, board.coinContainer, board.goalContainer, board.levelCompleteAnimator, board.starAnimation,
             board.gemsPanelController, board.iapChest, board.tournamentTargetImage })
