@@ -166,13 +166,14 @@ public class WMovesCollector : WindowBase
 			else if (SceneManager.GetActiveScene().buildIndex == (int)Scenes.Decor)
 			{
 				// In Decor the reward goes through the shared claim popup after a 0.5 s delay.
-				// That path sets the claim flag but does not save it here.
 				DOVirtual.DelayedCall(.5f, () =>
 				{
 
 					Core.Instance.windowManager.ShowClaimReward(null, new List<RegularData> { MovesCollector.Instance.reward }, () =>
 					{
 						SaveManager.playerData.privateData.movesCollectorClaim = true;
+						SaveManager.SaveGame(true, false, true);
+						FirebaseManager.Instance.UpdatePlayerData(new Dictionary<string, object> { { "private/bv", true } });
 					}, () =>
 					{
 						closeButton.gameObject.SetActive(true);
