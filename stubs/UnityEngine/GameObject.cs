@@ -61,7 +61,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) => Live.OfType<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Descend(this, includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
         public T GetComponentInParent<T>() => Ascend(false).SelectMany(g => g.Live).OfType<T>().FirstOrDefault();
@@ -92,7 +92,7 @@ namespace UnityEngine
                 var path = name.TrimStart('/');
                 int i = path.IndexOf('/');
                 string first = i < 0 ? path : path.Substring(0, i);
-                foreach (var r in Engine.Roots().Where(r => r.name == first && r.activeInHierarchy))
+                foreach (var r in (name.StartsWith("/") ? Engine.Roots() : Engine.AllActive()).Where(r => r.name == first && r.activeInHierarchy))
                 {
                     var t = i < 0 ? r.transform : r.transform.Find(path.Substring(i + 1));
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
