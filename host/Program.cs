@@ -27,8 +27,8 @@ public static class Program
     }
 
     // The decor scene: its controller with the room (DecorController) and the decor shop wired to each other,
-    // its UI under the "Canvas" (uiCanvas), the bought-decor effect, and the names the
-    // tutorial points at.
+    // its UI under the "Canvas" (uiCanvas) with the weekly event's button, the bought-decor effect, and the
+    // names the tutorial points at.
     static void DecorScene()
     {
         MainCamera();
