@@ -208,6 +208,16 @@ public class LevelRule : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Whether a chip will come down to this empty cell from straight above: a piece that does not
+	/// fall (a cup, a foam) leaves the cells under it to be filled from the side.
+	/// </summary>
+	static bool Fed(Slot slot) {
+		for (; !slot.generator; slot = slot[Side.Top])
+			if (!CanReceive(slot[Side.Top])) return CanFall(slot[Side.Top]);
+		return true;
+	}
+
+	/// <summary>
 	/// Chips fall one cell a step, down or, under a piece that does not fall, down the side; the top
 	/// cell of a column makes new chips.
 	/// </summary>
@@ -229,7 +239,7 @@ public class LevelRule : MonoBehaviour {
 			}
 			if (!moved)
 				foreach (Slot slot in slots) {
-					if (!CanReceive(slot) || slot.generator || CanReceive(slot[Side.Top]) || CanFall(slot[Side.Top])) continue;
+					if (!CanReceive(slot) || slot.generator || CanReceive(slot[Side.Top]) && Fed(slot[Side.Top]) || CanFall(slot[Side.Top])) continue;
 					foreach (Side side in new[] { Side.TopLeft, Side.TopRight }) {
 						Slot source = slot[side];
 						if (source && CanFall(source) && !(source[Side.Bottom] && CanReceive(source[Side.Bottom]))) {

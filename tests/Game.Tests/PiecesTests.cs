@@ -120,7 +120,7 @@ public class PiecesTests
     public void FoamSpreadsUnlessCrushedAndBubblesLampsAndBagsFollowTheirMatches()
     {
         // Level 7: crushing a foam stops its spread for that move; freeing two cages lets one foam spread.
-        var foam = Screens(6, 0, Taps("0x3", "2x3"));
+        var foam = Screens(6, 0, Taps("0x3", "4x3"));
         Assert.Equal((3, 3), (Goal(foam[0], "Foam"), Count(foam[0], "Foam") - 1));
         Assert.Equal(4, Goal(foam[1], "Cage"));
         Assert.Equal(4, Count(foam[1], "Foam") - 1);
