@@ -21,12 +21,12 @@ public class BonusTests
             publicData = new PublicData { currentLevelPlayed = level },
             privateData = new PrivateData { dialogueShowed = Enumerable.Repeat(true, (int)DialogueID.DailyLogin_Tutorial).ToList() },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         return game;
     }
 
     static PrivateData Saved(HostRun game) =>
-        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav")))).privateData;
+        game.Save.privateData;
 
     // The database stand-in's server clock a day ahead of the device's.
     static void Tomorrow(HostRun game)

@@ -22,7 +22,7 @@ public class CheatTests
         Assert.Contains("WCredits", screens[2]);
         Assert.DoesNotContain("WCredits", screens[3]);
         Assert.Contains("coinsPanel\n      Text \"1,000\"\n    gemsPanel\n      Text \"100\"", screens[4]);
-        var saved = JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        var saved = game.Save;
         Assert.Equal(21, saved.publicData.currentLevelPlayed);
     }
 }

@@ -35,12 +35,12 @@ public class EventTests
                 lastLoginBonusIncrease = DateTime.UtcNow, lives = 5, dontShowMaxLevelNotif = true },
         };
         JsonConvert.PopulateObject(fields.Replace('\'', '"'), data);
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         return game;
     }
 
     static PrivateData Saved(HostRun game) =>
-        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav")))).privateData;
+        game.Save.privateData;
 
     // The remote settings' event lists; the database names a bundle manifest on this machine and the weekly event's
     // leveling bundle, the shipped StreamingAssets folder with EventLevel.xml; serverDays moves the server clock.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Starts the game as the README does (the host program, player commands on standard input) in a
@@ -13,6 +14,13 @@ public sealed class HostRun : IDisposable
     public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
 
     public HostRun() => Directory.CreateDirectory(DataDir);
+
+    /// <summary>The game's save in its data folder, in the game's own format.</summary>
+    public PlayerData Save
+    {
+        get => JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(DataDir, "playerData.sav"))));
+        set => File.WriteAllText(Path.Combine(DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(value)));
+    }
 
     public string Play(params string[] commands)
     {

@@ -26,12 +26,12 @@ public class LivesTests
                 lastTimeLivesChanged = now.AddMinutes(-minutesAgo), infiniteLifeEndDate = now.AddMinutes(infiniteMinutes),
             },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         return game;
     }
 
     static PlayerData Saved(HostRun game) =>
-        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        game.Save;
 
     // Each screen's lines without their indentation; [0] is what came before the first screen.
     static string[] Screens(HostRun game, params string[] commands) =>

@@ -22,7 +22,7 @@ public class PiecesTests
                 lastLoginBonusIncrease = now, lastDailyBonusShowed = now, currentAmulet = Enumerable.Repeat(amulets, 7).ToList(),
             },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         var output = game.Play(new[] {
             "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 2", "call TMP_InputField.set_text Bob",
             "call WChangeName.OnButtonClick ok", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 10",

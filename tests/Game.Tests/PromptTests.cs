@@ -23,7 +23,7 @@ public class PromptTests
                 lives = 5, totalLoginDays = 1, lastDayLoginBonusClaimed = 1, lastLoginBonusIncrease = DateTime.UtcNow,
             },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         return game;
     }
 

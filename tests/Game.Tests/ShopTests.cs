@@ -86,7 +86,7 @@ public class ShopTests
             new CashbackPromoData { id = "m_gems_off1", startDate = DateTime.UtcNow.AddHours(-1) },
             new CashbackPromoData { id = "xl_gems_off5", startDate = DateTime.UtcNow.AddDays(-2) },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
+        game.Save = data;
         File.WriteAllText(game.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(game.DataDir, "remote.json"), "{\"starter_pack_id\": \"starter_pack_2\"}");
         string[] toDecor = { "call TitleSceneController.OnButtonClicked play", "wait 2", "call WConnectInfo.OnButtonClicked close", "wait 15" };
         var output = game.Play(new[] { "wait 5" }.Concat(toDecor).Concat(new[] { "call DecorSceneController.OnButtonClicked settings", "wait 2",
@@ -99,7 +99,7 @@ public class ShopTests
         Assert.Equal(1, output.Split("ShopItemPromo(Clone)").Length - 1);
         Assert.Contains("Store: purchase of m_gems_off1 declined (unpaid)", output);
         Assert.Contains("txtMessage \"The purchase failed: PaymentDeclined\"", output);
-        var save = JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        var save = game.Save;
         Assert.Equal("m_gems_off1", Assert.Single(save.privateData.cashbackPromoOffer).id);
         Assert.Empty(save.privateData.purchasedIAPs);
     }

@@ -69,7 +69,7 @@ public class TournamentTests
         Assert.Contains("Join Tournament Success", output);
         Assert.Equal("Zoe 1 1 Cloud Bob 0 2", Leaderboard(screens[3]));
         Assert.Equal("Cloud Bob 2 1 Zoe 1 2", Leaderboard(screens[4]));
-        var save = JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
+        var save = game.Save;
         Assert.InRange((save.privateData.infiniteLifeEndDate - start).TotalMinutes, 30, 32);
     }
 
