@@ -27,13 +27,11 @@ public static class Program
     }
 
     // The decor scene: its controller with the room (DecorController) and the decor shop wired to each other,
-    // its UI under the "Canvas" (uiCanvas), the quest managers, the bought-decor effect, and the names the
-    // tutorial points at.
+    // its UI under the "Canvas" (uiCanvas) with the weekly event's button, the bought-decor effect, and the
+    // names the tutorial points at.
     static void DecorScene()
     {
         MainCamera();
-        var quests = SceneTable.Root("Quest Managers", typeof(MondayFundayManager), typeof(WhoopeeWednesdayManager));
-        UnityEngine.Object.DestroyImmediate(quests.transform.Find("activePrefab").gameObject);
         SceneTable.Root("Decor Bought Effect", typeof(DecorBoughtEffect));
         var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController" }, typeof(DecorSceneController));
         root.tag = "GameController";
@@ -47,6 +45,7 @@ public static class Program
         var canvas = scene.uiCanvas;
         canvas.name = "Canvas";
         canvas.AddComponent<Canvas>();
+        SceneTable.Child(canvas, "Weekly Event Button", typeof(WeeklyEventButton));
         foreach (var child in root.transform.Cast<Transform>().ToList())
             if (child.gameObject != canvas && child != scene.decorController.transform && child != scene.background.transform && child != scene.currentCamera.transform)
                 child.SetParent(canvas.transform, false);
@@ -70,6 +69,7 @@ public static class Program
         scene.selectRoomButton.name = "Client Button";
         scene.sketchButton.name = "Sketch Button";
         scene.playButton.name = "Play Button";
+        scene.starBoxGO.name = "Star Box Button";
         SceneTable.Child(scene.mailButton.gameObject, "mailNotif", typeof(MailNotifController));
     }
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json;
 using Xunit;
 
 public class PlayTests
@@ -12,18 +10,14 @@ public class PlayTests
     static HostRun Player(int level, int gems = 0, int lives = 5, List<int> boosters = null)
     {
         var game = new HostRun();
-        var data = new PlayerData
+        game.Save = new PlayerData
         {
             publicData = new PublicData { currentLevelPlayed = level, playerName = "Bob" },
             privateData = new PrivateData { totalCoins = 1000, totalGems = gems, lives = lives, lastTimeLivesChanged = DateTime.UtcNow,
                 lastDayLoginBonusClaimed = 1, currentAmulet = boosters, dialogueShowed = Enumerable.Repeat(true, 86).ToList() },
         };
-        File.WriteAllText(Path.Combine(game.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(JsonConvert.SerializeObject(data)));
         return game;
     }
-
-    static PlayerData Saved(HostRun game) =>
-        JsonConvert.DeserializeObject<PlayerData>(SaveManager.DecodeAndUncompressString(File.ReadAllText(Path.Combine(game.DataDir, "playerData.sav"))));
 
     static readonly string[] ToHouse = { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10" };
     static readonly string[] ToLevel = ToHouse.Concat(new[] { "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick play", "wait 10" }).ToArray();
@@ -54,7 +48,7 @@ public class PlayTests
         Assert.Contains("scene: DecorScene", screens[4]);
         Assert.Contains("starBoxText \"1 / 3\"", screens[4]);
         Assert.Contains("coinsPanel\n      Text \"" + (1000 + earned).ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"", screens[4]);
-        var saved = Saved(game);
+        var saved = game.Save;
         Assert.Equal((1, 4, 1000.0 + earned, 1), (saved.publicData.currentLevelPlayed, saved.privateData.lives, saved.privateData.totalCoins, saved.privateData.starBoxProgress));
     }
 
@@ -62,6 +56,7 @@ public class PlayTests
     public void OutOfMovesThePlayerPaysGemsToPlayOnThenGivesUpAndRetriesForAnotherLife()
     {
         using var game = Player(13, gems: 100, lives: 2);
+        game.Env["RANDOM_SEED"] = "7";
         var output = game.Play(ToLevel.Concat(AwayFromTheLampAndBag(30)).Concat(new[] { "wait 2", "screen", "call WLevelFailed.OnButtonClicked play", "wait 3", "screen" })
             .Concat(AwayFromTheLampAndBag(10)).Concat(new[] { "wait 2", "screen", "call WLevelFailed.OnButtonClicked giveup", "wait 3", "screen",
                 "call WRetryLevel.OnButtonClick play", "wait 10", "screen" }).ToArray());
@@ -75,7 +70,7 @@ public class PlayTests
         Assert.Contains("titleText \"Level 14\"", screens[4]);
         Assert.Contains("Level \"Level 14\"", screens[5]);
         Assert.Contains("Moves\n      valueText \"30\"", screens[5]);
-        var saved = Saved(game);
+        var saved = game.Save;
         Assert.Equal((13, 0, 82, 1), (saved.publicData.currentLevelPlayed, saved.privateData.lives, saved.privateData.totalGems, saved.consecutiveFailCount));
     }
 
@@ -99,7 +94,7 @@ public class PlayTests
         Assert.Contains("WGiveUp", screens[4]);
         Assert.Contains("scene: DecorScene", screens[5]);
         Assert.Contains("WMoreLives", screens[5]);
-        var saved = Saved(game);
+        var saved = game.Save;
         Assert.True(saved.muteMusic);
         Assert.Equal(0, saved.privateData.lives);
         Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> call DecorSceneController")));
@@ -125,7 +120,7 @@ public class PlayTests
         Assert.Contains("Level \"Challenge 1\"", screens[4]);
         Assert.Equal(2, Regex.Matches(screens[4], "^    Bomb$", RegexOptions.Multiline).Count);
         Assert.Equal(2, Regex.Matches(screens[4], "^    BatteryBomb$", RegexOptions.Multiline).Count);
-        var saved = Saved(game).privateData;
+        var saved = game.Save.privateData;
         Assert.Equal(new[] { 4, 4, 4, 4, 0, 2, 2 }, saved.currentAmulet);
         Assert.Equal(5, saved.totalGems);
     }
