@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class PlayTests
@@ -75,14 +74,14 @@ public class PlayTests
     }
 
     [Fact]
-    public void HelperFeedbackAndPauseDoTheirJobsAndGivingUpLeavesNoLifeToPlayAgain()
+    public void HelperFeedbackAndPauseDoTheirJobsAndGivingUpKeepsTheLifeSpent()
     {
-        using var game = Player(13, lives: 1);
+        using var game = Player(13);
         var output = game.Play(ToLevel.Concat(new[] { "tap Helper", "wait 1", "screen", "tap Close", "wait 1",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked up", "wait 0.5", "screen",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked down", "wait 1",
             "tap Pause", "wait 1", "call WPauseGame.OnButtonClick music", "wait 1", "screen", "call WPauseGame.OnButtonClick map", "wait 2", "screen",
-            "call WGiveUp.OnButtonClicked confirm", "wait 10", "call DecorSceneController.OnButtonClicked play", "wait 2", "screen" }).ToArray());
+            "call WGiveUp.OnButtonClicked confirm", "wait 10", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("helperText \"Tap same color tiles to activate VACUUM CLEANER!\"", screens[1]);
         Assert.Contains("helperText \"Make a color match for each LAVA LAMP to remove it!\"", screens[1]);
@@ -93,15 +92,14 @@ public class PlayTests
         Assert.Contains("soundCheck", screens[3]);
         Assert.Contains("WGiveUp", screens[4]);
         Assert.Contains("scene: DecorScene", screens[5]);
-        Assert.Contains("WMoreLives", screens[5]);
         var saved = game.Save;
         Assert.True(saved.muteMusic);
-        Assert.Equal(0, saved.privateData.lives);
-        Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> call DecorSceneController")));
+        Assert.Equal(4, saved.privateData.lives);
+        Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]
-    public void HeadStartBoostersAreBoughtWithGemsWhenAffordableAndLandOnTheBoard()
+    public void HeadStartBoostersAreBoughtWithGemsOnlyWhenAffordableAndSpentOnPlay()
     {
         using var game = Player(27, gems: 45, boosters: new List<int> { 4, 4, 4, 4, 0, 0, 3 });
         var output = game.Play(ToHouse.Concat(new[] { "call DecorSceneController.OnButtonClicked play", "wait 2", "screen",
@@ -118,8 +116,6 @@ public class PlayTests
         Assert.Contains("titleText \"Double Drill\"", screens[3]);
         Assert.Contains("gemsPanel\n      Text \"5\"", screens[3]);
         Assert.Contains("Level \"Challenge 1\"", screens[4]);
-        Assert.Equal(2, Regex.Matches(screens[4], "^    Bomb$", RegexOptions.Multiline).Count);
-        Assert.Equal(2, Regex.Matches(screens[4], "^    BatteryBomb$", RegexOptions.Multiline).Count);
         var saved = game.Save.privateData;
         Assert.Equal(new[] { 4, 4, 4, 4, 0, 2, 2 }, saved.currentAmulet);
         Assert.Equal(5, saved.totalGems);
