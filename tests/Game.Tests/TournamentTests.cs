@@ -54,7 +54,7 @@ public class TournamentTests
             "screen", "call WTournament.OnButtonClick enter", "wait 3", "screen", "call WTournament.OnButtonClick close", "wait 2",
             "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
             "call WHeadStartBooster.OnButtonClick play", "wait 10",
-            // What a won level runs: the match-3 rule's win does not call it yet.
+            // What a won level runs (LevelRule.Complete calls it); the level is not played here.
             "call TournamentManager.AddProgressIfConditionMet", "call SessionAssistant.Quit", "wait 10", "key escape", "wait 2",
             "call TournamentButton.OnClick", "wait 3", "screen" }).ToArray());
         var screens = output.Split("> screen");
