@@ -3,8 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The Monday Funday quest: every normal level won climbs one step and every level lost drops one.
 /// The result of the last level is the saved quest status (1 won, -1 lost), applied by UpdateStep.
-/// The step's rewards ("name:count") start the next levels. The component registers itself with
-/// Core when it wakes.
+/// The step's rewards ("name:count") start the next levels. Core creates the component with
+/// its other managers.
 /// </summary>
 public class MondayFundayManager : QuestManager
 {
@@ -20,14 +20,8 @@ public class MondayFundayManager : QuestManager
         }
     }
 
-    public bool isActive
-    {
-        get { return currentActiveEvent != null && currentActiveEvent.startDate < Core.Instance.timeManager.GetCurrentTime() && !currentActiveEvent.HasExpired(); }
-    }
-
     void Awake()
     {
-        Core.Instance.mondayFundayManager = this;
         List<string>[] rewardsByBucket =
         {
             new List<string> { "drill:1" },

@@ -65,6 +65,11 @@ public class QuestManager : MonoBehaviour
     private static bool hasInit = false;
     public List<QuestEvent> questEventList;
     public QuestEvent currentActiveEvent;
+
+    public bool isActive
+    {
+        get { return currentActiveEvent != null && currentActiveEvent.startDate < Core.Instance.timeManager.GetCurrentTime() && !currentActiveEvent.HasExpired(); }
+    }
     public Dictionary<int, QuestEvent> unexpiredEvent = new Dictionary<int, QuestEvent>();
     public Dictionary<int, QuestEvent> expiredEvent = new Dictionary<int, QuestEvent>();
 

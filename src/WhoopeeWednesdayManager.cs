@@ -3,8 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The Whoopee Wednesday quest: every normal level won puts cookies in the jar (one step), a level
 /// lost empties it. The result of the last level is the saved quest status (1 won, -1 lost),
-/// applied by UpdateStep. The step's rewards ("name:count") start the next levels. The component
-/// registers itself with Core when it wakes.
+/// applied by UpdateStep. The step's rewards ("name:count") start the next levels. Core creates
+/// the component with its other managers.
 /// </summary>
 public class WhoopeeWednesdayManager : QuestManager
 {
@@ -20,14 +20,8 @@ public class WhoopeeWednesdayManager : QuestManager
         }
     }
 
-    public bool isActive
-    {
-        get { return currentActiveEvent != null && currentActiveEvent.startDate < Core.Instance.timeManager.GetCurrentTime() && !currentActiveEvent.HasExpired(); }
-    }
-
     void Awake()
     {
-        Core.Instance.whoopeeWednesdayManager = this;
         Rewards = new List<List<string>>
         {
             new List<string> { "moves:3" },
