@@ -14,6 +14,7 @@ public class LevelRule : MonoBehaviour {
 	public string soundTrack = "Field";
 	public bool completeWithCheat;
 	public float fallTime = 0.05f;
+	public List<BombMix> bombMixes = new List<BombMix>();
 
 	public int matchDate { get; set; }
 	public int moveDate { get; set; }
@@ -102,9 +103,9 @@ public class LevelRule : MonoBehaviour {
 		string bomb = BombFor(group.Count);
 		if (tapped.chip is IBomb) {
 			Slot partner = straight.Select(x => tapped[x]).FirstOrDefault(x => x && x.chip is IBomb && !x.chip.destroying);
-			IChipMix mixPrefab = Content.GetPrefab<IChipMix>();
-			if (partner && mixPrefab) {
-				yield return StartCoroutine(Mixing(mixPrefab, tapped, partner));
+			BombMix mix = partner ? bombMixes.FirstOrDefault(x => x.pair == new Pair<string>(tapped.chip.name, partner.chip.name)) : null;
+			if (mix != null) {
+				yield return StartCoroutine(Mixing(mix.mix, tapped, partner));
 				yield return StartCoroutine(Resolving(true));
 				yield break;
 			}
@@ -134,7 +135,7 @@ public class LevelRule : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Two bombs side by side go off together in one bigger blast.
+	/// Two bombs side by side go off together in the blast their pair has in bombMixes.
 	/// </summary>
 	IEnumerator Mixing(IChipMix prefab, Slot first, Slot second) {
 		Core.Instance.dialogueManager.DialogueEvent.Invoke("bomb_mix_triggered");

@@ -58,7 +58,7 @@ namespace UnityEngine
         // (a number, text, or for an object field "." the root's own component, a child path in this prefab or a
         // Resources path, "@" optional;
         // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
-        // of field a); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
+        // of field a, "a.2.b = v" field b of list a's third element, made as needed); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
         // wired child so named).
         static GameObject LoadPrefab(string path)
         {
@@ -116,7 +116,7 @@ namespace UnityEngine
                 foreach (var (child, comp, type, field, value) in values.Where(v => v.child < 0 || holders[v.child] != null))
                 {
                     object owner = child < 0 ? added[comp] : holders[child].GetComponent(type);
-                    foreach (var part in field.Split('.').SkipLast(1)) owner = Field(owner.GetType(), part).GetValue(owner);
+                    foreach (var part in field.Split('.').SkipLast(1)) owner = Part(owner, part);
                     SetField(go.transform, owner, Field(type, field), value);
                 }
                 Wiring.FillAll(go, lengths);
@@ -129,11 +129,20 @@ namespace UnityEngine
             finally { Engine.buildingAsset = building; }
         }
 
+        static object Part(object owner, string part)
+        {
+            if (!int.TryParse(part, out int i)) return Field(owner.GetType(), part).GetValue(owner);
+            var list = (System.Collections.IList)owner;
+            while (list.Count <= i) list.Add(Activator.CreateInstance(owner.GetType().GetGenericArguments()[0]));
+            return list[i];
+        }
+
         static Type Owner(Type type, string field) => type != null && Field(type, field) != null ? type : null;
 
         static FieldInfo Field(Type type, string name)
         {
             int dot = name.IndexOf('.');
+            if (dot > 0 && int.TryParse(name.Substring(0, dot), out _)) return Field(type.GetGenericArguments()[0], name.Substring(dot + 1));
             if (dot > 0) return Field(type, name.Substring(0, dot)) is FieldInfo outer ? Field(outer.FieldType, name.Substring(dot + 1)) : null;
             for (; type != null; type = type.BaseType)
                 if (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;

@@ -64,7 +64,7 @@ public class PiecesTests
     [Fact]
     public void TwoBombsSideBySideGoOffTogetherAcrossTheBoard()
     {
-        // Level 5 holds a rocket beside a bomb: tapping one blasts every other cell, which collects all 40 tiles.
+        // Level 5 holds a rocket beside a bomb: their pair in LevelRule's bomb mixes blasts every other cell, which collects all 40 tiles.
         var screens = Screens(4, 0, Enter.Concat(new[] { "tap Slot_3x4", "wait 10", "screen" }).ToArray());
         Assert.Equal(0, Goal(screens[0], "SimpleChip"));
         Assert.DoesNotContain("Rocket\n", screens[0]);
