@@ -58,8 +58,8 @@ namespace UnityEngine
         // (a number, text, or for an object field "." the root's own component, a child path in this prefab or a
         // Resources path, "@" optional;
         // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
-        // of field a, "a.2.b = v" field b of list a's third element, made as needed); "> child/path: TypeA, TypeB" adds a child with those components ("name*" matches every
-        // wired child so named).
+        // of field a, "a.2.b = v" field b of list a's third element, made as needed); "> child/path: TypeA, TypeB"
+        // adds a child with those components ("name*" matches every wired child so named).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
