@@ -39,17 +39,17 @@ public class BonusTests
     static string[] Then(params string[] commands) => ToDecor.Concat(commands).ToArray();
 
     [Fact]
-    public void DailyBonusGrantsTheFlippedCardOnceAndOpensAgainOnlyOnTheNextServerDay()
+    public void DailyBonusGrantsTheFlippedCardAndTheOneAnAdFlipsOnceAndOpensAgainOnlyOnTheNextServerDay()
     {
         using var game = Player(28);
         var output = game.Play(Then("wait 5", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked", "wait 1",
-            "tap cardItems (0)", "wait 2", "call WDailyBonus.OnButtonClick ads", "wait 1", "screen", "call WInfo.OnButtonClick pos", "wait 1",
+            "tap cardItems (0)", "wait 2", "call WDailyBonus.OnButtonClick ads", "wait 1", "tap cardItems (1)", "wait 2",
             "call WDailyBonus.OnButtonClick claim", "wait 5"));
         Assert.Contains("Show DailyLogin Window", output);
-        Assert.Contains("txtMessage \"No ads available\"", output);
+        Assert.Contains("Complete DailyLogin Video", output);
         var saved = Saved(game);
         Assert.Equal(DateTime.UtcNow.Date, saved.lastDailyBonusShowed.Date);
-        Assert.Equal(1, new[] { saved.currentAmulet.Sum() == 26, saved.totalCoins == 50, saved.totalGems == 2 }.Count(won => won));
+        Assert.Equal(2, saved.currentAmulet.Sum() - 25 + (saved.totalCoins == 50 ? 1 : 0) + (saved.totalGems == 2 ? 1 : 0));
 
         Assert.DoesNotContain("Show DailyLogin Window", game.Play(ToDecor.Append("wait 5").ToArray()));
         Tomorrow(game);

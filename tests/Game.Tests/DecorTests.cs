@@ -105,6 +105,27 @@ public class DecorTests
     }
 
     [Fact]
+    public void StarBoxAdGrantsTheHiddenGemsThenTheDailyCapRefusesTheNextAd()
+    {
+        using var game = new HostRun();
+        game.Save = new PlayerData
+        {
+            publicData = new PublicData { currentLevelPlayed = 3, playerName = "Bob", lastTimePlayed = System.DateTime.UtcNow },
+            privateData = new PrivateData { starBoxProgress = 5, boxTargetLevel = 3, limitAdsBonusCounter = new() { 0, 0, 0, 0, 2 },
+                dialogueShowed = Enumerable.Repeat(true, 86).ToList() },
+        };
+        string[] box = { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10",
+            "call DecorSceneController.OnButtonClicked star_box", "wait 6", "call WOpenStarBox.OnButtonClick ads", "wait 1" };
+        game.Play(box.Concat(new[] { "call WConfirmation.OnButtonClick yes", "wait 2", "call WOpenStarBox.OnButtonClick ok", "wait 3" }).ToArray());
+        var saved = game.Save;
+        Assert.Equal((3, 3), (saved.privateData.totalGems, saved.privateData.limitAdsBonusCounter[(int)AdsTarget.StarBox]));
+
+        saved.privateData.starBoxProgress = 6;
+        game.Save = saved;
+        Assert.Contains("txtMessage \"No ads available\"", game.Play(box.Append("screen").ToArray()));
+    }
+
+    [Fact]
     public void FullStarBoxGrantsItsRollsThenShowsTheStarsStillNeeded()
     {
         using var game = new HostRun();

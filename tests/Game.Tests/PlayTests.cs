@@ -52,12 +52,13 @@ public class PlayTests
     }
 
     [Fact]
-    public void OutOfMovesThePlayerPaysGemsToPlayOnThenGivesUpAndRetriesForAnotherLife()
+    public void OutOfMovesThePlayerPaysGemsToPlayOnThenWatchesAnAdForFreeMovesThenGivesUpAndRetriesForAnotherLife()
     {
         using var game = Player(13, gems: 100, lives: 2);
         game.Env["RANDOM_SEED"] = "7";
         var output = game.Play(ToLevel.Concat(AwayFromTheLampAndBag(30)).Concat(new[] { "wait 2", "screen", "call WLevelFailed.OnButtonClicked play", "wait 3", "screen" })
             .Concat(AwayFromTheLampAndBag(10)).Concat(new[] { "wait 2", "screen", "call WLevelFailed.OnButtonClicked giveup", "wait 3", "screen",
+                "call WFreeMoves.OnButtonClick watch", "wait 3", "screen" }).Concat(AwayFromTheLampAndBag(2)).Concat(new[] { "wait 2", "call WLevelFailed.OnButtonClicked giveup", "wait 3", "screen",
                 "call WRetryLevel.OnButtonClick play", "wait 10", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("  Lose\n", screens[1]);
@@ -65,10 +66,12 @@ public class PlayTests
         Assert.Contains("gemsPanelController\n    Text \"100\"", screens[1]);
         Assert.Contains("Moves\n      valueText \"5\"", screens[2]);
         Assert.Contains("playOnText \"Play on <sprite name=\"gem\">30\"", screens[3]);
-        Assert.Contains("WRetryLevel", screens[4]);
-        Assert.Contains("titleText \"Level 14\"", screens[4]);
-        Assert.Contains("Level \"Level 14\"", screens[5]);
-        Assert.Contains("Moves\n      valueText \"30\"", screens[5]);
+        Assert.Contains("WFreeMoves", screens[4]);
+        Assert.Contains("Moves\n      valueText \"2\"", screens[5]);
+        Assert.Contains("WRetryLevel", screens[6]);
+        Assert.Contains("titleText \"Level 14\"", screens[6]);
+        Assert.Contains("Level \"Level 14\"", screens[7]);
+        Assert.Contains("Moves\n      valueText \"30\"", screens[7]);
         var saved = game.Save;
         Assert.Equal((13, 0, 82, 1), (saved.publicData.currentLevelPlayed, saved.privateData.lives, saved.privateData.totalGems, saved.consecutiveFailCount));
     }
