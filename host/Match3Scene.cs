@@ -40,6 +40,8 @@ public static class Match3Scene
         helpers.content = (RectTransform)SceneTable.Child(helpers.gameObject, "List").transform;
         Button(helpers.gameObject, "Close", session.Continue);
         var lose = Page(ui, "Lose", typeof(WLevelFailed)).GetComponent<WLevelFailed>();
+        lose.boosterTemplate.transform.SetParent(lose.boostersParent, false);
+        lose.boosterTemplate.SetActive(false);
         Button(lose.gameObject, "Play On", () => lose.OnButtonClicked("play"));
         Button(lose.gameObject, "Give Up", () => lose.OnButtonClicked("giveup"));
         lose.weeklyEventWarning.SetActive(false);
@@ -71,7 +73,6 @@ public static class Match3Scene
         foreach (var shown in new[] { board.skipInfo, board.iapChestContainer, board.tournamentTargetContainer })
             shown.SetActive(false);
 
-        SceneTable.Root("FieldArea", typeof(FieldArea));
         SceneTable.Root("Match3SceneController", typeof(Match3SceneController));
     }
 

@@ -33,7 +33,8 @@ public static class Program
     {
         MainCamera();
         SceneTable.Root("Decor Bought Effect", typeof(DecorBoughtEffect));
-        var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController" }, typeof(DecorSceneController));
+        var root = SceneTable.Child(null, "DecorSceneController", new[] { "mondayFunday", "whoopeeWednesdayController",
+            "observeLayer", "screenshotPanel", "sketchRollAnimator", "screenshotFlashEffect", "decorShopManager/decorShopItemTemplate" }, typeof(DecorSceneController));
         root.tag = "GameController";
         var scene = root.GetComponent<DecorSceneController>();
         var shop = scene.decorShopManager;

@@ -59,13 +59,14 @@ namespace UnityEngine
         // Resources path, "@" optional;
         // for a list a number gives that many blank elements, "a, b" blank assets so named; "a.b = v" sets field b
         // of field a, "a.2.b = v" field b of list a's third element, made as needed); "> child/path: TypeA, TypeB"
-        // adds a child with those components ("name*" matches every wired child so named).
+        // adds a child with those components ("name*" matches every wired child so named; "inactive" among them makes the
+        // child start inactive, as an unticked object in a prefab).
         static GameObject LoadPrefab(string path)
         {
             string file = Path.Combine(root, path) + ".prefab";
             if (!File.Exists(file)) return null;
             var types = new List<Type>();
-            var children = new List<(string path, Type[] types)>();
+            var children = new List<(string path, Type[] types, bool inactive)>();
             var lengths = new Dictionary<string, int>();
             var values = new List<(int child, int comp, Type type, string field, string value)>();
             Type target = null;
@@ -78,8 +79,9 @@ namespace UnityEngine
                 if (line.StartsWith(">") || colon > 0 && (eq < 0 || colon < eq))
                 {
                     if (colon < 0) colon = line.Length;
-                    children.Add((line.Substring(0, colon).TrimStart('>').Trim(), line.Substring(Math.Min(colon + 1, line.Length)).Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
-                        .Select(n => FindType(n) ?? throw new Exception("Prefab " + path + ": no component type " + n)).ToArray()));
+                    var names = line.Substring(Math.Min(colon + 1, line.Length)).Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    children.Add((line.Substring(0, colon).TrimStart('>').Trim(), names.Where(n => n != "inactive")
+                        .Select(n => FindType(n) ?? throw new Exception("Prefab " + path + ": no component type " + n)).ToArray(), names.Contains("inactive")));
                     target = children[children.Count - 1].types.LastOrDefault();
                     targetChild = children.Count - 1;
                     continue;
@@ -105,10 +107,11 @@ namespace UnityEngine
                 var go = new GameObject(Path.GetFileName(path));
                 var added = types.Select(t => go.AddComponent(t)).ToList();
                 var holders = new List<GameObject>();
-                foreach (var (childPath, childTypes) in children)
+                foreach (var (childPath, childTypes, inactive) in children)
                 {
                     if (childPath.Contains("*")) { holders.Add(null); continue; }
                     var holder = Match(go.transform, childPath.Split('/'), 0).First().gameObject;
+                    if (inactive) holder.SetActive(false);
                     foreach (var t in childTypes) holder.AddComponent(t);
                     Wiring.FillAll(holder, lengths);
                     holders.Add(holder);
@@ -120,10 +123,13 @@ namespace UnityEngine
                     SetField(go.transform, owner, Field(type, field), value);
                 }
                 Wiring.FillAll(go, lengths);
-                foreach (var (childPath, childTypes) in children.Where(c => c.path.Contains("*")))
+                foreach (var (childPath, childTypes, inactive) in children.Where(c => c.path.Contains("*")))
                     foreach (var holder in Match(go.transform, childPath.Split('/'), 0).ToList())
+                    {
+                        if (inactive) holder.gameObject.SetActive(false);
                         foreach (var t in childTypes)
                             if (holder.GetComponent(t) == null) holder.gameObject.AddComponent(t);
+                    }
                 return go;
             }
             finally { Engine.buildingAsset = building; }

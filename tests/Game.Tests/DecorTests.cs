@@ -112,7 +112,8 @@ public class DecorTests
             .Concat(new[] { "call DecorSceneController.OnButtonClicked star_box", "wait 6", "screen", "call WOpenStarBox.OnButtonClick ok", "wait 3",
                 "call DecorSceneController.OnButtonClicked star_box", "wait 2", "screen" }).ToArray());
         var box = Screens(output)[1];
-        var money = int.Parse(box.Split("Amount \"")[2].Split('"')[0]);
+        Assert.DoesNotContain(" rewardTemplate\n", box);
+        var money = int.Parse(box.Split("Amount \"")[1].Split('"')[0]);
         Assert.InRange(money, 50, 100);
         Assert.Contains("Amount \"2\"", box);
         var after = Screens(output)[2];
