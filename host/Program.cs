@@ -1,6 +1,7 @@
 // The start: does the engine's part (the scene table) and hands standard input to the player.
 using System;
 using System.Linq;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityPlayer;
 
@@ -28,7 +29,8 @@ public static class Program
 
     // The decor scene: its controller with the room (DecorController) and the decor shop wired to each other,
     // its UI under the "Canvas" (uiCanvas) with the weekly event's button, the bought-decor effect, and the
-    // names the tutorial points at.
+    // names the tutorial points at. Templates and the observe/screenshot layers start hidden; the bubble
+    // template's Button calls its OnClick, as the scene wires it; the strip's variant is a prefab.
     static void DecorScene()
     {
         MainCamera();
@@ -56,6 +58,9 @@ public static class Program
         shop.decorShopPanel.gameObject.SetActive(false);
         shop.decorShopPanel.name = "Decor Shop Panel";
         shop.decorShopItemTemplate.gameObject.AddComponent<Animation>();
+        UnityEventTools.AddPersistentListener(shop.decorShopItemTemplate.gameObject.AddComponent<UnityEngine.UI.Button>().onClick, shop.decorShopItemTemplate.OnClick);
+        UnityEngine.Object.DestroyImmediate(shop.decorSelectItemTemplate.gameObject);
+        shop.decorSelectItemTemplate = Resources.Load<DecorSelectionItemController>("DecorScene/Decor Select Item");
         shop.confirmButton.gameObject.AddComponent<UnityEngine.UI.Image>();
         scene.gemsPanel.type = GlobalPanelType.Gem;
         shop.coinPanel.gameObject.AddComponent<CoinsPanelController>();

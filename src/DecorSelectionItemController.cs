@@ -26,6 +26,7 @@ public class DecorSelectionItemController : MonoBehaviour
     public void UpdateView(DecorDataRow data)
     {
         decorData = data;
+        name = data._Category + " Variant " + data._VariantIdx;
         int room = SaveManager.playerData.publicData.currentRoom;
         string spriteName = data._Category.ToLower().Replace(" ", "_") + "_" + data._VariantIdx;
         FindObjectOfType<DecorSceneController>().decorSceneAtlas.TryGetValue(spriteName, out Sprite sprite);

@@ -1,11 +1,28 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0>: runtime listeners, invoked in order of adding.
+// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0>: the persistent calls a prefab or scene wires (copied by
+// Instantiate, targets remapped to the clone), then runtime listeners, invoked in order of adding.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+
+        internal void Invoke()
+        {
+            if (target == null) return;
+            target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(target, null);
+        }
+    }
+
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
@@ -13,6 +30,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (var call in m_PersistentCalls.ToArray()) call.Invoke();
             foreach (var call in listeners.ToArray()) call();
         }
     }
