@@ -41,18 +41,19 @@ public class DecorTests
             "tap Client Item 0/Desc Container/Enter Room Button", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DecorSceneController.OnButtonClicked sketch", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked",
-            "call DecorShopManager.OnDecorShopItemClick 0", "wait 1", "screen", "call DecorShopManager.OnButtonClick confirm", "wait 3",
+            "tap Wall Marker", "wait 1", "tap Wall Variant 2", "wait 1", "screen", "call DecorShopManager.OnButtonClick confirm", "wait 3",
             "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked",
             "wait 1", "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick close", "wait 2", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("Decor Shop Panel", screens[1]);
-        Assert.Contains("priceText \"<sprite name=\"money\">50\"", screens[1]);
+        Assert.Contains("Wall Variant 2 [button Wall Variant 2]\n            icon\n            priceText \"<sprite name=\"money\">50\"\n            selectedFrame", screens[1]);
+        Assert.Contains("wall_0 (wall_2)", screens[1]);
         Assert.Equal("5", TextUnder(screens[2], "coinsPanel"));
         Assert.Equal("1", TextUnder(screens[2], "prestigePanel"));
         Assert.DoesNotContain("WDailyBonus", output);
 
         output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10",
-            "screen", "call DecorShopManager.OnDecorShopItemClick 1", "wait 1", "call DecorShopManager.OnButtonClick confirm", "wait 1", "screen");
+            "screen", "tap Sofa Marker", "wait 1", "call DecorShopManager.OnButtonClick confirm", "wait 1", "screen");
         screens = Screens(output);
         Assert.Equal("5", TextUnder(screens[1], "coinsPanel"));
         Assert.Contains("Sofa Marker", screens[1]);
