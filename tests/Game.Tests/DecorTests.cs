@@ -130,6 +130,7 @@ public class DecorTests
         using var game = new HostRun();
         var output = game.Play(Returning(game, 3).Concat(new[] { "call DecorSceneController.OnButtonClicked achievement", "wait 2", "screen" }).ToArray());
         Assert.Equal(7, Screens(output)[1].Split("AchievementItem(Clone)\n          desc \"\"\n          lockImage").Length - 1);
+        Assert.Equal(7 * 5, Screens(output)[1].Split("starList (").Length - 1);
         Assert.DoesNotContain("Exception", After(output, "call DecorSceneController"));
     }
 
