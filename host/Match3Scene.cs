@@ -72,6 +72,8 @@ public static class Match3Scene
             shown.gameObject.SetActive(false);
         foreach (var shown in new[] { board.skipInfo, board.iapChestContainer, board.tournamentTargetContainer })
             shown.SetActive(false);
+        board.iapChestAmountText.transform.SetParent(board.iapChestContainer.transform, false);
+        board.tournamentTargetAmountText.transform.SetParent(board.tournamentTargetContainer.transform, false);
 
         SceneTable.Root("Match3SceneController", typeof(Match3SceneController));
     }
