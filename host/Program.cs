@@ -77,6 +77,8 @@ public static class Program
         scene.playButton.name = "Play Button";
         scene.starBoxGO.name = "Star Box Button";
         SceneTable.Child(scene.mailButton.gameObject, "mailNotif", typeof(MailNotifController));
+        scene.observeText.transform.SetParent(scene.observeLayer.transform, false);
+        scene.observeText.gameObject.AddComponent<Lean.Localization.LeanLocalizedTextMeshPro>().PhraseName = "observe_exit";
     }
 
     static string SceneName(int index) =>

@@ -46,7 +46,7 @@ public class BonusTests
             "tap cardItems (0)", "wait 2", "call WDailyBonus.OnButtonClick ads", "wait 1", "screen", "call WInfo.OnButtonClick pos", "wait 1",
             "call WDailyBonus.OnButtonClick claim", "wait 5"));
         Assert.Contains("Show DailyLogin Window", output);
-        Assert.Contains("txtMessage \"No ads available\"", output);
+        Assert.Contains("txtMessage \"No ads are available right now. Please try again later.\"", output);
         var saved = Saved(game);
         Assert.Equal(DateTime.UtcNow.Date, saved.lastDailyBonusShowed.Date);
         Assert.Equal(1, new[] { saved.currentAmulet.Sum() == 26, saved.totalCoins == 50, saved.totalGems == 2 }.Count(won => won));

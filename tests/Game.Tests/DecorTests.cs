@@ -68,7 +68,7 @@ public class DecorTests
     {
         using var game = new HostRun();
         var screens = Screens(game.Play(Returning(game, 30).Take(3).Concat(new[] { "screen", "key escape", "wait 2", "screen", "key escape", "wait 2", "screen" }).ToArray()));
-        Assert.Contains("txtMessage \"Newly linked fb\"", screens[1]);
+        Assert.Contains("txtMessage \"Your Facebook account is now connected! A gift is waiting in your mail.\"", screens[1]);
         Assert.Contains("WDailyBonus", screens[2]);
         Assert.DoesNotContain("WLoginBonus", screens[2]);
         Assert.Contains("WLoginBonus", screens[3]);

@@ -71,9 +71,9 @@ public class LivesTests
         using var game = Player(2, 0, 100, 60);
         var screens = Screens(game, new[] { "call DecorSceneController.OnButtonClicked lives", "wait 1", "screen", "wait 60", "screen", "key escape", "wait 1" }
             .Concat(PlayLevel).Append("screen").ToArray());
-        Assert.Matches("unlimitedText \"Unlimited lives end 59m [0-9]+s\"", screens[1]);
+        Assert.Matches("unlimitedText \"Unlimited lives end in 59m [0-9]+s\"", screens[1]);
         Assert.DoesNotContain("refillButton", screens[1]);
-        Assert.Matches("unlimitedText \"Unlimited lives end 58m [0-9]+s\"", screens[2]);
+        Assert.Matches("unlimitedText \"Unlimited lives end in 58m [0-9]+s\"", screens[2]);
         Assert.Contains("scene: Match3Scene", screens[3]);
         Assert.Equal(2, Saved(game).privateData.lives);
     }
@@ -83,7 +83,7 @@ public class LivesTests
     {
         using var game = Player(2, 10, 0);
         string[] ask = { "call DecorSceneController.OnButtonClicked lives", "wait 1", "call WMoreLives.OnButtonClick request", "wait 1", "screen" };
-        Assert.Contains("decscriptionText \"Have no friends\"", Screens(game, ask)[1]);
+        Assert.Contains("decscriptionText \"You have no friends to ask yet. Invite some!\"", Screens(game, ask)[1]);
 
         // Bob is his own friend, so what he sends lands in the mailbox this game reads; Dave was asked an hour ago.
         string db = Path.Combine(game.DataDir, "db.json"), friend = "'name': '{0}', 'level': '{1}', 'friendSince': 160000000{1}000, 'lastUpdateProfile': 1700000000000";
@@ -94,7 +94,7 @@ public class LivesTests
         var screens = Screens(game, ask.Concat(new[] { "call WAskLives.OnButtonClick ask", "wait 2", "call WMoreLives.OnButtonClick request", "wait 1", "screen",
             "key escape", "wait 1", "key escape", "wait 1", "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen" }).ToArray());
         Assert.Equal(new[] { "nameText \"Bob\"", "nameText \"Carol\"" }, screens[1].Split('\n').Where(l => l.StartsWith("nameText")));
-        Assert.Contains("decscriptionText \"Already asked lives\"", screens[2]);
+        Assert.Contains("decscriptionText \"You have already asked all your friends for lives. Try again later.\"", screens[2]);
         Assert.Contains("senderText \"Bob\"\ndescription \"Asked for a life\"", screens[3]);
         Assert.True(Saved(game).socialData.friends["f1"].LastAskLives > DateTime.UtcNow.AddMinutes(-5));
     }

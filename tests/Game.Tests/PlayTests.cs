@@ -85,7 +85,7 @@ public class PlayTests
         var screens = Screens(output);
         Assert.Contains("helperText \"Tap same color tiles to activate VACUUM CLEANER!\"", screens[1]);
         Assert.Contains("helperText \"Make a color match for each LAVA LAMP to remove it!\"", screens[1]);
-        Assert.Contains("Got Something Text Info(Clone) \"Thanks for feedback\"", screens[2]);
+        Assert.Contains("Got Something Text Info(Clone) \"Thanks for your feedback!\"", screens[2]);
         Assert.Contains("OpenURL: mailto:support@studio.example?cc=support@publisher.example&subject=Bob's%20Feedback", output);
         Assert.Contains("Current%20Level%20(Retries):%2014%20(0)", output);
         Assert.DoesNotContain("musicCheck", screens[3]);

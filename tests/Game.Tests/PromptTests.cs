@@ -74,7 +74,7 @@ public class PromptTests
         Assert.Contains("scene: Match3Scene (0)", played);
         Assert.Contains("    WLevelFeedback", played);
         Assert.Matches(@"OpenURL: mailto:\S*Player%20Name:%20Bob\S*Current%20Level%20\(Retries\):%201%20\(0\)", played);
-        Assert.Contains("Text Info(Clone) \"Thanks for feedback\"", played.Substring(played.LastIndexOf("> screen")));
+        Assert.Contains("Text Info(Clone) \"Thanks for your feedback!\"", played.Substring(played.LastIndexOf("> screen")));
         Assert.DoesNotContain("Exception", played);
     }
 

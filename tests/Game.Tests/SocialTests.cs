@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 // A player who played on another device (opening tutorial done, level 2) installs the game, names themselves and
-// takes the offer to connect Facebook; the house then greets them with "Newly linked fb", whose button opens the inbox.
+// takes the offer to connect Facebook; the house then greets them with the newly-linked notice, whose button opens the inbox.
 public class SocialTests
 {
     static readonly string[] ConnectToTheHouse =

@@ -31,7 +31,9 @@ public class TitleTests
             "tap Bahasa Indonesia", "wait 2", "screen");
         Assert.Contains("Text \"English\"", output);
         Assert.Contains("playerNameText \"Halo Tamu!\"", After(output, "tap"));
-        Assert.Contains("playerNameText \"Halo Tamu!\"", game.Play("wait 5", "screen"));
+        var next = game.Play("wait 5", "screen", "call TitleSceneController.OnButtonClicked settings", "wait 2", "call WSettings.OnButtonClick exit", "wait 2", "screen");
+        Assert.Contains("playerNameText \"Halo Tamu!\"", next);
+        Assert.Contains("txtConfirm \"Ya\"\n      txtDecline \"Tidak\"\n      txtTitle \"Keluar dari game\"", After(next, "call WSettings.OnButtonClick exit"));
     }
 
     [Fact]
@@ -45,7 +47,7 @@ public class TitleTests
         Assert.DoesNotContain("musicCheck", settings);
         Assert.Contains("soundCheck", settings);
         Assert.Contains("OpenURL: mailto:support@studio.example", output);
-        Assert.Contains("txtDesc \"Confirm exit\"", After(output, "call WSettings.OnButtonClick exit"));
+        Assert.Contains("txtConfirm \"Yes\"\n      txtDecline \"No\"\n      txtTitle \"Exit game\"\n      txtDesc \"Are you sure you want to exit the game?\"", After(output, "call WSettings.OnButtonClick exit"));
     }
 
     [Fact]
@@ -56,7 +58,7 @@ public class TitleTests
         File.WriteAllText(db, "{\"users\":{\"localuser1\":{\"public\":{\"a\":\"Cloud Bob\",\"b\":12}}}}");
         game.Env["FIREBASE_DB_JSON"] = db;
         var output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked login", "screen", "wait 12", "screen");
-        Assert.Contains("WLoading", After(output, "call TitleSceneController.OnButtonClicked login"));
+        Assert.Contains("WLoading(Clone)\n      messageText \"Loading...\"", After(output, "call TitleSceneController.OnButtonClicked login"));
         Assert.Contains("scene: DecorScene (3)", After(output, "wait 12"));
         Assert.Contains("playerNameText \"Hello Cloud Bob!\"", game.Play("wait 5", "screen"));
     }
