@@ -41,18 +41,19 @@ public class DecorTests
             "tap Client Item 0/Desc Container/Enter Room Button", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DecorSceneController.OnButtonClicked sketch", "wait 8", "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked",
             "call DialogueManager.OnDialogueClicked", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked",
-            "call DecorShopManager.OnDecorShopItemClick 0", "wait 1", "screen", "call DecorShopManager.OnButtonClick confirm", "wait 3",
+            "tap Wall Marker", "wait 1", "tap Wall Variant 2", "wait 1", "screen", "call DecorShopManager.OnButtonClick confirm", "wait 3",
             "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked", "wait 1", "call DialogueManager.OnDialogueClicked",
             "wait 1", "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick close", "wait 2", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("Decor Shop Panel", screens[1]);
-        Assert.Contains("priceText \"<sprite name=\"money\">50\"", screens[1]);
+        Assert.Contains("Wall Variant 2 [button Wall Variant 2]\n            icon\n            priceText \"<sprite name=\"money\">50\"\n            selectedFrame", screens[1]);
+        Assert.Contains("wall_0 (wall_2)", screens[1]);
         Assert.Equal("5", TextUnder(screens[2], "coinsPanel"));
         Assert.Equal("1", TextUnder(screens[2], "prestigePanel"));
         Assert.DoesNotContain("WDailyBonus", output);
 
         output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10",
-            "screen", "call DecorShopManager.OnDecorShopItemClick 1", "wait 1", "call DecorShopManager.OnButtonClick confirm", "wait 1", "screen");
+            "screen", "tap Sofa Marker", "wait 1", "call DecorShopManager.OnButtonClick confirm", "wait 1", "screen");
         screens = Screens(output);
         Assert.Equal("5", TextUnder(screens[1], "coinsPanel"));
         Assert.Contains("Sofa Marker", screens[1]);
@@ -67,7 +68,7 @@ public class DecorTests
     {
         using var game = new HostRun();
         var screens = Screens(game.Play(Returning(game, 30).Take(3).Concat(new[] { "screen", "key escape", "wait 2", "screen", "key escape", "wait 2", "screen" }).ToArray()));
-        Assert.Contains("txtMessage \"Newly linked fb\"", screens[1]);
+        Assert.Contains("txtMessage \"Your Facebook account is now connected! A gift is waiting in your mail.\"", screens[1]);
         Assert.Contains("WDailyBonus", screens[2]);
         Assert.DoesNotContain("WLoginBonus", screens[2]);
         Assert.Contains("WLoginBonus", screens[3]);
@@ -122,7 +123,7 @@ public class DecorTests
 
         saved.privateData.starBoxProgress = 6;
         game.Save = saved;
-        Assert.Contains("txtMessage \"No ads available\"", game.Play(box.Append("screen").ToArray()));
+        Assert.Contains("txtMessage \"No ads are available right now. Please try again later.\"", game.Play(box.Append("screen").ToArray()));
     }
 
     [Fact]
@@ -133,7 +134,8 @@ public class DecorTests
             .Concat(new[] { "call DecorSceneController.OnButtonClicked star_box", "wait 6", "screen", "call WOpenStarBox.OnButtonClick ok", "wait 3",
                 "call DecorSceneController.OnButtonClicked star_box", "wait 2", "screen" }).ToArray());
         var box = Screens(output)[1];
-        var money = int.Parse(box.Split("Amount \"")[2].Split('"')[0]);
+        Assert.DoesNotContain(" rewardTemplate\n", box);
+        var money = int.Parse(box.Split("Amount \"")[1].Split('"')[0]);
         Assert.InRange(money, 50, 100);
         Assert.Contains("Amount \"2\"", box);
         var after = Screens(output)[2];
@@ -149,6 +151,7 @@ public class DecorTests
         using var game = new HostRun();
         var output = game.Play(Returning(game, 3).Concat(new[] { "call DecorSceneController.OnButtonClicked achievement", "wait 2", "screen" }).ToArray());
         Assert.Equal(7, Screens(output)[1].Split("AchievementItem(Clone)\n          desc \"\"\n          lockImage").Length - 1);
+        Assert.Equal(7 * 5, Screens(output)[1].Split("starList (").Length - 1);
         Assert.DoesNotContain("Exception", After(output, "call DecorSceneController"));
     }
 
