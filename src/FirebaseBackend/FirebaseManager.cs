@@ -243,6 +243,8 @@ namespace FirebaseBackend
                 {
                     type = MailType.GIFT,
                     items = res.data.items,
+                    sender = "Facebook",
+                    title = res.data.description,
                     message = res.data.description,
                     date = Core.Instance.timeManager.GetCurrentTime().ToUnixTimeStamp()
                 };
