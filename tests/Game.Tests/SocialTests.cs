@@ -103,15 +103,19 @@ public class SocialTests
     public void AGiftLinkOpensTheClaimWindowInTheHouseAndGrantsTheGiftOnce()
     {
         using var game = new HostRun();
-        Database(game, "", "}, 'content': {'gifts': {'spring': {'items': ['20 gem'], 'description': 'Spring gift'}}}}");
+        Database(game, "", "}, 'content': {'gifts': {'spring': {'items': ['20 gem'], 'description': 'Spring gift'}, " +
+            "'facebook_connect': {'items': ['30 gem'], 'description': 'Thanks for connecting'}}}}");
         game.Env["FIREBASE_DYNAMIC_LINK"] = "https://game.example/?gift=spring";
         var screens = Screens(game.Play(ConnectToTheHouse.Concat(new[] { "call WindowController.CloseWindow", "wait 3", "screen",
-            "call WClaimGift.OnButtonClick claim", "wait 2", "screen", "call WClaimGift.OnButtonClick claim" }).ToArray()));
+            "call WClaimGift.OnButtonClick claim", "wait 2", "screen", "call WClaimGift.OnButtonClick claim",
+            "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen" }).ToArray()));
         Assert.Contains("\nWClaimGift\n", screens[1]);
         Assert.Contains("Item Text \"20\"", screens[1]);
         Assert.Contains("description \"Spring gift\"", screens[1]);
         Assert.Contains("Analytics: event Own Gems {Value=20}", screens[1]);
         Assert.DoesNotContain("\nWClaimGift\n", screens[2]);
         Assert.Contains("call: no active WClaimGift", screens[2]);
+        // Connecting Facebook mailed its own gift to the inbox.
+        Assert.Contains("senderText \"Facebook\"\ndescription \"Thanks for connecting\"", screens[3]);
     }
 }
