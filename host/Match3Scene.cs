@@ -48,6 +48,7 @@ public static class Match3Scene
         Button(progressLose.gameObject, "Continue", () => progressLose.OnButtonClick("continue"));
         Page(ui, "LevelList", null);
         var store = Page(ui, "Store", typeof(Windows.Decor.WBuyBoosters)).GetComponent<Windows.Decor.WBuyBoosters>();
+        store.buyBtn.gameObject.AddComponent<Image>();
         session.windowFailed = Use(session.windowFailed, lose);
         session.ProgressLoseWindow = Use(session.ProgressLoseWindow, progressLose);
 
