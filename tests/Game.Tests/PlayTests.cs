@@ -99,6 +99,16 @@ public class PlayTests
     }
 
     [Fact]
+    public void AnEmptyBoosterIsBoughtInTheLevelForGems()
+    {
+        using var game = Player(13, gems: 60, boosters: new List<int> { 0, 0, 0, 0, 0, 0, 0 });
+        var screens = Screens(game.Play(ToLevel.Concat(new[] { "tap Saw", "wait 1", "screen", "call WBuyBoosters.OnButtonClicked buy", "wait 1", "screen" }).ToArray()));
+        Assert.Contains("  Store\n    icon\n    titleText \"Saw\"\n    amountText \"3\"", screens[1]);
+        Assert.Contains("Saw [button Saw]\n        counter \"3\"", screens[2]);
+        Assert.Equal(10, game.Save.privateData.totalGems);
+    }
+
+    [Fact]
     public void HeadStartBoostersAreBoughtWithGemsOnlyWhenAffordableAndSpentOnPlay()
     {
         using var game = Player(27, gems: 45, boosters: new List<int> { 4, 4, 4, 4, 0, 0, 3 });
