@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The decor scene's button of one tournament; tapping it opens that tournament's window.
+/// The decor scene's button of one tournament while its data is held; tapping it opens that tournament's window.
 /// </summary>
 public class TournamentButton : MonoBehaviour
 {
@@ -10,6 +10,15 @@ public class TournamentButton : MonoBehaviour
     public void Init(string tournamentId)
     {
         Id = tournamentId;
+    }
+
+    private void Update()
+    {
+        // A claimed tournament's data is removed; its button goes with it.
+        if (Core.Instance.tournamentManager.GetTournamentData(Id) == null)
+        {
+            Destroy(gameObject);
+        }
     }
 
     public void OnClick()
