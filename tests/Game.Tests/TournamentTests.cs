@@ -79,7 +79,7 @@ public class TournamentTests
         using var game = new HostRun();
         Database(game, Settings(-60) + ", " + Room("'progress': 5, 'rank': 2", ", 'localuser1': {'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Cloud Bob', 'progress': 12, 'rank': 1}"), Player(30));
         var output = game.Play(FacebookPlayerToTheHouse.Concat(ThroughThePopUps).Concat(new[] {
-            "screen", "call WTournament.OnButtonClick claim", "wait 3", "call WTournament.OnButtonClick claim" }).ToArray());
+            "screen", "call WTournament.OnButtonClick claim", "wait 3", "call WTournament.OnButtonClick claim", "wait 1", "call TournamentButton.OnClick" }).ToArray());
         var ranked = output.Split("> screen")[1];
         Assert.Contains("tournamentTimeText \"This tournament is over!\"", ranked);
         Assert.Equal("Cloud Bob 12 1 Zoe 5 2", Leaderboard(ranked));
@@ -87,6 +87,7 @@ public class TournamentTests
         Assert.Single(output.Split('\n'), l => l == "Analytics: event Claim Tournament Reward {}");
         Assert.Contains("Analytics: event Own Gems {Value=70}", output);
         Assert.Contains("call: no active WTournament", output);
+        Assert.Contains("call: no active TournamentButton", output);
     }
 
     [Fact]
