@@ -3,6 +3,7 @@
 // chosen level.
 using System;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,6 +47,12 @@ public static class Match3Scene
         SceneTable.Child(lose.boosterTemplate, "Icon", typeof(Image));
         var progressLose = Page(ui, "ProgressLoseInfo", typeof(WProgressLoseInfo)).GetComponent<WProgressLoseInfo>();
         Button(progressLose.gameObject, "Continue", () => progressLose.OnButtonClick("continue"));
+        // The page shows over the pause menu, whose MapCor waits for it to close before the give-up window.
+        ui.pages.Last().panels.Add(pause.GetComponent<CPanel>());
+        // The Monday quest's six reward marks before and after a loss, hidden until the page shows the step's.
+        foreach (var marks in new[] { "mondayFundayBeforeReward", "mondayFundayAfterReward" })
+            typeof(WProgressLoseInfo).GetField(marks, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(progressLose, Enumerable.Range(0, 6)
+                .Select(i => SceneTable.Child(progressLose.gameObject, marks + " (" + i + ")")).Select(g => { g.SetActive(false); return g; }).ToList());
         Page(ui, "LevelList", null);
         var store = Page(ui, "Store", typeof(Windows.Decor.WBuyBoosters)).GetComponent<Windows.Decor.WBuyBoosters>();
         store.buyBtn.gameObject.AddComponent<Image>();
