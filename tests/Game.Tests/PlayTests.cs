@@ -77,10 +77,12 @@ public class PlayTests
     public void HelperFeedbackAndPauseDoTheirJobsAndGivingUpKeepsTheLifeSpent()
     {
         using var game = Player(13);
+        // A Monday quest step to lose: the pause menu's map shows it before the give-up window.
+        var save = game.Save; save.privateData.mondayFundayStep = 2; game.Save = save;
         var output = game.Play(ToLevel.Concat(new[] { "tap Helper", "wait 1", "screen", "tap Close", "wait 1",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked up", "wait 0.5", "screen",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked down", "wait 1",
-            "tap Pause", "wait 1", "call WPauseGame.OnButtonClick music", "wait 1", "screen", "call WPauseGame.OnButtonClick map", "wait 2", "screen",
+            "tap Pause", "wait 1", "call WPauseGame.OnButtonClick music", "wait 1", "screen", "call WPauseGame.OnButtonClick map", "wait 2", "tap Continue", "wait 1", "screen",
             "call WGiveUp.OnButtonClicked confirm", "wait 10", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("helperText \"Tap same color tiles to activate VACUUM CLEANER!\"", screens[1]);
