@@ -127,6 +127,8 @@ public class PlayTests
         Assert.DoesNotContain("Watch", screens[2]);
         Assert.Contains("titleText \"Double Drill\"", screens[3]);
         Assert.Contains("gemsPanel\n      Text \"5\"", screens[3]);
+        // Too few gems for the drills opens the shop, whose counter shows the gems.
+        Assert.Matches("WShop\n      gemsPanel\n(.*\n){5}        Text \"5\"", screens[3]);
         Assert.Contains("Level \"Challenge 1\"", screens[4]);
         var saved = game.Save.privateData;
         Assert.Equal(new[] { 4, 4, 4, 4, 0, 2, 2 }, saved.currentAmulet);

@@ -114,6 +114,7 @@ public class SocialTests
         Assert.Contains("description \"Spring gift\"", screens[1]);
         Assert.Contains("Analytics: event Own Gems {Value=20}", screens[1]);
         Assert.DoesNotContain("\nWClaimGift\n", screens[2]);
+        Assert.Contains("Gems Panel(Clone)\nText \"20\"", screens[2]);
         Assert.Contains("call: no active WClaimGift", screens[2]);
         // Connecting Facebook mailed its own gift to the inbox.
         Assert.Contains("senderText \"Facebook\"\ndescription \"Thanks for connecting\"", screens[3]);
