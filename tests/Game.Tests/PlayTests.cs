@@ -80,10 +80,12 @@ public class PlayTests
     public void HelperFeedbackAndPauseDoTheirJobsAndGivingUpKeepsTheLifeSpent()
     {
         using var game = Player(13);
+        // A Monday quest step to lose: the pause menu's map shows it before the give-up window.
+        var save = game.Save; save.privateData.mondayFundayStep = 2; game.Save = save;
         var output = game.Play(ToLevel.Concat(new[] { "tap Helper", "wait 1", "screen", "tap Close", "wait 1",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked up", "wait 0.5", "screen",
             "call SessionAssistant.ShowFeedbackWindow", "wait 1", "call WLevelFeedback.OnButtonClicked down", "wait 1",
-            "tap Pause", "wait 1", "call WPauseGame.OnButtonClick music", "wait 1", "screen", "call WPauseGame.OnButtonClick map", "wait 2", "screen",
+            "tap Pause", "wait 1", "call WPauseGame.OnButtonClick music", "wait 1", "screen", "call WPauseGame.OnButtonClick map", "wait 2", "tap Continue", "wait 1", "screen",
             "call WGiveUp.OnButtonClicked confirm", "wait 10", "screen" }).ToArray());
         var screens = Screens(output);
         Assert.Contains("helperText \"Tap same color tiles to activate VACUUM CLEANER!\"", screens[1]);
@@ -99,6 +101,16 @@ public class PlayTests
         Assert.True(saved.muteMusic);
         Assert.Equal(4, saved.privateData.lives);
         Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void AnEmptyBoosterIsBoughtInTheLevelForGems()
+    {
+        using var game = Player(13, gems: 60, boosters: new List<int> { 0, 0, 0, 0, 0, 0, 0 });
+        var screens = Screens(game.Play(ToLevel.Concat(new[] { "tap Saw", "wait 1", "screen", "call WBuyBoosters.OnButtonClicked buy", "wait 1", "screen" }).ToArray()));
+        Assert.Contains("  Store\n    icon\n    titleText \"Saw\"\n    amountText \"3\"", screens[1]);
+        Assert.Contains("Saw [button Saw]\n        counter \"3\"", screens[2]);
+        Assert.Equal(10, game.Save.privateData.totalGems);
     }
 
     [Fact]
@@ -118,6 +130,8 @@ public class PlayTests
         Assert.DoesNotContain("Watch", screens[2]);
         Assert.Contains("titleText \"Double Drill\"", screens[3]);
         Assert.Contains("gemsPanel\n      Text \"5\"", screens[3]);
+        // Too few gems for the drills opens the shop, whose counter shows the gems.
+        Assert.Matches("WShop\n      gemsPanel\n(.*\n){5}        Text \"5\"", screens[3]);
         Assert.Contains("Level \"Challenge 1\"", screens[4]);
         var saved = game.Save.privateData;
         Assert.Equal(new[] { 4, 4, 4, 4, 0, 2, 2 }, saved.currentAmulet);
