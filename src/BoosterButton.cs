@@ -32,11 +32,10 @@ public class BoosterButton : MonoBehaviour {
     void Awake() {
         button = GetComponent<Button>();
         button.onClick.AddListener(OnClick);
-        // Subscribed once here, but removed on every disable.
-        ItemCounter.refresh += Refresh;
     }
 
     void OnEnable() {
+        ItemCounter.refresh += Refresh;
         Refresh();
     }
 

@@ -114,6 +114,19 @@ public class PlayTests
     }
 
     [Fact]
+    public void AHammerWonByAnAdBreaksTheTappedPieceWithoutAMove()
+    {
+        using var game = Player(13, boosters: new List<int> { 0, 0, 0, 0, 0, 0, 0 });
+        var screens = Screens(game.Play(ToLevel.Concat(new[] { "tap Hammer", "wait 1", "call WBuyBoosters.OnButtonClicked close", "wait 1",
+            "call WBuyBoosters.OnButtonClicked buy", "wait 2", "screen", "tap Hammer", "wait 1", "tap Slot_7x4", "wait 3", "screen" }).ToArray()));
+        Assert.Contains("Hammer [button Hammer]\n        counter \"1\"", screens[1]);
+        Assert.DoesNotContain("\n    GiftBox\n", screens[1]);
+        Assert.Contains("\n    GiftBox\n", screens[2]);
+        Assert.Contains("Moves\n      valueText \"30\"", screens[2]);
+        Assert.Equal(0, game.Save.privateData.currentAmulet[(int)AmuletID.Hammer]);
+    }
+
+    [Fact]
     public void HeadStartBoostersAreBoughtWithGemsOnlyWhenAffordableAndSpentOnPlay()
     {
         using var game = Player(27, gems: 45, boosters: new List<int> { 4, 4, 4, 4, 0, 0, 3 });
