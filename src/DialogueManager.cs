@@ -119,6 +119,17 @@ public class DialogueManager : MonoBehaviour
 
     void OnDialogueEvent(string eventName)
     {
+        // A dialogue lasts while the loaded scene and save meet what started it (each one names its
+        // CurrentScene): leaving its scene, or loading a save that has shown it, ends it unshown.
+        if (eventName == "scene_loaded" && currentEvent != null && (IsDialogueShown((DialogueID)currentDialogueId) || !MeetsRequirement(currentEvent)))
+        {
+            currentRow = null;
+            HideArrow();
+            HideHighlight();
+            gameObject.SetActive(false);
+            currentDialogueId = -1;
+            currentEvent = null;
+        }
         if (currentDialogueId == -1)
         {
             if (eventName == "scene_loaded") CheckForAvailableTutorial();
