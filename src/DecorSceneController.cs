@@ -1900,8 +1900,22 @@ public class DecorSceneController : MonoBehaviour {
         Core.Instance.dialogueManager.DialogueActionEvent.AddListener(OnDialogueActionTriggered);
         Core.Instance.dialogueManager.DialogueShow += OnDialogueShow;
         Core.Instance.dialogueManager.DialogueEnded += OnDialogueEnded;
+        LifeManager.Instance.TimeUpdated += OnLivesTimeUpdated;
 
         LeanLocalization.OnLocalizationChanged += OnLocalizationChanged;
+    }
+
+    /// <summary>
+    /// The lives counter, worded as WMoreLives words it: the count (hidden while lives are infinite)
+    /// and the next life's time, "Full", or the infinite life's time left.
+    /// </summary>
+    private void OnLivesTimeUpdated(TimeSpan nextLife)
+    {
+        LifeManager lives = LifeManager.Instance;
+        livesText.gameObject.SetActive(!lives.IsInfiniteLife);
+        livesText.text = lives.CurrentLives.ToString();
+        livesTimeText.text = lives.IsFull && !lives.IsInfiniteLife ? LeanLocalization.GetTranslationText("full")
+            : Core.Instance.cooldownManager.GetCooldownTextFromTimeLeft(lives.IsInfiniteLife ? lives.GetInfiniteLiveTimeLeft() : nextLife.TotalSeconds);
     }
 
     /// <summary>
@@ -1942,6 +1956,7 @@ public class DecorSceneController : MonoBehaviour {
         Core.Instance.dialogueManager.DialogueActionEvent.RemoveListener(OnDialogueActionTriggered);
         Core.Instance.dialogueManager.DialogueShow -= OnDialogueShow;
         Core.Instance.dialogueManager.DialogueEnded -= OnDialogueEnded;
+        LifeManager.Instance.TimeUpdated -= OnLivesTimeUpdated;
         List<TournamentData> t = Core.Instance.tournamentManager.GetAllTournamentData();
         Core.Instance.tournamentManager.NewTournamentAdded -= OnNewTournamentAdded;
         Core.Instance.tournamentManager.NewTournamentCountdownStarted -= CheckIfNeedToShowTournamentButton;

@@ -46,6 +46,9 @@ public class LivesTests
         Assert.Matches("livesText \"2\"\ndescText \"Next life in [0-9]+s\"", screens[1]);
         Assert.Matches("livesText \"3\"\ndescText \"Next life in 29m [0-9]+s\"", screens[2]);
         Assert.DoesNotContain("WMoreLives", screens[3]);
+        // The house's counter follows: the lives and the next one's time, then full.
+        Assert.Matches("livesText \"3\"\nlivesTimeText \"29m [0-9]+s\"", screens[2]);
+        Assert.Contains("livesText \"5\"\nlivesTimeText \"Full\"", screens[3]);
         var saved = Saved(game).privateData;
         Assert.Equal((5, 40), (saved.lives, saved.totalGems));
     }
