@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// The board's input: in Regular mode a tap on a slot is the player's move, in Click mode it goes to
-/// onClick (a booster picking its target).
+/// onClick (a booster picking its target). While Core blocks input, only the slots it lets through
+/// take a tap.
 /// </summary>
 public class ControlAssistant : MonoBehaviourAssistant<ControlAssistant> {
 	public enum ControlMode {
@@ -20,6 +21,9 @@ public class ControlAssistant : MonoBehaviourAssistant<ControlAssistant> {
 	public void Tap(Slot slot) {
 		SessionInfo session = SessionInfo.current;
 		if (session == null || !session.isPlaying) return;
+		// While Core blocks input only the objects on its unblockable lists take a tap.
+		if (Core.Instance.blockInput && !Core.Instance.unblockableObjectsNormal.Contains(slot.gameObject)
+			&& !Core.Instance.unblockableObjectsUI.Contains(slot.gameObject)) return;
 		if (mode == ControlMode.Click) onClick(slot);
 		else if (!session.boosterSelected && session.rule.GetMode() == PlayingMode.Wait) session.rule.Tap(slot);
 	}

@@ -127,11 +127,11 @@ public class LevelRule : MonoBehaviour {
 			((ISlotContent) full).slot.HitAndScore(HitReason.Unknown);
 		yield return StartCoroutine(WaitForDestroying());
 		IChip bombPrefab = bomb != null ? Content.GetPrefab<IChip>(bomb) : null;
-		if (bombPrefab && !tapped.chip) {
-			FieldAssistant.main.Add(bombPrefab, tapped, color, true);
-			Core.Instance.dialogueManager.DialogueEvent.Invoke("generated_bomb_landing");
-		}
+		bool generated = bombPrefab && !tapped.chip;
+		if (generated) FieldAssistant.main.Add(bombPrefab, tapped, color, true);
 		yield return StartCoroutine(Resolving(true));
+		// Told once the board has settled, so the new piece is in the cell it fell to.
+		if (generated) Core.Instance.dialogueManager.DialogueEvent.Invoke("generated_bomb_landing");
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -27,5 +28,23 @@ public class DialogueTests
         // Leaving the house ends its dialogue: the title shows none, and the game saves again.
         Assert.DoesNotContain("DialogueManager", screens[4]);
         Assert.True(game.Save.muteMusic);
+    }
+
+    [Fact]
+    public void LevelTwosDrillRowsHoldTheBoardToTheirMarkedTilesAndThenToTheDrillWhereItLanded()
+    {
+        using var game = new HostRun();
+        game.Env["RANDOM_SEED"] = "1";
+        game.Save = new PlayerData { publicData = new PublicData { currentLevelPlayed = 1, playerName = "Bob" },
+            privateData = new PrivateData { lives = 5, lastDayLoginBonusClaimed = 1, dialogueShowed = new List<bool> { true, true, true } } };
+        var screens = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10",
+            "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick play", "wait 10", "tap Slot_0x0", "wait 2", "screen",
+            "tap Slot_3x4", "wait 3", "tap Slot_0x0", "wait 2", "screen", "tap Slot_3x2", "wait 3", "screen").Split("> screen").Skip(1).ToArray();
+        Assert.Contains("dialogueText \"Tap 5 or 6 tiles to make a DRILL!\"", screens[0]);
+        Assert.Contains("Moves\n      valueText \"20\"", screens[0]);
+        Assert.Contains("dialogueText \"Now tap the DRILL to blast a line of tiles!\"", screens[1]);
+        Assert.Contains("Moves\n      valueText \"19\"", screens[1]);
+        Assert.Contains("Moves\n      valueText \"18\"", screens[2]);
+        Assert.True(game.Save.privateData.dialogueShowed[3]);
     }
 }
