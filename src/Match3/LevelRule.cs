@@ -292,7 +292,7 @@ public class LevelRule : MonoBehaviour {
 
 	/// <summary>
 	/// The level is won: the progress moves on, the win earns a star for the star box and the score
-	/// in coins, and a tap on the board's cover goes back to the house.
+	/// in coins, and after the win's display a tap on the board's cover goes back to the house.
 	/// </summary>
 	public void Complete() {
 		SessionInfo session = SessionInfo.current;
@@ -320,10 +320,22 @@ public class LevelRule : MonoBehaviour {
 		LevelStar.Instance.IncreaseCounter();
 		Core.Instance.coinsManager.Add(session.score, false);
 		SaveManager.SaveGame();
+		StartCoroutine(Winning(session.score));
+	}
 
+	/// <summary>
+	/// The won level's display: a normal level first plays the active quest's win (a step up the
+	/// Monday Funday bar, cookies into the Whoopee Wednesday jar), then the cover goes back to the house.
+	/// </summary>
+	IEnumerator Winning(int score) {
 		FieldAssistant field = FieldAssistant.main;
+		if (LevelData.Instance.CurrentLevelType == GameDetails.LevelType.Normal) {
+			if (Core.Instance.mondayFundayManager.isActive) StartCoroutine(field.AnimateMondayFunday(null, true));
+			if (Core.Instance.whoopeeWednesdayManager.isActive) StartCoroutine(field.AnimateWhoopeeWednesday());
+			while (field.isAnimatingMondayFunday || field.isAnimatingWhoopeeWednesday) yield return null;
+		}
 		field.completeInfoText.text = LeanLocalization.GetTranslationText("complete");
-		field.earnedText.text = session.score.ToString();
+		field.earnedText.text = score.ToString();
 		field.quitBlackBG.onClick.AddListener(SessionAssistant.main.Quit);
 		foreach (Component shown in new Component[] { field.completeInfoText, field.earnedText, field.quitBlackBG })
 			shown.gameObject.SetActive(true);

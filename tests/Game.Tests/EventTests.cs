@@ -153,17 +153,24 @@ public class EventTests
     {
         using var game = Player();
         Events(game, "quest_data", Quest("Monday Funday"));
-        var screens = Screens(game.Play(Then(new[] { "screen", "key escape", "wait 2", "call DecorSceneController.OnButtonClicked play", "wait 1", "screen" },
-            StartLevel, WinTheLevel)));
+        var output = game.Play(Then(new[] { "screen", "key escape", "wait 2", "call DecorSceneController.OnButtonClicked play", "wait 1", "screen" },
+            StartLevel, WinTheLevel.SkipLast(2), new[] { "screen" }, WinTheLevel.TakeLast(2)));
+        var screens = Screens(output);
         Assert.Contains("WMondayFunday", screens[1]);
         Assert.Contains("Parent(Clone)", screens[2]);
+        Assert.Contains("Booster Double Drill", screens[2]);
+        // The win shows the step climbed on the quest's bar.
+        Assert.Contains("MondayFunday Container(Clone)", screens[3]);
+        Assert.DoesNotContain("Exception", output);
         Assert.Equal((1, 0), (Saved(game).mondayFundayStep, Saved(game).questStatus));
 
         using var other = Player("{'privateData': {'whoopeeWednesdayStep': 2}}");
         Events(other, "quest_data", Quest("Whoopee Wednesday"));
         // Leaving the level unwon as the retry window's "quit" does (its pause menu's give-up stops at the progress-lose page).
-        Assert.Contains("WWhoopeewednesday", other.Play(Then(new[] { "screen", "key escape", "wait 2", "call DecorSceneController.OnButtonClicked play" },
-            StartLevel, new[] { "call SessionAssistant.Quit", "wait 10" })));
+        output = other.Play(Then(new[] { "screen", "key escape", "wait 2", "call DecorSceneController.OnButtonClicked play" },
+            StartLevel, new[] { "call SessionAssistant.Quit", "wait 10" }));
+        Assert.Contains("WWhoopeewednesday", output);
+        Assert.DoesNotContain("Exception", output);
         Assert.Equal(0, Saved(other).whoopeeWednesdayStep);
     }
 }
