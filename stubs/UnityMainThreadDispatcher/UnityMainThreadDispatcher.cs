@@ -1,4 +1,4 @@
-// Stand-in for the community UnityMainThreadDispatcher script: actions queued from any thread run in its Update on the main thread.
+// Stand-in for the community UnityMainThreadDispatcher script: actions queued from any thread run in its Update on the main thread; one queued during that run waits for the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,14 +24,12 @@ public class UnityMainThreadDispatcher : MonoBehaviour
 
     void Update()
     {
-        while (true)
+        int count;
+        lock (queue) count = queue.Count;
+        for (; count > 0; count--)
         {
             Action action;
-            lock (queue)
-            {
-                if (queue.Count == 0) return;
-                action = queue.Dequeue();
-            }
+            lock (queue) action = queue.Dequeue();
             action();
         }
     }

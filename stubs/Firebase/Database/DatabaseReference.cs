@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Database.FirebaseDatabase and DatabaseReference: writes go to the in-memory tree and fire the listeners.
+// Stand-in for Firebase.Database.FirebaseDatabase and DatabaseReference: writes go to the in-memory tree; the listeners hear of them on the frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,11 @@
-// Stand-in for the Firebase Realtime Database server: one in-memory JSON tree per process, seeded from the file named by FIREBASE_DB_JSON (its ".info" sets the server's .info, e.g. serverTimeOffset).
+// Stand-in for the Firebase Realtime Database server: one in-memory JSON tree per process, seeded from the file named by FIREBASE_DB_JSON (its ".info" sets the server's .info, e.g. serverTimeOffset); a write's listener events follow in a pass on the frame loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Firebase.Database
@@ -13,6 +15,7 @@ namespace Firebase.Database
         static readonly JObject info = new JObject { ["serverTimeOffset"] = 0L, ["connected"] = true };
         static JObject root = Load();
         static readonly List<Query> watched = new List<Query>();
+        static bool passQueued;
         static readonly Regex arrayIndex = new Regex("^(0|[1-9][0-9]{0,8})$");
 
         static JObject Load()
@@ -143,13 +146,24 @@ namespace Firebase.Database
         internal static void Watch(Query q)
         {
             if (!watched.Contains(q)) { watched.Add(q); q.Seen = q.Current(); }
+            Notify();
         }
 
         internal static void Unwatch(Query q) => watched.Remove(q);
 
+        // Listeners hear of a change later, as the SDK's callbacks arrive: one delivery pass on the frame loop after the call.
         internal static void Notify()
         {
-            foreach (var q in watched.ToList()) if (watched.Contains(q)) q.Fire();
+            if (passQueued) return;
+            passQueued = true;
+            Task.Factory.StartNew(() =>
+            {
+                passQueued = false;
+                foreach (var q in watched.ToList())
+                    if (watched.Contains(q))
+                        try { q.Fire(); }
+                        catch (Exception e) { UnityEngine.Debug.LogException(e); }
+            }, CancellationToken.None, TaskCreationOptions.None, UnityEngine.MainThreadTasks.Instance);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Database.Query: ordered, filtered reads and listeners on the in-memory tree.
+// Stand-in for Firebase.Database.Query: ordered, filtered reads and listeners on the in-memory tree; listeners get their events later, on the frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,8 +13,8 @@ namespace Firebase.Database
         string orderByChild;
         JToken startAt, equalTo;
         internal JToken Seen;
-        EventHandler<ValueChangedEventArgs> valueChanged;
-        EventHandler<ChildChangedEventArgs> childAdded, childChanged;
+        EventHandler<ValueChangedEventArgs> valueChanged, newValueChanged;
+        EventHandler<ChildChangedEventArgs> childAdded, newChildAdded, childChanged;
 
         internal Query(string[] path) { this.path = path; }
 
@@ -59,21 +59,17 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync() => Task.FromResult(new DataSnapshot(Key, Current()));
 
+        // A listener added here gets its first event (the value, or each child) in the next delivery pass.
         public event EventHandler<ValueChangedEventArgs> ValueChanged
         {
-            add { valueChanged += value; DatabaseTree.Watch(this); value(this, new ValueChangedEventArgs(new DataSnapshot(Key, Current()))); }
-            remove { valueChanged -= value; Release(); }
+            add { newValueChanged += value; DatabaseTree.Watch(this); }
+            remove { valueChanged -= value; newValueChanged -= value; Release(); }
         }
 
         public event EventHandler<ChildChangedEventArgs> ChildAdded
         {
-            add
-            {
-                childAdded += value;
-                DatabaseTree.Watch(this);
-                foreach (var child in new DataSnapshot(Key, Current()).Children) value(this, new ChildChangedEventArgs(child));
-            }
-            remove { childAdded -= value; Release(); }
+            add { newChildAdded += value; DatabaseTree.Watch(this); }
+            remove { childAdded -= value; newChildAdded -= value; Release(); }
         }
 
         public event EventHandler<ChildChangedEventArgs> ChildChanged
@@ -84,22 +80,37 @@ namespace Firebase.Database
 
         void Release()
         {
-            if (valueChanged == null && childAdded == null && childChanged == null) DatabaseTree.Unwatch(this);
+            if (valueChanged == null && newValueChanged == null && childAdded == null && newChildAdded == null && childChanged == null) DatabaseTree.Unwatch(this);
         }
 
+        // One delivery pass: the listeners added since the last pass get the whole value, the others what changed.
         internal void Fire()
         {
             JToken now = Current(), before = Seen;
-            if (JToken.DeepEquals(now, before)) return;
             Seen = now;
-            valueChanged?.Invoke(this, new ValueChangedEventArgs(new DataSnapshot(Key, now)));
-            var old = before as JObject;
-            foreach (var child in new DataSnapshot(Key, now).Children)
+            var value = valueChanged;
+            var added = childAdded;
+            var changed = childChanged;
+            var firstValue = newValueChanged;
+            var firstChildren = newChildAdded;
+            newValueChanged = null;
+            newChildAdded = null;
+            valueChanged += firstValue;
+            childAdded += firstChildren;
+            if (!JToken.DeepEquals(now, before))
             {
-                JToken prev = old?[child.Key];
-                if (prev == null) childAdded?.Invoke(this, new ChildChangedEventArgs(child));
-                else if (!JToken.DeepEquals(prev, child.Token)) childChanged?.Invoke(this, new ChildChangedEventArgs(child));
+                value?.Invoke(this, new ValueChangedEventArgs(new DataSnapshot(Key, now)));
+                var old = before as JObject;
+                foreach (var child in new DataSnapshot(Key, now).Children)
+                {
+                    JToken prev = old?[child.Key];
+                    if (prev == null) added?.Invoke(this, new ChildChangedEventArgs(child));
+                    else if (!JToken.DeepEquals(prev, child.Token)) changed?.Invoke(this, new ChildChangedEventArgs(child));
+                }
             }
+            firstValue?.Invoke(this, new ValueChangedEventArgs(new DataSnapshot(Key, now)));
+            if (firstChildren != null)
+                foreach (var child in new DataSnapshot(Key, now).Children) firstChildren(this, new ChildChangedEventArgs(child));
         }
     }
 }
