@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): Init succeeds, login answers as one local test account, Graph calls answer locally.
+// Stand-in for the Facebook SDK (Facebook.Unity): Init succeeds and brings back the last login (Facebook.json in persistentDataPath), login answers as one local test account, Graph calls answer locally.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,8 +36,8 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string UserId { get; internal set; }
-        public string TokenString { get; internal set; }
+        [JsonProperty] public string UserId { get; internal set; }
+        [JsonProperty] public string TokenString { get; internal set; }
     }
 
     public static class FB
@@ -46,10 +46,12 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "Facebook.json");
 
         public static void Init(Action onInitComplete, Action<bool> onHideUnity)
         {
             IsInitialized = true;
+            if (File.Exists(FilePath)) AccessToken.CurrentAccessToken = JsonConvert.DeserializeObject<AccessToken>(File.ReadAllText(FilePath));
             onInitComplete?.Invoke();
         }
 
@@ -58,10 +60,15 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<ILoginResult> callback)
         {
             AccessToken.CurrentAccessToken = new AccessToken { UserId = TestUserId, TokenString = "local-facebook-token-" + TestUserId };
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(AccessToken.CurrentAccessToken));
             callback?.Invoke(new Result());
         }
 
-        public static void LogOut() => AccessToken.CurrentAccessToken = null;
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            File.Delete(FilePath);
+        }
 
         // "/me/friends" lists the friends in the file named by FB_FRIENDS_JSON (a JSON array); any other query has no answer offline.
         public static void API(string query, HttpMethod method, Action<IGraphResult> callback)

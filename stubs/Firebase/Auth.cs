@@ -1,8 +1,10 @@
-// Stand-in for Firebase.Auth: a local sign-in service; anonymous users get a local id, Facebook credentials are checked against the Facebook stand-in.
+// Stand-in for Firebase.Auth: a local sign-in service; anonymous users get a local id, Facebook credentials are checked against the Facebook stand-in; the users and the signed-in one are kept in FirebaseAuth.json in persistentDataPath.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.Auth
 {
@@ -48,12 +50,14 @@ namespace Firebase.Auth
                 return FirebaseAuth.Fail("This credential is already associated with a different user account.", 10);
             providers.Add(new ProviderInfo { ProviderId = credential.Provider, UserId = account });
             if (string.IsNullOrEmpty(DisplayName)) DisplayName = Facebook.Unity.FB.TestUserName;
+            FirebaseAuth.DefaultInstance.Save();
             return Task.FromResult(this);
         }
 
         public Task<FirebaseUser> UnlinkAsync(string providerId)
         {
             if (providers.RemoveAll(p => p.ProviderId == providerId) == 0) return FirebaseAuth.Fail("User was not linked to an account with the given provider.");
+            FirebaseAuth.DefaultInstance.Save();
             return Task.FromResult(this);
         }
     }
@@ -63,6 +67,27 @@ namespace Firebase.Auth
         public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
 
         readonly List<FirebaseUser> users = new List<FirebaseUser>();
+        static string FilePath => Path.Combine(UnityEngine.Application.persistentDataPath, "FirebaseAuth.json");
+
+        // The SDK remembers the signed-in user across starts: the users and the current one come back from the file.
+        FirebaseAuth()
+        {
+            if (!File.Exists(FilePath)) return;
+            var saved = JObject.Parse(File.ReadAllText(FilePath));
+            foreach (var u in saved["users"])
+            {
+                var user = new FirebaseUser((string)u["id"]) { DisplayName = (string)u["name"] };
+                user.providers.AddRange(u["providers"].ToObject<List<ProviderInfo>>());
+                users.Add(user);
+            }
+            CurrentUser = users.FirstOrDefault(u => u.UserId == (string)saved["current"]);
+        }
+
+        internal void Save() => File.WriteAllText(FilePath, new JObject
+        {
+            ["users"] = new JArray(users.Select(u => new JObject { ["id"] = u.UserId, ["name"] = u.DisplayName, ["providers"] = JArray.FromObject(u.providers) })),
+            ["current"] = CurrentUser?.UserId,
+        }.ToString());
 
         public FirebaseUser CurrentUser { get; private set; }
         public event EventHandler StateChanged;
@@ -92,6 +117,7 @@ namespace Firebase.Auth
             if (CurrentUser != user)
             {
                 CurrentUser = user;
+                Save();
                 StateChanged?.Invoke(this, EventArgs.Empty);
                 IdTokenChanged?.Invoke(this, EventArgs.Empty);
             }
