@@ -6,9 +6,15 @@ using Xunit;
 
 public class TournamentTests
 {
-    internal static readonly string[] FacebookPlayerToTheHouse = { "wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20" };
-    // The entry pop-ups before the tournament's: Facebook linked, daily bonus, today's login bonus (claimed first).
-    static readonly string[] ThroughThePopUps = { "key escape", "wait 2", "key escape", "wait 2", "tap claimBtn", "wait 2", "key escape", "wait 3" };
+    // A Facebook sign-in from the title restores the cloud copy; the tournaments it reaches are heard of after the house has
+    // read them, so the player starts the game again: Play goes straight into the house, where the daily bonus is closed.
+    internal static string[] FacebookPlayerToTheHouse(HostRun game)
+    {
+        game.Play("wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20");
+        return new[] { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 20", "key escape", "wait 2" };
+    }
+    // The entry pop-up before the tournament's: today's login bonus (claimed first).
+    static readonly string[] ThroughThePopUps = { "tap claimBtn", "wait 2", "key escape", "wait 3" };
     static readonly string Dialogues = string.Join(",", Enumerable.Repeat("true", 86));
 
     static long Micros(int secondsFromNow) => (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + secondsFromNow * 1000L) * 1000;
@@ -50,7 +56,7 @@ public class TournamentTests
         using var game = new HostRun();
         Database(game, Settings(600, "destroy_tile_red >= 0", "2") + ", " + Room("'progress': 1"), Player(30));
         var start = DateTime.UtcNow;
-        var output = game.Play(FacebookPlayerToTheHouse.Concat(new[] { "screen" }).Concat(ThroughThePopUps).Concat(new[] {
+        var output = game.Play(FacebookPlayerToTheHouse(game).Concat(new[] { "screen" }).Concat(ThroughThePopUps).Concat(new[] {
             "screen", "call WTournament.OnButtonClick enter", "wait 3", "screen", "call WTournament.OnButtonClick close", "wait 2",
             "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
             "call WHeadStartBooster.OnButtonClick play", "wait 10",
@@ -78,7 +84,7 @@ public class TournamentTests
     {
         using var game = new HostRun();
         Database(game, Settings(-60) + ", " + Room("'progress': 5, 'rank': 2", ", 'localuser1': {'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Cloud Bob', 'progress': 12, 'rank': 1}"), Player(30));
-        var output = game.Play(FacebookPlayerToTheHouse.Concat(ThroughThePopUps).Concat(new[] {
+        var output = game.Play(FacebookPlayerToTheHouse(game).Concat(ThroughThePopUps).Concat(new[] {
             "screen", "call WTournament.OnButtonClick claim", "wait 3", "call WTournament.OnButtonClick claim" }).ToArray());
         var ranked = output.Split("> screen")[1];
         Assert.Contains("tournamentTimeText \"This tournament is over!\"", ranked);
@@ -92,19 +98,19 @@ public class TournamentTests
     [Fact]
     public void EnterIsRefusedToAnOlderAppAndToAPlayerShortOfTheCost()
     {
-        string[] enter = FacebookPlayerToTheHouse.Concat(new[] { "call TournamentButton.OnClick", "wait 2", "call WTournament.OnButtonClick enter", "wait 2", "screen" }).ToArray();
+        string[] enter = { "call TournamentButton.OnClick", "wait 2", "call WTournament.OnButtonClick enter", "wait 2", "screen" };
         using var old = new HostRun();
         Database(old, Settings(600), Player(30));
         File.WriteAllText(Path.Combine(old.DataDir, "remote.json"), "{\"min_tournament_version\": \"9.0\"}");
         old.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(old.DataDir, "remote.json");
-        var output = old.Play(enter);
+        var output = old.Play(FacebookPlayerToTheHouse(old).Concat(enter).ToArray());
         Assert.Contains("WUpdateApp(Clone)\n      closeButton [button closeButton]\n      descText \"Please update the game to the newest version to join the tournament\"", output);
         Assert.DoesNotContain("Spend Coins", output);
         Assert.DoesNotContain("Join Tournament", output);
 
         using var poor = new HostRun();
         Database(poor, Settings(600), Player(30, 50));
-        output = poor.Play(enter);
+        output = poor.Play(FacebookPlayerToTheHouse(poor).Concat(enter).ToArray());
         Assert.Contains("Tooltip Text \"You don't have enough requirements item to join\"", output);
         Assert.DoesNotContain("Spend Coins", output);
         Assert.DoesNotContain("Join Tournament", output);
@@ -115,7 +121,7 @@ public class TournamentTests
     {
         using var low = new HostRun();
         Database(low, Settings(600), Player(28));
-        var output = low.Play(FacebookPlayerToTheHouse.Concat(new[] { "screen" }).ToArray());
+        var output = low.Play(FacebookPlayerToTheHouse(low).Concat(new[] { "screen" }).ToArray());
         Assert.Contains("scene: DecorScene (3)", output);
         Assert.DoesNotContain("Tournament Button", output);
 
@@ -125,7 +131,7 @@ public class TournamentTests
         File.WriteAllText(Path.Combine(local.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(
             "{'publicData': {'a': 'Bob', 'b': 30}, 'privateData': {'e': 1000, 'dialogueShowed': [" + Dialogues + "]}, 'socialData': {}}"));
         var screens = local.Play(new[] { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 15" }
-            .Concat(ThroughThePopUps.Skip(2)).Concat(new[] { "screen" }).ToArray()).Split("> screen");
+            .Concat(new[] { "key escape", "wait 2" }).Concat(ThroughThePopUps).Concat(new[] { "screen" }).ToArray()).Split("> screen");
         Assert.Contains("Tournament Button(Clone)", screens[1]);
         Assert.DoesNotContain("WTournament", screens[1]);
     }
