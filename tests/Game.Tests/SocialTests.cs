@@ -47,11 +47,11 @@ public class SocialTests
         Assert.DoesNotContain("Welcome Bob", screens[4]);
         Assert.Contains("tap: no active object acceptGiftButton", screens[4]);
 
-        // Later the admin posts news: the mailbox is fetched again, and the claimed gift stays out.
+        // Later the admin posts news: on the next start, still signed in, the mailbox is fetched again, and the claimed gift stays out.
         const string news = "'news': {'c': 'Admin', 'e': 0, 'f': 'News', 'h': 1700000005000}";
         Database(game, userMail, "}, 'content': {'admin': {'last_update': 1700000005000, 'mails': {" + welcome + "," + news + "}}}}");
-        var after = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close",
-            "wait 12", "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen");
+        var after = game.Play("wait 5", "call TitleSceneController.OnButtonClicked play", "wait 15",
+            "call DecorSceneController.OnButtonClicked mail", "wait 2", "screen");
         Assert.Contains("description \"News\"", Screens(after)[1]);
         Assert.DoesNotContain("Welcome Bob", after);
     }

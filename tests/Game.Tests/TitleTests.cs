@@ -58,6 +58,10 @@ public class TitleTests
         var output = game.Play("wait 5", "call TitleSceneController.OnButtonClicked login", "screen", "wait 12", "screen");
         Assert.Contains("WLoading", After(output, "call TitleSceneController.OnButtonClicked login"));
         Assert.Contains("scene: DecorScene (3)", After(output, "wait 12"));
-        Assert.Contains("playerNameText \"Hello Cloud Bob!\"", game.Play("wait 5", "screen"));
+        // The next start is still signed in and linked: Play goes straight into the house, without the connect offer.
+        var again = game.Play("wait 5", "screen", "call TitleSceneController.OnButtonClicked play", "wait 12", "screen");
+        Assert.Contains("playerNameText \"Hello Cloud Bob!\"", again);
+        Assert.Contains("scene: DecorScene (3)", After(again, "call TitleSceneController.OnButtonClicked play"));
+        Assert.DoesNotContain("WConnectInfo", again);
     }
 }
