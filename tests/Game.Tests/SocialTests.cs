@@ -57,6 +57,16 @@ public class SocialTests
     }
 
     [Fact]
+    public void TheRestoreDropsAMailFromAPlayerWhoIsNotAFriendAndEntersTheHouse()
+    {
+        using var game = new HostRun();
+        Database(game, "'g': {'m1': {'a': 'stranger', 'c': 'Stan', 'e': 0, 'f': 'Hi', 'g': 'From a stranger', 'h': 1700000001000}}", "}}");
+        var screens = Screens(game.Play(ConnectAndOpenMail.Concat(new[] { "screen" }).ToArray()));
+        Assert.Contains("scene: DecorScene (3)", screens[1]);
+        Assert.Contains("description \"Inbox is empty :(\"", screens[1]);
+    }
+
+    [Fact]
     public void FriendsAreListedOldestFirstAndSentLivesLandInTheFriendsMail()
     {
         using var game = new HostRun();
