@@ -63,7 +63,7 @@ public class SocialTests
         Database(game, "'g': {'m1': {'a': 'stranger', 'c': 'Stan', 'e': 0, 'f': 'Hi', 'g': 'From a stranger', 'h': 1700000001000}}", "}}");
         var screens = Screens(game.Play(ConnectAndOpenMail.Concat(new[] { "screen" }).ToArray()));
         Assert.Contains("scene: DecorScene (3)", screens[1]);
-        Assert.Contains("description \"Inbox is empty :(\"", screens[1]);
+        Assert.Contains("description \"Your inbox is empty :(\"", screens[1]);
     }
 
     [Fact]
