@@ -389,6 +389,7 @@ public class DecorSceneController : MonoBehaviour {
     {
         data.TournamentUserDataFetched += CheckIfNeedToShowTournamentButton;
         data.MyTournamentDataChanged += OnMyTournamentDataChanged;
+        data.LoadMyProgressInThisTournament();
     }
 
     private void CheckIfNeedToShowTournamentButton(TournamentData tournamentData)
