@@ -76,6 +76,7 @@ public class EventTests
         Assert.Contains("Text \"Stage 7\"", screens[1]);
         Assert.Contains("WWeeklyEventHelp", screens[2]);
         Assert.Contains("WOpenEventBox", screens[3]);
+        Assert.DoesNotContain("Amount \"\"", screens[3]);
         var saved = Saved(game);
         Assert.Equal((3, 3), (saved.weeklyEventProgress.currentLevel, saved.weeklyEventProgress.currentBypass));
         Assert.Equal(new[] { true, false, false }, saved.weeklyEventProgress.rewardClaimed);

@@ -85,7 +85,7 @@ public class PromptTests
         TournamentTests.Database(game, TournamentTests.Settings(600), TournamentTests.Player(30));
         File.WriteAllText(Path.Combine(game.DataDir, "remote.json"), "{\"min_tournament_version\": \"9.0\", \"min_version\": \"9.0\"}");
         game.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(game.DataDir, "remote.json");
-        var output = game.Play(TournamentTests.FacebookPlayerToTheHouse(game).Concat(new[] { "call TournamentButton.OnClick", "wait 2",
+        var output = game.Play(TournamentTests.FacebookPlayerToTheHouse().Concat(new[] {
             "call WTournament.OnButtonClick enter", "wait 2", "screen", "call WUpdateApp.OnButtonClick update" }).ToArray());
         Assert.Contains("WUpdateApp(Clone)\n      descText \"Please update the game", output);
         Assert.Matches(@"OpenURL: market://details\?id=\S+", output.Substring(output.IndexOf("> call WUpdateApp")));

@@ -34,6 +34,7 @@ public class ShopTests
             var data = SaveManager.playerData.privateData;
             int gems = data.totalGems;
             Player.Execute("screen");
+            Assert.DoesNotContain("Text \"\"", output.ToString());
             Player.Execute("call ShopItem.OnBuyButtonClick first");
             Player.Execute("screen");
             Assert.Empty(data.purchasedIAPs);

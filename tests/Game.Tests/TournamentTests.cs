@@ -6,15 +6,12 @@ using Xunit;
 
 public class TournamentTests
 {
-    // A Facebook sign-in from the title restores the cloud copy; the tournaments it reaches are heard of after the house has
-    // read them, so the player starts the game again: Play goes straight into the house, where the daily bonus is closed.
-    internal static string[] FacebookPlayerToTheHouse(HostRun game)
-    {
-        game.Play("wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20");
-        return new[] { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 20", "key escape", "wait 2" };
-    }
-    // The entry pop-up before the tournament's: today's login bonus (claimed first).
-    static readonly string[] ThroughThePopUps = { "tap claimBtn", "wait 2", "key escape", "wait 3" };
+    // A Facebook sign-in from the title restores the cloud copy and enters the house, where the tournaments are heard of
+    // after the house has read its list; the tournament's window pops up first.
+    internal static string[] FacebookPlayerToTheHouse() => new[] { "wait 5", "call TitleSceneController.OnButtonClicked login", "wait 20" };
+    // The entry pop-ups after the tournament's: the Facebook connection's note (a player without Facebook skips it), the daily
+    // bonus, and today's login bonus (claimed).
+    static readonly string[] ThroughThePopUps = { "key escape", "wait 2", "key escape", "wait 2", "tap claimBtn", "wait 2", "key escape", "wait 3" };
     static readonly string Dialogues = string.Join(",", Enumerable.Repeat("true", 86));
 
     static long Micros(int secondsFromNow) => (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + secondsFromNow * 1000L) * 1000;
@@ -56,25 +53,27 @@ public class TournamentTests
         using var game = new HostRun();
         Database(game, Settings(600, "destroy_tile_red >= 0", "2") + ", " + Room("'progress': 1"), Player(30));
         var start = DateTime.UtcNow;
-        var output = game.Play(FacebookPlayerToTheHouse(game).Concat(new[] { "screen" }).Concat(ThroughThePopUps).Concat(new[] {
-            "screen", "call WTournament.OnButtonClick enter", "wait 3", "screen", "call WTournament.OnButtonClick close", "wait 2",
+        var output = game.Play(FacebookPlayerToTheHouse().Concat(new[] { "screen",
+            "call WTournament.OnButtonClick enter", "wait 3", "screen", "call WTournament.OnButtonClick close", "wait 2" }).Concat(ThroughThePopUps).Concat(new[] {
             "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
-            "call WHeadStartBooster.OnButtonClick play", "wait 10",
+            "call WHeadStartBooster.OnButtonClick play", "wait 10", "screen",
             // What a won level runs (LevelRule.Complete calls it); the level is not played here.
             "call TournamentManager.AddProgressIfConditionMet", "call SessionAssistant.Quit", "wait 10", "key escape", "wait 2",
             "call TournamentButton.OnClick", "wait 3", "screen" }).ToArray());
         var screens = output.Split("> screen");
         Assert.Contains("Tournament Button(Clone)", screens[1]);
-        Assert.Contains("titleText \"Spring cup\"", screens[2]);
-        Assert.Contains("tournamentTimeText \"Tournament ends in : 9m", screens[2]);
-        Assert.Contains("Text \"ENTER - 100 <sprite name=\"money\">\"", screens[2]);
-        Assert.Contains("descText \"Destroy 0 red tiles to participate in the Tournament\"", screens[2]);
-        Assert.Contains("Prize Rank \"1st Prize\"", screens[2]);
-        Assert.Contains("Amount \"50\"", screens[2]);
+        Assert.Contains("titleText \"Spring cup\"", screens[1]);
+        Assert.Contains("tournamentTimeText \"Tournament ends in : 9m", screens[1]);
+        Assert.Contains("Text \"ENTER - 100 <sprite name=\"money\">\"", screens[1]);
+        Assert.Contains("descText \"Destroy 0 red tiles to participate in the Tournament\"", screens[1]);
+        Assert.Contains("Prize Rank \"1st Prize\"", screens[1]);
+        Assert.Contains("Amount \"50\"", screens[1]);
         Assert.Contains("Analytics: event Spend Coins {Amount=100}", output);
         Assert.Contains("Join Tournament Success", output);
-        Assert.Equal("Zoe 1 1 Cloud Bob 0 2", Leaderboard(screens[3]));
+        Assert.Equal("Zoe 1 1 Cloud Bob 0 2", Leaderboard(screens[2]));
+        Assert.Contains("tournamentTargetAmountText \"0\"", screens[3]);
         Assert.Equal("Cloud Bob 2 1 Zoe 1 2", Leaderboard(screens[4]));
+        Assert.DoesNotContain("Exception", output);
         var save = game.Save;
         Assert.InRange((save.privateData.infiniteLifeEndDate - start).TotalMinutes, 30, 32);
     }
@@ -84,7 +83,7 @@ public class TournamentTests
     {
         using var game = new HostRun();
         Database(game, Settings(-60) + ", " + Room("'progress': 5, 'rank': 2", ", 'localuser1': {'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Cloud Bob', 'progress': 12, 'rank': 1}"), Player(30));
-        var output = game.Play(FacebookPlayerToTheHouse(game).Concat(ThroughThePopUps).Concat(new[] {
+        var output = game.Play(FacebookPlayerToTheHouse().Concat(new[] {
             "screen", "call WTournament.OnButtonClick claim", "wait 3", "call WTournament.OnButtonClick claim", "wait 1", "call TournamentButton.OnClick" }).ToArray());
         var ranked = output.Split("> screen")[1];
         Assert.Contains("tournamentTimeText \"This tournament is over!\"", ranked);
@@ -99,19 +98,19 @@ public class TournamentTests
     [Fact]
     public void EnterIsRefusedToAnOlderAppAndToAPlayerShortOfTheCost()
     {
-        string[] enter = { "call TournamentButton.OnClick", "wait 2", "call WTournament.OnButtonClick enter", "wait 2", "screen" };
+        string[] enter = { "call WTournament.OnButtonClick enter", "wait 2", "screen" };
         using var old = new HostRun();
         Database(old, Settings(600), Player(30));
         File.WriteAllText(Path.Combine(old.DataDir, "remote.json"), "{\"min_tournament_version\": \"9.0\"}");
         old.Env["REMOTE_SETTINGS_JSON"] = Path.Combine(old.DataDir, "remote.json");
-        var output = old.Play(FacebookPlayerToTheHouse(old).Concat(enter).ToArray());
+        var output = old.Play(FacebookPlayerToTheHouse().Concat(enter).ToArray());
         Assert.Contains("WUpdateApp(Clone)\n      closeButton [button closeButton]\n      descText \"Please update the game to the newest version to join the tournament\"", output);
         Assert.DoesNotContain("Spend Coins", output);
         Assert.DoesNotContain("Join Tournament", output);
 
         using var poor = new HostRun();
         Database(poor, Settings(600), Player(30, 50));
-        output = poor.Play(FacebookPlayerToTheHouse(poor).Concat(enter).ToArray());
+        output = poor.Play(FacebookPlayerToTheHouse().Concat(enter).ToArray());
         Assert.Contains("Tooltip Text \"You don't have enough requirements item to join\"", output);
         Assert.DoesNotContain("Spend Coins", output);
         Assert.DoesNotContain("Join Tournament", output);
@@ -122,7 +121,7 @@ public class TournamentTests
     {
         using var low = new HostRun();
         Database(low, Settings(600), Player(28));
-        var output = low.Play(FacebookPlayerToTheHouse(low).Concat(new[] { "screen" }).ToArray());
+        var output = low.Play(FacebookPlayerToTheHouse().Concat(new[] { "screen" }).ToArray());
         Assert.Contains("scene: DecorScene (3)", output);
         Assert.DoesNotContain("Tournament Button", output);
 
@@ -132,7 +131,7 @@ public class TournamentTests
         File.WriteAllText(Path.Combine(local.DataDir, "playerData.sav"), SaveManager.CompressAndEncodeString(
             "{'publicData': {'a': 'Bob', 'b': 30}, 'privateData': {'e': 1000, 'dialogueShowed': [" + Dialogues + "]}, 'socialData': {}}"));
         var screens = local.Play(new[] { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 15" }
-            .Concat(new[] { "key escape", "wait 2" }).Concat(ThroughThePopUps).Concat(new[] { "screen" }).ToArray()).Split("> screen");
+            .Concat(ThroughThePopUps.Skip(2)).Concat(new[] { "screen" }).ToArray()).Split("> screen");
         Assert.Contains("Tournament Button(Clone)", screens[1]);
         Assert.DoesNotContain("WTournament", screens[1]);
     }
