@@ -127,6 +127,18 @@ public class PlayTests
     }
 
     [Fact]
+    public void AShuffleDealsTheTilesColoursAgainAndTakesOneFromTheCount()
+    {
+        using var game = Player(19, boosters: new List<int> { 0, 0, 0, 2, 0, 0, 0 });
+        var screens = Screens(game.Play(ToHouse.Concat(new[] { "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
+            "call DecorSceneController.OnButtonClicked play", "wait 2", "call WHeadStartBooster.OnButtonClick play", "wait 10", "screen", "tap Shuffle", "wait 1", "tap Slot_7x4", "wait 3", "screen" }).ToArray()));
+        Func<string, string> tiles = screen => string.Join("\n", screen.Split('\n').Where(x => x.Contains("SimpleChip (")));
+        Assert.NotEqual(tiles(screens[1]), tiles(screens[2]));
+        Assert.Contains("Shuffle [button Shuffle]\n        counter \"1\"", screens[2]);
+        Assert.Equal(1, game.Save.privateData.currentAmulet[(int)AmuletID.Shuffle]);
+    }
+
+    [Fact]
     public void HeadStartBoostersAreBoughtWithGemsOnlyWhenAffordableAndSpentOnPlay()
     {
         using var game = Player(27, gems: 45, boosters: new List<int> { 4, 4, 4, 4, 0, 0, 3 });
