@@ -37,7 +37,7 @@ class ShuffleBooster : IMultipleUseBooster {
         ControlAssistant.main.onClick -= OnClick;
 
         if (!IsCanceled()) {
-            foreach (SimpleChip chip in Slot.allActive.Values.Select(x => x.chip).OfType<SimpleChip>().Distinct().ToList())
+            foreach (SimpleChip chip in Slot.allActive.Values.Select(x => x.chip).OfType<SimpleChip>().Distinct())
                 ISlotContent.Repaint(chip, SessionInfo.current.colorMask.Values.GetRandom());
             SessionInfo.current.rule.matchDate++;
         }
