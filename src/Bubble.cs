@@ -15,7 +15,7 @@ public class Bubble : IBlock, IDestroyable, IClickableBlock, IPassableBlock {
 	/// </summary>
 	public int Busted (HitReason reason) {
 		StartCoroutine(_Destroying(false));
-		return destroyReward + slot.chip.Hit(reason);
+		return destroyReward + (slot.chip != null ? slot.chip.Hit(reason) : 0);
 	}
 
 	/// <summary>
