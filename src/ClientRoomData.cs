@@ -80,6 +80,8 @@ public class ClientRoomData {
             }
 
             LoadExtensionAsset();
+          } else if (OnComplete != null) {
+            OnComplete();
           }
         }
       });
