@@ -44,6 +44,8 @@ public class ClientScrollViewCell : FancyScrollViewCell<ClientRoomDataRow, Clien
 
     public override void UpdateContent(ClientRoomDataRow itemData)
     {
+        if (data != null)
+            data.DecorDataBundleDownload -= OnDecorDataBundleDownload;
         data = itemData;
 
         // Removing before adding keeps a single subscription when the same row is shown again in a
@@ -60,6 +62,8 @@ public class ClientScrollViewCell : FancyScrollViewCell<ClientRoomDataRow, Clien
             clientImage.sprite = Resources.Load<Sprite>("AllScene/Character/" + itemData._ClientSprite);
             clientNameText.transform.parent.gameObject.SetActive(false);
             monthText.SetActive(false);
+            enterButton.onClick.RemoveAllListeners();
+            enterButton.gameObject.SetActive(false);
         }
         else
         {
@@ -144,6 +148,8 @@ public class ClientScrollViewCell : FancyScrollViewCell<ClientRoomDataRow, Clien
                     if (ABM.AssetBundleManager.Instance.Manifest.GetAssetBundleHash("decor_" + itemData._RoomIdx).ToString() != bundleHash)
                     {
                         progressBar.gameObject.SetActive(false);
+                        enterButton.gameObject.SetActive(true);
+                        lockedIcon.gameObject.SetActive(false);
                         enterButton.GetComponentInChildren<TextMeshProUGUI>().text = Utilities.GetTranslationText("update", "Update");
                         enterButton.onClick.RemoveAllListeners();
                         enterButton.onClick.AddListener(OnDownloadClick);
@@ -229,6 +235,8 @@ public class ClientScrollViewCell : FancyScrollViewCell<ClientRoomDataRow, Clien
             else if (Utilities.CheckRequirements(data._RequirementRoom, data._Requirement))
             {
                 progressBar.gameObject.SetActive(false);
+                enterButton.gameObject.SetActive(true);
+                lockedIcon.gameObject.SetActive(false);
                 enterButton.GetComponentInChildren<TextMeshProUGUI>().text = Utilities.GetTranslationText("download", "Download");
                 enterButton.onClick.RemoveAllListeners();
                 enterButton.onClick.AddListener(OnDownloadClick);
