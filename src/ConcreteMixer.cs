@@ -41,6 +41,8 @@ public class ConcreteMixer : IChip, IAntiGravity, IDestroyable, IHitCollectDestr
 		// This shared list is how DestroyAll reaches every mixer at once.
 		if (activeContents == null)
 			activeContents = new List<ConcreteMixer>();
+		if (activeContents.Count == 0)
+			_canDestroy = false;
 		activeContents.Add(this);
 		this.canCollect = true;
 		Project.onUndestroyableContentHit.AddListener(OnContentHit);
@@ -57,6 +59,8 @@ public class ConcreteMixer : IChip, IAntiGravity, IDestroyable, IHitCollectDestr
 	}
 
 	public override void OnKill () {
+		if (activeContents != null)
+			activeContents.Remove(this);
 		Project.onUndestroyableContentHit.RemoveListener(OnContentHit);
 		Project.onSlotContentPrepareToDestroy.RemoveListener(OnChipDestroyed);
 	}
@@ -110,7 +114,7 @@ public class ConcreteMixer : IChip, IAntiGravity, IDestroyable, IHitCollectDestr
 	}
 
 	public static void DestroyAll() {
-		foreach (var i in activeContents)
+		foreach (var i in activeContents.ToArray())
 			i.mixerDestroying();
 	}
 
