@@ -145,9 +145,7 @@ public class CooldownManager : MonoBehaviour
             Debug.Log("Start Cooldown: " + id);
         }
 
-        var time = Core.Instance.timeManager.isServerTimeAvailable
-            ? Core.Instance.timeManager.serverTime
-            : DateTime.UtcNow;
+        var time = DateTime.UtcNow;
 
         var data = SaveManager.playerData.privateData.cooldowns.FirstOrDefault(data => data.id == id);
 
