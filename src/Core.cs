@@ -83,6 +83,7 @@ public class Core : Singleton<Core>
     public HashSet<GameObject> unblockableObjectsUIHasCanvas; // UI game object that need to get unblocked and is attached to canvas
     public HashSet<GameObject> unblockableObjectsUIHasRaycaster; // UI game object that need to get unblocked and is attached to raycaster
     public HashSet<GameObject> unblockableObjectsNormal; // Normal game object that need to get unblocked
+    Dictionary<GameObject, int> unblockableObjectsPrevLayer = new Dictionary<GameObject, int>(); // Layer of each normal unblockable object before it was made unblockable
 
     protected Core() { } // Protect against instantiate from outside
 
@@ -1184,6 +1185,7 @@ public class Core : Singleton<Core>
         RectTransform rectTr = go.GetComponent<RectTransform>();
         if (rectTr == null) { // Normal game object
             int prevLayer = go.layer;
+            if (!unblockableObjectsNormal.Contains(go)) unblockableObjectsPrevLayer[go] = prevLayer;
             SetLayerRecursively(go, LayerMask.NameToLayer("Unblockable"));
             unblockableObjectsNormal.Add(go);
         } else { // UI Game object
@@ -1218,7 +1220,8 @@ public class Core : Singleton<Core>
     {
         if (unblockableObjectsNormal.Contains(go))
         {
-            go.layer = LayerMask.NameToLayer("Default");
+            SetLayerRecursively(go, PreviousLayerOf(go));
+            unblockableObjectsPrevLayer.Remove(go);
             unblockableObjectsNormal.Remove(go);
         }
         else if (unblockableObjectsUI.Contains(go))
@@ -1248,6 +1251,12 @@ public class Core : Singleton<Core>
         }
     }
 
+    private int PreviousLayerOf(GameObject go)
+    {
+        int layer;
+        return unblockableObjectsPrevLayer.TryGetValue(go, out layer) ? layer : LayerMask.NameToLayer("Default");
+    }
+
     /// <summary>
     /// Restore every unblockable object and empty all unblockable lists
     /// </summary>
@@ -1257,9 +1266,10 @@ public class Core : Singleton<Core>
         {
             if (normalObject != null)
             {
-                normalObject.layer = LayerMask.NameToLayer("Default");
+                SetLayerRecursively(normalObject, PreviousLayerOf(normalObject));
             }
         }
+        unblockableObjectsPrevLayer.Clear();
         foreach (GameObject uiObject in unblockableObjectsUI)
         {
             if (uiObject != null)
