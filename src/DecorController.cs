@@ -49,6 +49,10 @@ public class DecorController : MonoBehaviour {
 				foreach(Transform item in go.transform) {
 					Destroy(item.gameObject);
 				}
+				DecorItemsController oldItems = go.GetComponent<DecorItemsController>();
+				if(oldItems != null) {
+					DestroyImmediate(oldItems);
+				}
 			}
 			else {
 				//Create the gameobject
@@ -139,6 +143,7 @@ public class DecorController : MonoBehaviour {
 		HideDecor(category);
 
 		categoryIdxSpriteRenderersMap[category].SetData(category, variant);
+		categoryIdxSpriteRenderersMap[category].Init();
 		categoryIdxSpriteRenderersMap[category].UpdateView();
 
 		//so we just changed the decor variant to this one
@@ -165,7 +170,7 @@ public class DecorController : MonoBehaviour {
 		DecorController clone = Instantiate(this, transform.parent);
 
 		foreach(int category in categoryIdxSpriteRenderersMap.Keys) {
-			string catName = categoryIdxSpriteRenderersMap[category].CategoryName.ToLower();
+			string catName = categoryIdxSpriteRenderersMap[category].CategoryName.ToLower().Replace(" ", "_");
 			clone.categoryIdxSpriteRenderersMap.Add(category, clone.transform.Find(catName).GetComponent<DecorItemsController>());
 		}
 
