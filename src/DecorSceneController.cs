@@ -1873,10 +1873,12 @@ public class DecorSceneController : MonoBehaviour {
         sketchRollAnimator.gameObject.SetActive(true);
 
         sketchRollAnimator.Play("paper_roll_reverse");
+        yield return null;
         AnimatorStateInfo state = sketchRollAnimator.GetCurrentAnimatorStateInfo(0);
         while (state.IsName("paper_roll_reverse") &&  state.normalizedTime < 1 && sketchRollAnimator.gameObject.activeSelf)
         {
             yield return null;
+            state = sketchRollAnimator.GetCurrentAnimatorStateInfo(0);
         }
 
         SoundManager.PlaySFX("scroll_open");
@@ -1884,10 +1886,12 @@ public class DecorSceneController : MonoBehaviour {
         yield return new WaitForSeconds(4);
 
         sketchRollAnimator.Play("paper_roll");
+        yield return null;
         state = sketchRollAnimator.GetCurrentAnimatorStateInfo(0);
         while (state.IsName("paper_roll") && state.normalizedTime < 1 && sketchRollAnimator.gameObject.activeSelf)
         {
             yield return null;
+            state = sketchRollAnimator.GetCurrentAnimatorStateInfo(0);
         }
 
         SoundManager.PlaySFX("scroll_open");
