@@ -299,6 +299,11 @@ public class DecorShopManager : MonoBehaviour
             {
                 SelectDecor(decorDataRow._CategoryIdx, decorDataRow._VariantIdx);
             });
+            decorSelectionItemController.gameObject.SetActive(true);
+        }
+        for (int i = this.categoryDecorDataMap[category].Count; i < this.decorSelectItemList.Count; i++)
+        {
+            this.decorSelectItemList[i].gameObject.SetActive(false);
         }
 
         decorShopPanel.gameObject.SetActive(true);
