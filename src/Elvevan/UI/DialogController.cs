@@ -18,6 +18,8 @@ namespace Elvevan.UI
 
         public bool closableByPressingBack = true;
 
+        private bool closing = false;
+
         public UnityEvent openEvent = new UnityEvent();
         public UnityEvent closedEvent = new UnityEvent();
 
@@ -50,7 +52,7 @@ namespace Elvevan.UI
         {
             // Escape is also the Android back key. Update only runs while the dialog is active,
             // because Hide deactivates it.
-            if ( Input.GetKeyDown(KeyCode.Escape) && closableByPressingBack)
+            if ( Input.GetKeyDown(KeyCode.Escape) && closableByPressingBack && !closing)
             {
                 Close();
             }
@@ -65,6 +67,7 @@ namespace Elvevan.UI
         public void Show(UnityAction action )
         {
             // openEvent fires before the object is activated.
+            closing = false;
             openEvent.Invoke();
             this.gameObject.SetActive(true);
 
@@ -147,6 +150,7 @@ namespace Elvevan.UI
 
         public void Close(UnityAction action)
         {
+            closing = true;
             if (window != null)
             {
                 Vector3 original = window.transform.localScale;
