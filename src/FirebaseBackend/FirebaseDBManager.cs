@@ -118,6 +118,7 @@ namespace FirebaseBackend
             // order.
             List<System.Threading.Tasks.Task> tasks = new List<System.Threading.Tasks.Task>();
             List<string> JsonDataKeyList = new List<string>();
+            List<string> JsonDataValueList = new List<string>();
             foreach (var key in SaveManager.playerData.pendingRawDataToSave.Keys)
             {
                 var reference = FirebaseDatabase.DefaultInstance
@@ -127,6 +128,7 @@ namespace FirebaseBackend
                 // including any children it had.
                 tasks.Add(reference.SetRawJsonValueAsync(SaveManager.playerData.pendingRawDataToSave[key]));
                 JsonDataKeyList.Add(key);
+                JsonDataValueList.Add(SaveManager.playerData.pendingRawDataToSave[key]);
             }
 
             if(SaveManager.playerData.pendingDataToSave == null)
@@ -135,7 +137,8 @@ namespace FirebaseBackend
             var r = FirebaseDatabase.DefaultInstance.RootReference;
             // Keys are paths from the root, and all of them are sent in one multi-path update.
             // This task is still sent when the dictionary is empty.
-            tasks.Add(r.UpdateChildrenAsync(SaveManager.playerData.pendingDataToSave));
+            var sentData = new Dictionary<string, object>(SaveManager.playerData.pendingDataToSave);
+            tasks.Add(r.UpdateChildrenAsync(sentData));
 
             UnityMainThreadDispatcher.Instance().Enqueue(() =>
             {
@@ -146,14 +149,15 @@ namespace FirebaseBackend
                         for (int i = 0; i < tasks.Count; i++)
                         {
                             // Index i below JsonDataKeyList.Count is the raw write for that key.
-                            // Any higher index is the children update, so its success clears the
-                            // whole dictionary.
+                            // Any higher index is the children update, so its success removes the
+                            // entries it sent.
                             if (!tasks[i].IsCanceled && !tasks[i].IsFaulted)
                             {
                                 if (JsonDataKeyList.Count > i)
-                                    SaveManager.playerData.pendingRawDataToSave.Remove(JsonDataKeyList[i]);
+                                    RemoveIfUnchanged(SaveManager.playerData.pendingRawDataToSave, JsonDataKeyList[i], JsonDataValueList[i]);
                                 else
-                                    SaveManager.playerData.pendingDataToSave.Clear();
+                                    foreach (var sentKey in sentData.Keys)
+                                        RemoveIfUnchanged(SaveManager.playerData.pendingDataToSave, sentKey, sentData[sentKey]);
                             }
                         }
                         if (OnComplete != null)
@@ -168,9 +172,10 @@ namespace FirebaseBackend
                             if (!tasks[i].IsCanceled && !tasks[i].IsFaulted)
                             {
                                 if (JsonDataKeyList.Count > i)
-                                    SaveManager.playerData.pendingRawDataToSave.Remove(JsonDataKeyList[i]);
+                                    RemoveIfUnchanged(SaveManager.playerData.pendingRawDataToSave, JsonDataKeyList[i], JsonDataValueList[i]);
                                 else
-                                    SaveManager.playerData.pendingDataToSave.Clear();
+                                    foreach (var sentKey in sentData.Keys)
+                                        RemoveIfUnchanged(SaveManager.playerData.pendingDataToSave, sentKey, sentData[sentKey]);
                             }
                         }
                         if (OnComplete != null)
@@ -178,14 +183,23 @@ namespace FirebaseBackend
                     }
                     else
                     {
-                        // Clearing both queues is only reached when every write finished.
-                        SaveManager.playerData.pendingRawDataToSave.Clear();
-                        SaveManager.playerData.pendingDataToSave.Clear();
+                        // Removing all sent entries is only reached when every write finished.
+                        for (int i = 0; i < JsonDataKeyList.Count; i++)
+                            RemoveIfUnchanged(SaveManager.playerData.pendingRawDataToSave, JsonDataKeyList[i], JsonDataValueList[i]);
+                        foreach (var sentKey in sentData.Keys)
+                            RemoveIfUnchanged(SaveManager.playerData.pendingDataToSave, sentKey, sentData[sentKey]);
                         if (OnComplete != null)
                             OnComplete(null);
                     }
-                });
+                }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
             });
+        }
+
+        private static void RemoveIfUnchanged<T>(IDictionary<string, T> pending, string key, T sentValue)
+        {
+            T current;
+            if (pending.TryGetValue(key, out current) && Equals(current, sentValue))
+                pending.Remove(key);
         }
 
         /// <summary>
