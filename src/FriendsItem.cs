@@ -44,7 +44,7 @@ public class FriendsItem : LoopScrollItem {
         var index = idx;
         if (!string.IsNullOrEmpty(friend.facebookId)) {
             Core.Instance.GetFacebookSprite(friend.facebookId, (sprite, err) => {
-                if (index != idx) return;
+                if (index != this.idx) return;
                 if (string.IsNullOrEmpty(err) && facebookImage != null) {
                     facebookImage.sprite = sprite;
                 }
