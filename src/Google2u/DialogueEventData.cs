@@ -132,7 +132,7 @@ namespace Google2u
 					returnString = _Events.ToString();break;
 				
 				case 2:
-					returnString = _Requirement.ToString();break;
+					returnString = string.Join("|", _Requirement.ToArray());break;
 				
 				case 3:
 					returnString = _DialogueStart.ToString();break;
@@ -164,7 +164,7 @@ namespace Google2u
 					returnString = _Events.ToString();break;
 				
 				case "Requirement":	//alpha
-					returnString = _Requirement.ToString();break;
+					returnString = string.Join("|", _Requirement.ToArray());break;
 				
 				case "DialogueStart":	//numeric
 					returnString = _DialogueStart.ToString();break;
