@@ -52,6 +52,12 @@ public class InboxItem : LoopScrollItem
 
         status = controller.inboxItemStatus[idx];
 
+        if (messageRoutine != null)
+        {
+            StopCoroutine(messageRoutine);
+            messageRoutine = null;
+        }
+
         // Assumes at least one mail per index; an empty list fails at mailData[0].
         mailData = Core.Instance.mailManager.GetMails(idx);
         currentIndex = idx;
@@ -112,6 +118,7 @@ public class InboxItem : LoopScrollItem
             rtItem.localScale = Vector3.one;
             Mail _mail = mailData[0];
             mailType = _mail.type;
+            bodyText.text = string.Empty;
             item.UpdateView(_mail);
 
             giftItemContainer.SetActive(false);
@@ -175,6 +182,7 @@ public class InboxItem : LoopScrollItem
                     // before the mail is removed and its cloud entry cleared.
                     _mail.items.ParseRegular(ParseRegularFormat.NormalWithAmount).AddRegular();
                     Core.Instance.mailManager.RemoveMail(_mail);
+                    controller.UpdateView();
 
                     Dictionary<string, object> socialObject = new Dictionary<string, object>();
 
