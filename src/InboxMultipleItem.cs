@@ -16,9 +16,11 @@ public class InboxMultipleItem : MonoBehaviour, IView<List<Mail>>
     public TextMeshProUGUI descriptionText;
 
     private List<Mail> data;
+    private Friend boundFriend;
 
     public void UpdateView(List<Mail> data)
     {
+        UnsubscribeFromSender();
         this.data = data;
         if (data[0].type == MailType.SEND_LIVES)
         {
@@ -33,9 +35,9 @@ public class InboxMultipleItem : MonoBehaviour, IView<List<Mail>>
             descriptionText.text = data[0].sender + " and " + (data.Count - 1) + " other friends" + "\n" + "<color=#FF8211FF>" + "Asked for lives";
         }
 
-        while (imageContainer.childCount > data.Count)
+        for (int c = imageContainer.childCount - 1; c >= data.Count; c--)
         {
-            Destroy(imageContainer.GetChild(imageContainer.childCount - 1).gameObject);
+            Destroy(imageContainer.GetChild(c).gameObject);
         }
 
         // Avatars are capped at six, so 9 mails still show 6 images.
@@ -102,7 +104,23 @@ public class InboxMultipleItem : MonoBehaviour, IView<List<Mail>>
 
             Core.Instance.friendsManager.GetFriend(data[0].senderID).FacebookIdChanged -= OnFacebookIdChanged;
             Core.Instance.friendsManager.GetFriend(data[0].senderID).FacebookIdChanged += OnFacebookIdChanged;
+            boundFriend = Core.Instance.friendsManager.GetFriend(data[0].senderID);
         }
+    }
+
+    private void UnsubscribeFromSender()
+    {
+        if (boundFriend != null)
+        {
+            boundFriend.NameChanged -= OnNameChanged;
+            boundFriend.FacebookIdChanged -= OnFacebookIdChanged;
+            boundFriend = null;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        UnsubscribeFromSender();
     }
 
     private void OnFacebookIdChanged(string facebookId)
