@@ -13,9 +13,20 @@ public class InboxSingleItem : MonoBehaviour, IView<Mail>
     public TextMeshProUGUI senderText;
     public TextMeshProUGUI description;
 
+    private Friend boundFriend;
+    private int bindVersion;
+
     public void UpdateView(Mail data)
     {
         Friend friend = null;
+        bindVersion++;
+        int version = bindVersion;
+        if (boundFriend != null)
+        {
+            boundFriend.NameChanged -= OnNameChanged;
+            boundFriend.FacebookIdChanged -= OnFacebookIdChanged;
+            boundFriend = null;
+        }
         // Only senders found in the friends list get name and Facebook id updates and a Facebook
         // avatar.
         if (!string.IsNullOrEmpty(data.senderID) &&  Core.Instance.friendsManager.HasFriend(data.senderID))
@@ -28,13 +39,14 @@ public class InboxSingleItem : MonoBehaviour, IView<Mail>
 
             friend.FacebookIdChanged -= OnFacebookIdChanged;
             friend.FacebookIdChanged += OnFacebookIdChanged;
+            boundFriend = friend;
 
             if (!string.IsNullOrEmpty(friend.facebookId))
             {
                 Core.Instance.GetFacebookSprite(friend.facebookId, (sprite, err) => {
                     // The download completes later. The assignment is skipped if the row has been
                     // destroyed by then.
-                    if (string.IsNullOrEmpty(err) && fbImage != null)
+                    if (string.IsNullOrEmpty(err) && fbImage != null && version == bindVersion)
                     {
                         fbImage.sprite = sprite;
                     }
@@ -87,6 +99,16 @@ public class InboxSingleItem : MonoBehaviour, IView<Mail>
 
             // title must be non-null for messages and gifts.
             description.text = data.title.Replace("[player]", SaveManager.playerData.publicData.playerName);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (boundFriend != null)
+        {
+            boundFriend.NameChanged -= OnNameChanged;
+            boundFriend.FacebookIdChanged -= OnFacebookIdChanged;
+            boundFriend = null;
         }
     }
 
