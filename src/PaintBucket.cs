@@ -87,8 +87,8 @@ public class PaintBucket : IChip, ILayered, IDestroyable, INeedToBeSetup {
     }
 
     public void OnSetupByContentInfo(Slot slot, SlotContent info) {
-        // Setup always starts at layer 2 and does not read the stored "layer" value.
-        layer = 2;
+        // Setup starts at the stored "layer" value.
+        layer = info["layer"].Int;
         for (int i = layerObjects.Length - 1; i >= 0; i--)
             if (i >= layer) {
                 if (layerObjects[i])
