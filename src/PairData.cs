@@ -50,7 +50,7 @@ public class RewardChance{
         int index = 0;
 
         //Look for the entry in which the threshold is located
-        while (thresholdOdds > weight[index]) {
+        while (index < weight.Count - 1 && thresholdOdds >= weight[index]) {
             thresholdOdds -= weight[index]; // Substract the previous chance from the threshold
             ++index; //Increment the index up by 1
         }
