@@ -195,7 +195,7 @@ public class SantaClausBag : IChip, IAntiGravity, INeedToBeSetup, IDirection, IM
         else {
             // Without a bubble effect the gift is placed at once, so the reservation is released
             // right away.
-            MonoBehaviourAssistant<FieldAssistant>.main.Add(canMultiColored ? Content.GetPrefab<ColorGiftBox>() : Content.GetPrefab<ColorGiftBox>(),
+            MonoBehaviourAssistant<FieldAssistant>.main.Add(canMultiColored ? (ISlotContent) Content.GetPrefab<ColorGiftBox>() : Content.GetPrefab<GiftBox>(),
                 availableSlots[rand], ItemColor.Unknown, true, true, true);
             targetedSlot.Remove(availableSlots[rand]);
         }
