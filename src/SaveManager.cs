@@ -62,8 +62,8 @@ public static class SaveManager
 
         _playerData = playerData;
 
-        // Snapshot used by RevertSaveGame and handed to SavePerformed; the live data never changes
-        // it.
+        // Snapshot used by RevertSaveGame and handed to SavePerformed; edits to the live data do
+        // not change it, but a save with copyFromPlayerData refreshes it.
         playerDataNotReversible = Utilities.DeepCopy(_playerData);
     }
 
@@ -132,6 +132,11 @@ public static class SaveManager
         // DateTime.Parse, so both sides must use the same culture.
         PlayerPrefs.SetString(LOCAL_SAVE_TIME_KEY, DateTime.Now.ToString());
         PlayerPrefs.Save();
+
+        if (copyFromPlayerData)
+        {
+            playerDataNotReversible = Utilities.DeepCopy(playerData);
+        }
 
         if (SavePerformed != null)
         {
@@ -649,7 +654,7 @@ public static class SaveManager
 
     public static void RevertSaveGame()
     {
-        // Restores the snapshot taken in Init and discards all changes made since.
+        // Restores the latest snapshot (from Init or the last copying save) and discards all changes made since.
         _playerData = Utilities.DeepCopy(playerDataNotReversible);
     }
 }
