@@ -69,7 +69,7 @@ public class SpongeBubbleGoal : ILevelGoal, IDeepLevelGoal, IDependable {
         // content's destroyReward.
         int result = slot.Content().Count(c => target.EqualContent(c)) * 10;
         ISlotContent currentContent = slot.GetCurrentContent();
-        if (currentContent.destroyable != null) {
+        if (currentContent != null && currentContent.destroyable != null) {
             result += currentContent.destroyable.destroyReward;
         }
         return result;
