@@ -63,8 +63,7 @@ public class TargetPanel : MonoBehaviour{
 				goal.SubsribeToUpdate(counter);
 			}
 			created.AddRange(counters);
-			if (allCounter.ContainsKey(goal) == false)
-				allCounter.Add(goal, counters);
+			allCounter[goal] = counters;
 			// Runs after subscribing, so the new counters receive the goal's current state.
 			goal.ForceUpdateCounters();
 		}
