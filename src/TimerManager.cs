@@ -41,6 +41,17 @@ public class TimerManager : MonoBehaviour
         if (!initialized) return;
 
         timeElapsed += Time.deltaTime;
+        if (paused || disabled || calledTimesUp) return;
+
+        actualTimeLeft -= Time.deltaTime * timeScale;
+        timeLeft = Mathf.Max(actualTimeLeft, 0f);
+        UpdateTimerEffect();
+        if (timeLeft <= 0f)
+        {
+            timesUp = true;
+            calledTimesUp = true;
+            if (timesUpAction != null) timesUpAction.Invoke();
+        }
     }
 
     public void ResetTimer(float percent = 1)
