@@ -107,9 +107,10 @@ public class TooltipManager : MonoBehaviour
     {
         foreach (Transform child in textPool.transform)
         {
-            DOTween.Kill(child.GetComponent<TextMeshProUGUI>());
+            DOTween.Kill(child);
             child.gameObject.SetActive(false);
         }
+        totalGotSomethingTextVisible = 0;
     }
 
     public void ShowTooltip(string title = "", string desc = "", Vector2 position = default(Vector2), TooltipArrow tooltipArrow = TooltipArrow.AUTO, float width = 200, float tooltipOffset = 0.5f, float tooltipDuration = 4, TooltipTheme theme = TooltipTheme.White)
@@ -170,7 +171,7 @@ public class TooltipManager : MonoBehaviour
         if (tooltipArrow == TooltipArrow.LEFT || tooltipArrow == TooltipArrow.LEFT_BOTTOM || tooltipArrow == TooltipArrow.LEFT_TOP)
         {
             xAnchor = 1;
-            xOffset = -size.x * 0.005f + tooltipOffset;
+            xOffset = -size.x * 0.005f - tooltipOffset;
         }
         else if (tooltipArrow == TooltipArrow.BOTTOM_LEFT || tooltipArrow == TooltipArrow.TOP_LEFT)
         {
@@ -190,7 +191,7 @@ public class TooltipManager : MonoBehaviour
         else
         {
             xAnchor = 0;
-            xOffset = size.x * 0.005f - tooltipOffset;
+            xOffset = size.x * 0.005f + tooltipOffset;
         }
 
         if (tooltipArrow == TooltipArrow.BOTTOM || tooltipArrow == TooltipArrow.BOTTOM_LEFT || tooltipArrow == TooltipArrow.BOTTOM_RIGHT)
