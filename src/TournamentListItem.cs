@@ -218,6 +218,8 @@ public class TournamentListItem : LoopScrollItem
 			rank = tournamentData.GetRank(data.progress);
 		}
 		medalImage.gameObject.SetActive(true);
+		goldMask.SetActive(false);
+		crown.SetActive(false);
 		// Ranks 1 to 3 get gold, silver and bronze medals, and rank 1 also shows the gold mask and
 		// crown. Any other rank hides the medal.
 		switch (rank)

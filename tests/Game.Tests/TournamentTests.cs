@@ -88,6 +88,8 @@ public class TournamentTests
         var ranked = output.Split("> screen")[1];
         Assert.Contains("tournamentTimeText \"This tournament is over!\"", ranked);
         Assert.Equal("Cloud Bob 12 1 Zoe 5 2", Leaderboard(ranked));
+        // Only the first rank wears the crown; Zoe's row (rank 2) does not.
+        Assert.Single(ranked.Split('\n'), l => l.Trim() == "crown");
         Assert.Contains("Prize Amount Text \"50\"", ranked);
         Assert.Single(output.Split('\n'), l => l == "Analytics: event Claim Tournament Reward {}");
         Assert.Contains("Analytics: event Own Gems {Value=70}", output);
