@@ -245,6 +245,7 @@ public class TournamentManager : MonoBehaviour
         {
             if (!tournamentList[i].IsTournamentOnGoing || tournamentList[i].myTournamentData is null)
                 continue;
+            totalProgressGain = 0;
             // Requirement targets apply during the countdown, or while the player has no room yet.
             // Otherwise the tournament's own targets apply.
             if (tournamentList[i].IsTournamentInCountdown || (tournamentList[i].IsTournamentOnGoing && string.IsNullOrEmpty(tournamentList[i].myTournamentData.room)))

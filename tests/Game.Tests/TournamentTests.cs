@@ -79,6 +79,25 @@ public class TournamentTests
     }
 
     [Fact]
+    public void AWonGameLiftsOnlyTheTournamentWhoseTargetItMet()
+    {
+        using var game = new HostRun();
+        // The player and Zoe are in two running cups; the game meets the spring cup's target and not the winter cup's.
+        string spring = Settings(600, "destroy_tile_red >= 0", "2"), winter = Settings(600, "destroy_tile_red >= 1000", "2");
+        string me = ", 'localuser1': {'room': 'room1|0-49', 'hasJoined': true, 'playerName': 'Cloud Bob', 'progress': 0}";
+        Database(game, spring.Substring(0, spring.Length - 1) + ", " + winter.Replace("'settings': {'cup1'", "'cup2'").Replace("spring", "winter")
+            + ", " + Room("'progress': 1", me) + ", " + Room("'progress': 1", me).Replace("'cup1'", "'cup2'"), Player(30));
+        // After the game, the house's first tournament button is bound to the winter cup and opens its window.
+        var output = game.Play(FacebookPlayerToTheHouse().Concat(new[] { "key escape", "wait 2", "key escape", "wait 2" }).Concat(ThroughThePopUps).Concat(new[] {
+            "call DecorSceneController.OnButtonClicked play", "wait 2", "call WMaxLevelNotif.OnButtonClick ok", "wait 2",
+            "call WHeadStartBooster.OnButtonClick play", "wait 10", "call TournamentManager.AddProgressIfConditionMet", "call SessionAssistant.Quit", "wait 10",
+            "key escape", "wait 2", "call TournamentButton.Init cup2", "call TournamentButton.OnClick", "wait 3", "screen" }).ToArray());
+        var winterCup = output.Split("> screen")[1];
+        Assert.Contains("titleText \"Winter cup\"", winterCup);
+        Assert.Equal("Zoe 1 1 Cloud Bob 0 2", Leaderboard(winterCup));
+    }
+
+    [Fact]
     public void AfterTheEndThePrizeOfTheRankIsClaimedOnce()
     {
         using var game = new HostRun();
