@@ -464,7 +464,6 @@ public class VacuumCleaner : IChip, IColored, INeedToFilled, IMultiSlot, IDirect
     }
 
 
-    [SerializeField]
     public Canvas fillCanvas { get { return _fillCanvas; } }
     public int destroyReward { get { return 1; } }
     /// <summary>
