@@ -8,6 +8,7 @@ using Lean.Localization;
 public class WAskLives : MonoBehaviour
 {
     public List<Friend> availableFriends = new List<Friend>();
+    public HashSet<string> uncheckedFriendIds = new HashSet<string>();
 
     public TextMeshProUGUI titleText;
     public TextMeshProUGUI buttonText;
@@ -88,11 +89,10 @@ public class WAskLives : MonoBehaviour
                 mail.type = MailType.ASK_LIVES;
 
                 var friendsList = new List<string>();
-                // Child i is taken to show availableFriends[i].
-                for (int i = 0; i < scrollView.content.childCount; i++)
+                // The tick state is kept per friend, not per cell.
+                for (int i = 0; i < availableFriends.Count; i++)
                 {
-                    var item = scrollView.content.GetChild(i).GetComponent<AskItem>();
-                    if (item.IsChecked)
+                    if (!uncheckedFriendIds.Contains(availableFriends[i].Id))
                     {
                         friendsList.Add(availableFriends[i].Id);
                     }
@@ -149,6 +149,8 @@ public class AskItem : LoopScrollItem
         var friend = askLivesWindow.availableFriends[idx];
         nameText.text = friend.name;
         levelText.text = "Level "+friend.level;
+        isChecked = !askLivesWindow.uncheckedFriendIds.Contains(friend.Id);
+        checkImage.gameObject.SetActive(isChecked);
     }
 
     private void Start()
@@ -159,6 +161,12 @@ public class AskItem : LoopScrollItem
     void OnCheckBoxClicked(GameObject obj)
     {
         isChecked = !isChecked;
+        if (askLivesWindow != null)
+        {
+            var id = askLivesWindow.availableFriends[idx].Id;
+            if (isChecked) askLivesWindow.uncheckedFriendIds.Remove(id);
+            else askLivesWindow.uncheckedFriendIds.Add(id);
+        }
         if (isChecked)
         {
             checkImage.gameObject.SetActive(true);
