@@ -101,8 +101,10 @@ public class WProgressLoseInfo : MonoBehaviour
                     mondayFundayProgressContainer.SetActive(true);
                     mondayFundayProgressBeforeText.text = beforeReward.ToString();
                     mondayFundayProgressAfterText.text = (beforeReward - 1).ToString();
+                    foreach (GameObject reward in mondayFundayBeforeReward) reward.SetActive(false);
+                    foreach (GameObject reward in mondayFundayAfterReward) reward.SetActive(false);
                     // Reward buckets: step 5 shows before index 2 and after index 3; 10 or more
-                    // uses index 5 for both. Reward objects are only activated here.
+                    // uses index 5 for both. Reward objects are cleared first, then activated here.
                     if (beforeReward == 1)
                     {
                         mondayFundayBeforeReward[0].SetActive(true);
