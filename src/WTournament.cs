@@ -770,15 +770,6 @@ public class WTournament : WindowBase
                                     this.enterLoadingSpinner.gameObject.SetActive(false);
                                     this.enterLoadingSpinner.isLoading = false;
                                     enterButton.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(true);
-                                    tournamentData.UpdateMyTournamentPlayerData("hasJoined", true);
-
-                                    if(tournamentData.settings.tournamentRequirements.tournamentTargetRequirements[0].conditions[0].target != tournamentData.settings.targets[0].conditions[0].target)
-                                    {
-                                        tournamentData.myTournamentData.progress = 0;
-                                        tournamentData.UpdateMyTournamentPlayerData("progress", 0);
-                                        FirebaseManager.Instance.UpdateData(new Dictionary<string, object>() { { "tournament/" + tournamentData.settings.id + "/rooms//" + roomString + "/roomIds/" + tournamentData.myTournamentData.room + "/players/" + tournamentData.myTournamentData.userId + "/progress/", 0 } });
-                                    }
-
                                     if (webReq.success)
                                     {
                                         Debug.Log("Join Tournament Success");
@@ -786,6 +777,14 @@ public class WTournament : WindowBase
 
                                         tournamentData.myTournamentData = webReq.data;
                                         tournamentData.myTournamentData.userId = FirebaseManager.Instance.Auth.GetFirebaseUser().UserId;
+                                        tournamentData.UpdateMyTournamentPlayerData("hasJoined", true);
+
+                                        if(tournamentData.settings.tournamentRequirements.tournamentTargetRequirements[0].conditions[0].target != tournamentData.settings.targets[0].conditions[0].target)
+                                        {
+                                            tournamentData.myTournamentData.progress = 0;
+                                            tournamentData.UpdateMyTournamentPlayerData("progress", 0);
+                                            FirebaseManager.Instance.UpdateData(new Dictionary<string, object>() { { "tournament/" + tournamentData.settings.id + "/rooms//" + roomString + "/roomIds/" + tournamentData.myTournamentData.room + "/players/" + tournamentData.myTournamentData.userId + "/progress/", 0 } });
+                                        }
                                         if(tournamentData.settings.saveToPlayerData)
                                         {
                                             if (!SaveManager.playerData.publicData.tournamentParticipated.ContainsKey(tournamentData.settings.id))
@@ -803,6 +802,10 @@ public class WTournament : WindowBase
                                     }
                                     else
                                     {
+                                        if (tournamentData.settings.tournamentRequirements.CostData != null)
+                                        {
+                                            Utilities.AddRegular(tournamentData.settings.tournamentRequirements.CostData, true, new Vector2());
+                                        }
                                         // else show error message window
                                         Singleton<Core>.Instance.windowManager.ShowInfo(webReq.message, Utilities.GetTranslationText("fail_join_tournament", "Fail to join tournament"), null);
                                     }
@@ -810,6 +813,14 @@ public class WTournament : WindowBase
                             }
                             else
                             {
+                                this.isEnteringTournament = false;
+                                this.enterLoadingSpinner.gameObject.SetActive(false);
+                                this.enterLoadingSpinner.isLoading = false;
+                                enterButton.GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(true);
+                                if (tournamentData.settings.tournamentRequirements.CostData != null)
+                                {
+                                    Utilities.AddRegular(tournamentData.settings.tournamentRequirements.CostData, true, new Vector2());
+                                }
                                 // else update the UI (as in the UI is not up to date to true error)
                                 tournamentData.LoadMyProgressInThisTournament(delegate () {
                                     this.UpdateView();
