@@ -110,7 +110,7 @@ public static class WrapperClass {
 
         CallShowAd(id);
 
-        if(id == AdsID.Interstitial && Core.Instance.timeManager.isServerTimeAvailable) {
+        if(id == AdsID.Interstitial) {
             if(flag) {
                 SaveManager.playerData.privateData.adsViewed++;
                 // This stamp is the reference point for the 5- and 3-minute gaps above.
@@ -288,7 +288,7 @@ public static class WrapperClass {
                 FGLEnhance.ShowRewardedAd("HELPER", OnRewardGrantedHandler, OnRewardDeclinedHandler, OnRewardUnavailableHandler);
                 break;
             case AdsID.Neutral:
-                FGLEnhance.ShowRewardedAd("HELPER", OnRewardGrantedHandler, OnRewardDeclinedHandler, OnRewardUnavailableHandler);
+                FGLEnhance.ShowRewardedAd("NEUTRAL", OnRewardGrantedHandler, OnRewardDeclinedHandler, OnRewardUnavailableHandler);
                 break;
             case AdsID.Interstitial:
                 FGLEnhance.ShowInterstitialAd("default");

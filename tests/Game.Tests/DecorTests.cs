@@ -117,7 +117,8 @@ public class DecorTests
         };
         string[] box = { "wait 5", "call TitleSceneController.OnButtonClicked play", "wait 3", "call WConnectInfo.OnButtonClicked close", "wait 10",
             "call DecorSceneController.OnButtonClicked star_box", "wait 6", "call WOpenStarBox.OnButtonClick ads", "wait 1" };
-        game.Play(box.Concat(new[] { "call WConfirmation.OnButtonClick yes", "wait 2", "call WOpenStarBox.OnButtonClick ok", "wait 3" }).ToArray());
+        var output = game.Play(box.Concat(new[] { "call WConfirmation.OnButtonClick yes", "wait 2", "call WOpenStarBox.OnButtonClick ok", "wait 3" }).ToArray());
+        Assert.Contains("Ads: rewarded ad NEUTRAL shown", output);
         var saved = game.Save;
         Assert.Equal((3, 3), (saved.privateData.totalGems, saved.privateData.limitAdsBonusCounter[(int)AdsTarget.StarBox]));
 
