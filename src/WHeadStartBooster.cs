@@ -26,10 +26,10 @@ public class WHeadStartBooster : WindowBase
         // Scene UI stays hidden while this window is open. The close button restores it.
         this.decorSceneController.TweenOutAllUI();
 
-        // Items are created here in table order, but UpdateView fills them in _Idx order. Rows
-        // must be listed in _Idx order for each button's click and picture to refer to the same
-        // booster.
+        // Items are created in the _Idx order that UpdateView fills them in, so each button's click
+        // and picture refer to the same booster.
         var boosters = BoosterData.Instance.Rows.FindAll(x => x._Type == "HeadStartBooster");
+        boosters.Sort((a, b) => a._Idx.CompareTo(b._Idx));
 
         for (int i = 0; i < boosters.Count; i++)
         {
