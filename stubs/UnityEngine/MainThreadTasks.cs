@@ -1,4 +1,4 @@
-// Stand-in for Unity's main-thread synchronization: task continuations queued from the frame loop run on it, after Update.
+// Stand-in for Unity's main-thread synchronization (its SynchronizationContext): task continuations queued from the frame loop run on it, after Update.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -9,6 +9,7 @@ namespace UnityEngine
     internal sealed class MainThreadTasks : TaskScheduler
     {
         internal static readonly MainThreadTasks Instance = new MainThreadTasks();
+        static readonly SynchronizationContext context = new Context();
         readonly Queue<Task> queue = new Queue<Task>();
         int thread = -1;
 
@@ -21,9 +22,16 @@ namespace UnityEngine
         {
             if (TaskScheduler.Current == Instance) { action(); return; }
             Instance.thread = Environment.CurrentManagedThreadId;
+            SynchronizationContext.SetSynchronizationContext(context);
             var task = new Task(action);
             task.RunSynchronously(Instance);
             if (task.Exception != null) throw task.Exception.InnerException;
+        }
+
+        /// <summary>Posts run as tasks of this scheduler, so FromCurrentSynchronizationContext continuations come back to the frame loop.</summary>
+        sealed class Context : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => Task.Factory.StartNew(() => d(state), CancellationToken.None, TaskCreationOptions.None, Instance);
         }
 
         internal static void RunPending()
