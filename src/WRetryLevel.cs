@@ -45,15 +45,7 @@ public class WRetryLevel : WindowBase {
             selectedBoosters.InsertRange(0, LevelData.Instance.usedBoosterID);
         }
         List<BoosterDataRow> boosters = BoosterData.Instance.Rows.FindAll(x => x._Type == "HeadStartBooster");
-        boosters.Sort((a, b) => {
-            if (a._Idx > b._Idx)
-                return 1;
-
-            if (a._Idx < b._Idx)
-                return -1;
-
-            return 0;
-        });
+        boosters.Sort((a, b) => a._Idx.CompareTo(b._Idx));
         for (int i = 0; i < boosters.Count; i++) {
             RectTransform RT;
 
