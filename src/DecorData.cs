@@ -102,8 +102,8 @@ public class DecorData {
       Data.Add(i, JsonConvert.DeserializeObject<List<DecorDataRow>>(Resources.Load<TextAsset>("DecorScene/data/decor_data_" + i).text));
     }
 
-    // Counts rooms that are settled, whether skipped or loaded. OnComplete fires when this reaches
-    // the AllRows count.
+    // Counts rooms that are settled, whether skipped, loaded or not downloaded. OnComplete fires
+    // when this reaches the AllRows count.
     int loadedData = 0;
     // Reads ClientRoomData.AllRows, so ClientRoomData.Init must be done first. With 5 rows, prefs
     // keys "decor_data_3" through "decor_data_7" are checked.
@@ -131,12 +131,12 @@ public class DecorData {
               Data[dataKey] = JsonConvert.DeserializeObject<List<DecorDataRow>>(row.text);
 
               bundle.Unload(false);
+            }
 
-              loadedData++;
-              if (loadedData == ClientRoomData.Instance.AllRows.Count) {
-                if (OnComplete != null) {
-                  OnComplete();
-                }
+            loadedData++;
+            if (loadedData == ClientRoomData.Instance.AllRows.Count) {
+              if (OnComplete != null) {
+                OnComplete();
               }
             }
           }
