@@ -71,10 +71,10 @@ public class PrestigeRewardData {
             Rows = JsonConvert.DeserializeObject<List<PrestigeRewardDataRow>>(row.text);
 
             bundle.Unload(false);
+          }
 
-            if (OnComplete != null) {
-              OnComplete();
-            }
+          if (OnComplete != null) {
+            OnComplete();
           }
         }
       });
