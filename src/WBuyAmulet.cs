@@ -99,7 +99,10 @@ public class WBuyAmulet : WindowBase
 		if(priceType == "money" && Core.Instance.coinsManager.TrySubtract (count * price))
 			hasSaved = true;
 		if(hasSaved)
+		{
+			Core.Instance.amuletsManager.IncreaseCurrentAmuletOwned(amuletId, count);
 			Core.Instance.windowManager.CloseActiveWindow();
+		}
 	}
 
 	public void OnSliderValueChange()
